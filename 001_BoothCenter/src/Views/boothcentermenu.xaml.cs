@@ -1,0 +1,30 @@
+using CommonLib;
+using CommonLib.Common;
+using CommonLib.Model;
+using CommonLib.Setting;
+using Prism.Events;
+using Prism.Ioc;
+using Prism.Services.Dialogs;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Threading;
+using CommonLib.Model.BoothKit;
+using CmCaptureService;
+using System.Drawing.Imaging;
+using CommonLib.Function;
+
+namespace BoothCenter.Views
+{
+    /// <summary>
+    /// Interaction logic for boothCenterMenu.xaml
+    /// </summary>
+    public partial class BoothCenterMenu : UserControl
+    {
+        public BoothCenterMenu()
+        {
+            // Only loads the XAML. The pen options sit in tabs for the smooth, highlighter and
+            // fading pens.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using BoothLeft.ViewModels;
+using Prism.Ioc;
+using Prism.Modularity;
+
+namespace BoothLeft
+{
+    public class BoothLeftModule:IModule
+    {
+        /// <summary>
+        /// Prism calls this once after the module loads; no setup is done here.
+        /// </summary>
+        public void OnInitialized(IContainerProvider containerProvider)
+        { 
+        }
+    }
+}

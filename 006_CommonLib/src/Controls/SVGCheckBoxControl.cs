@@ -1,0 +1,52 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+
+namespace CommonLib.Controls
+{
+    /// <summary>
+    /// 自定義按鈕(Check)
+    /// </summary>
+    public class SVGCheckBoxControl : CheckBox
+    {
+        /// <summary>
+        /// 正常時的 Icon
+        /// </summary>
+        public static readonly DependencyProperty NormalBrushProperty =
+            DependencyProperty.Register("NormalBrush", typeof(DrawingImage), typeof(SVGCheckBoxControl), new PropertyMetadata(null));
+
+        /// <summary>
+        /// Icon for the normal state. It is null unless set.
+        /// </summary>
+        public DrawingImage NormalBrush
+        {
+            get { return (DrawingImage)GetValue(NormalBrushProperty); }
+            set { SetValue(NormalBrushProperty, value); }
+        }
+
+        /// <summary>
+        /// 按壓時的 Icon
+        /// </summary>
+        public static readonly DependencyProperty PressedBrushProperty =
+            DependencyProperty.Register("PressedBrush", typeof(DrawingImage), typeof(SVGCheckBoxControl), new PropertyMetadata(null));
+
+        /// <summary>
+        /// Icon for the pressed state. It is null unless set.
+        /// </summary>
+        public DrawingImage PressedBrush
+        {
+            get { return (DrawingImage)GetValue(PressedBrushProperty); }
+            set { SetValue(PressedBrushProperty, value); }
+        }
+
+        /// <summary>
+        /// Makes WPF look up the default style keyed on this type rather than on CheckBox. Without
+        /// it the plain CheckBox template applies.
+        /// </summary>
+        static SVGCheckBoxControl()
+        {
+            FrameworkElement.DefaultStyleKeyProperty.OverrideMetadata(typeof(SVGCheckBoxControl),
+               new FrameworkPropertyMetadata(typeof(SVGCheckBoxControl)));
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Shell.Views
+{
+  public partial class DeviceList
+  {
+    public DeviceList()
+    {
+      // Only loads the XAML; this code-behind holds no other logic.
+      InitializeComponent();
+    }
+  }
+}
