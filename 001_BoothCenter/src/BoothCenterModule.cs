@@ -1,7 +1,5 @@
 using BoothCenter.Views;
 using CommonLib;
-using CommonLib.Model;
-using CommonLib.Setting;
 using Prism.Ioc;
 using Prism.Modularity;
 using Services;

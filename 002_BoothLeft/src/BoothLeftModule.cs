@@ -1,4 +1,5 @@
 using BoothLeft.ViewModels;
+using BoothLeft.Views;
 using Prism.Ioc;
 using Prism.Modularity;
 
@@ -11,6 +12,11 @@ namespace BoothLeft
         /// </summary>
         public void OnInitialized(IContainerProvider containerProvider)
         { 
+        }
+
+        public void RegisterTypes(IContainerRegistry containerRegistry)
+        {
+            containerRegistry.RegisterForNavigation<BoothLeftMenu>();
         }
     }
 }

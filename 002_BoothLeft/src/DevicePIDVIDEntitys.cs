@@ -1,4 +1,3 @@
-using CommonLib.Parameters;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 

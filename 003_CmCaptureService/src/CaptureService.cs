@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
 using System.Windows;
-using static CmCaptureSDKHelper;
+using static CmCaptureService.CmCaptureSDKHelper;
 
 namespace CmCaptureService
 {

@@ -63,7 +63,7 @@ namespace StartupSvc
             // Only a key event whose state is 1 is treated as the start code.
             if (lState == 1)
             {
-                SendHidData(ReceiveTypeEnum._7T4);
+                SendHidData(ReceiveTypeEnum.StartApp);
             }
         }
 
@@ -220,7 +220,7 @@ namespace StartupSvc
             WriteLog($"{DateTime.Now.ToString("hh:mm:ss")}\t ReceiveValue:{type.ToString()}!");
             switch (type)
             {
-                case ReceiveTypeEnum._7T4:
+                case ReceiveTypeEnum.StartApp:
                     {
                         // The main application is taken to be the first other .exe in this folder,
                         // skipping this helper and MUpdate.exe; with no such file exePath is null

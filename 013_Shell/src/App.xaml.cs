@@ -1,5 +1,10 @@
 using CmCaptureService;
 using CommonLib.Helpers;
+using CommonLib.Languages;
+using Dialogs.View;
+using Dialogs.ViewModel;
+using HIDToolkit;
+using ImageProcService;
 using MToolkit.Log;
 using Prism.DryIoc;
 using Prism.Ioc;
@@ -114,6 +119,22 @@ namespace Shell
       // Releases the name so the next launch can become the first instance.
       appMutex.Dispose();
       base.OnExit(e);
+    }
+
+    protected override void RegisterTypes(IContainerRegistry containerRegistry)
+    {
+      containerRegistry.RegisterSingleton<ICaptureService, CaptureService>();
+      containerRegistry.RegisterSingleton<ICmImageService, ImageProcService.CmImageService>();
+      containerRegistry.RegisterSingleton<IHidService, HidService>();
+      containerRegistry.RegisterSingleton<LanguageInstance>();
+      containerRegistry.RegisterSingleton<LastSettingInstance>();
+      containerRegistry.RegisterSingleton<SettingInstance>();
+      containerRegistry.RegisterSingleton<ToolsInstance>();
+      containerRegistry.RegisterSingleton<VideoInstance>();
+      // No right menu exists; its region shows an empty view.
+      containerRegistry.RegisterForNavigation<VideoModel.Views.EmptyView>("BoothRightMenu");
+      containerRegistry.RegisterDialog<AccountDialog, AccountDialogViewModel>("AccountDialog");
+      containerRegistry.RegisterDialogWindow<CommonDialogWindow>("CommonDialogWindow");
     }
 
     protected override IModuleCatalog CreateModuleCatalog()

@@ -47,10 +47,10 @@ namespace BoothCenter.ViewModels
                 SetProperty(ref thicknessValue, value);
                 // The thickness is truncated toward zero, not rounded, so a slider value of 5.9
                 // sets a pen size of 5 both here and in the published event.
-                _containerProvider.Resolve<ToolsInstance>().SetPenSize(DrawTypeEnum.RectPen, (int)value);
+                _containerProvider.Resolve<ToolsInstance>().SetPenSize(DrawTypeEnum.Rectangle, (int)value);
                 _event.GetEvent<Event.BaseEvent<BaseEntity>>().Publish(new BaseEntity
                 {
-                    Action = ActionEnum.MainAction,
+                    Action = ActionEnum.Event,
                     Message = "Set Pen Size",
                     Entity = new EventEntity()
                     {
@@ -76,10 +76,10 @@ namespace BoothCenter.ViewModels
             get { return selectedBrush; }
             set {
                 SetProperty(ref selectedBrush, value);
-                _containerProvider.Resolve<ToolsInstance>().SetPenColor(DrawTypeEnum.RectPen, SelectedBrush as SolidColorBrush);
+                _containerProvider.Resolve<ToolsInstance>().SetPenColor(DrawTypeEnum.Rectangle, SelectedBrush as SolidColorBrush);
                 _event.GetEvent<Event.BaseEvent<BaseEntity>>().Publish(new BaseEntity
                 {
-                    Action = ActionEnum.MainAction,
+                    Action = ActionEnum.Event,
                     Message = "Set Rect Color",
                     Entity = new EventEntity()
                     {
@@ -123,11 +123,11 @@ namespace BoothCenter.ViewModels
                 _containerProvider.Resolve<ToolsInstance>().SetRectType((RectBorderTypeEnum)Enum.Parse(typeof(RectBorderTypeEnum), value.ToString()));
                 _event.GetEvent<Event.BaseEvent<BaseEntity>>().Publish(new BaseEntity()
                 {
-                    Action = ActionEnum.MainAction,
+                    Action = ActionEnum.Event,
                     Message = "Set Rect Mode",
                     Entity = new EventEntity()
                     {
-                        EventAction = EventEnum.SetDrawMode,
+                        EventAction = EventEnum.SetRectMode,
                         EventModel = new DrawEntity()
                         {
                             Type = SelectedValue
@@ -165,7 +165,7 @@ namespace BoothCenter.ViewModels
         {
             switch (entity.Action)
             {
-                case ActionEnum.LanguageAction:
+                case ActionEnum.Language:
                     LoadLanguage();
                     break;
                 default:

@@ -50,7 +50,7 @@ namespace BoothCenter.ViewModels
                 _containerProvider.Resolve<ToolsInstance>().SetPenSize(DrawTypeEnum.SmoothPen, (int)value);
                 _event.GetEvent<Event.BaseEvent<BaseEntity>>().Publish(new BaseEntity
                 {
-                    Action = ActionEnum.MainAction,
+                    Action = ActionEnum.Event,
                     Message = "Set Pen Size",
                     Entity = new EventEntity()
                     {
@@ -81,7 +81,7 @@ namespace BoothCenter.ViewModels
                 _containerProvider.Resolve<ToolsInstance>().SetPenColor(DrawTypeEnum.SmoothPen, CurrentBrush as SolidColorBrush);
                 _event.GetEvent<Event.BaseEvent<BaseEntity>>().Publish(new BaseEntity
                 {
-                    Action = ActionEnum.MainAction,
+                    Action = ActionEnum.Event,
                     Message = "Set Pen Color",
                     Entity = new EventEntity()
                     {
@@ -111,7 +111,7 @@ namespace BoothCenter.ViewModels
         {
             switch (entity.Action)
             {
-                case ActionEnum.LanguageAction:
+                case ActionEnum.Language:
                     LoadLanguage();
                     break;
                 default:

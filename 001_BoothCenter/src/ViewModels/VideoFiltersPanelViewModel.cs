@@ -102,7 +102,7 @@ namespace BoothCenter.ViewModels
                 new VideoFilterModel()
                 {
                     Name=_language.Read("Key_VideoFilter_Invert"),
-                    VideoFilterType=VideoFilterTypeEnum.Invert
+                    VideoFilterType=VideoFilterTypeEnum.Invel
                 },
                 new VideoFilterModel()
                 {
@@ -112,7 +112,7 @@ namespace BoothCenter.ViewModels
                 new VideoFilterModel()
                 {
                     Name=_language.Read("Key_VideoFilter_InvertBW"),
-                    VideoFilterType=VideoFilterTypeEnum.InvertBW
+                    VideoFilterType=VideoFilterTypeEnum.InvelBW
                 },
                 new VideoFilterModel()
                 {
@@ -144,11 +144,11 @@ namespace BoothCenter.ViewModels
         {
             switch (entity.Action)
             {
-                case ActionEnum.LanguageAction:
+                case ActionEnum.Language:
                     LoadLanguage();
                     break;
                 // A video message whose entity is not a VideoEntity arrives here as null.
-                case ActionEnum.VideoAction:
+                case ActionEnum.Video:
                     ReceiveVideoMsg(entity.Entity as VideoEntity);
                     break;
                 default:
@@ -161,9 +161,8 @@ namespace BoothCenter.ViewModels
             // filter is sent to the video service.
             switch (entity.VideoAction)
             {
-                case VideoEnum.Create:
-                case VideoEnum.Update:
-                case VideoEnum.CreateAndUpdate:
+                case VideoEnum.OpenVideo:
+                case VideoEnum.ChangeVideo:
                     // 默认修改为正常模式
                     CurrentFilter = FiltersCollection.Where(x => x.VideoFilterType == VideoFilterTypeEnum.Normal).First();
                     break;

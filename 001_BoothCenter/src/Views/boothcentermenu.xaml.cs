@@ -1,17 +1,12 @@
 using CommonLib;
-using CommonLib.Common;
-using CommonLib.Model;
-using CommonLib.Setting;
 using Prism.Events;
 using Prism.Ioc;
 using Prism.Services.Dialogs;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using CommonLib.Model.BoothKit;
 using CmCaptureService;
 using System.Drawing.Imaging;
-using CommonLib.Function;
 
 namespace BoothCenter.Views
 {

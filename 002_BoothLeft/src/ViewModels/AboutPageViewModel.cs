@@ -3,7 +3,6 @@ using Prism.Mvvm;
 using Prism.Services.Dialogs;
 using System.Windows;
 using CommonLib.Events.Entities;
-using Common.Services.Events;
 using CommonLib.Events.Enums;
 using Prism.Commands;
 using CommonLib.Languages;
@@ -13,10 +12,6 @@ using System;
 using Prism.Events;
 using Prism.Ioc;
 using Services.Instances;
-using CommonLib.Parameters;
-using PortalLib.Enums;
-using PortalService.Helpers;
-using CommonLib.Events.Entitys;
 using System.Windows.Controls;
 using MT.Entity.License;
 using MT.Common.Helper;
@@ -410,7 +405,7 @@ namespace BoothLeft.ViewModels
                 case ActionEnum.Language:
                     LoadLanguage();
                     break;
-                case ActionEnum.Receive:
+                case ActionEnum.SetCH9323Data:
                     // Direct cast: a Receive message must carry a ReceiveEntity, or this throws.
                     ReceiveEntity receiveEntity = (ReceiveEntity)entity.Entity;
                     if (receiveEntity.ReceiveTypeEnum == CommonLib.Enums.ReceiveTypeEnum.Video)
@@ -491,7 +486,7 @@ namespace BoothLeft.ViewModels
             {
                 case (int)LicenseCodeEnum.ResetLicenseSuccess:
                     //关闭程序
-                    EventAggregatorExtendHelper.PublishEvent(_event, EventEnum.CloseProgram);
+                    EventAggregatorExtendHelper.PublishEvent(_event, EventEnum.CloseApp);
                     Close(win);
                     break;
                

@@ -1,5 +1,5 @@
 using BoothLeft.Entities;
-using BoothLeft.Event;
+using Event;
 using CmCaptureService.Model;
 using CommonLib.Events.Enums;
 using CommonLib.Helpers;
@@ -60,7 +60,7 @@ namespace BoothLeft.ViewModels
         {
             // Sends the value as an int: true becomes 1 and false becomes 0. It also records the
             // value in the last setting so it persists.
-            _event.PublishEvent(EventEnum.AutoHideBarWhenNotUse, new Dictionary<string, object>
+            _event.PublishEvent(EventEnum.AutoHideBar, new Dictionary<string, object>
             {
                 { "value",AutoHideBarWhenNotUse ? 1 : 0}
             });
@@ -100,10 +100,10 @@ namespace BoothLeft.ViewModels
             set
             {
                 SetProperty(ref fileSaveType, value);
-                // The flag is inverted relative to its name: true selects SettingSaveTypeEnum.None
+                // The flag is inverted relative to its name: true selects SettingSaveTypeEnum.AlwaysAsk
                 // and false selects Date. LastSetting stores the raw bool, so LoadSettings and
                 // Default must pass it back through this setter unchanged.
-                _settingInstance.SetSaveType(value ? SettingSaveTypeEnum.None : SettingSaveTypeEnum.Date);
+                _settingInstance.SetSaveType(value ? SettingSaveTypeEnum.AlwaysAsk : SettingSaveTypeEnum.UserSet);
                 _lastSettingInstance.GetLastSetting().SaveType = value;
             }
         }
@@ -116,7 +116,7 @@ namespace BoothLeft.ViewModels
                 SetProperty(ref filePrefixType, value);
                 // True selects the date-time prefix and false the custom prefix. PrefixValue is
                 // still pushed to the service either way.
-                _settingInstance.SetSavePrefixType(value ? SettingSavePrefixTypeEnum.UseDateTimePrefix : SettingSavePrefixTypeEnum.CustomPrefix);
+                _settingInstance.SetSavePrefixType(value ? SettingSavePrefixTypeEnum.YYYY_MM_DD : SettingSavePrefixTypeEnum.UserSet);
                 _lastSettingInstance.GetLastSetting().FormatType = value;
             }
         }
@@ -344,13 +344,13 @@ namespace BoothLeft.ViewModels
             var ret = "Unknow";
             switch (type)
             {
-                case CmCaptureService.Enum.CameraTypeEnum.Usb:
+                case CmCaptureService.Enum.CameraTypeEnum.USB:
                     ret = "USB";
                     break;
                 // These three types are all reported as WIFI.
-                case CmCaptureService.Enum.CameraTypeEnum.GigEr:
-                case CmCaptureService.Enum.CameraTypeEnum.Esdk:
-                case CmCaptureService.Enum.CameraTypeEnum.WifiAp6D:
+                case CmCaptureService.Enum.CameraTypeEnum.RTSP:
+                case CmCaptureService.Enum.CameraTypeEnum.RTMP:
+                case CmCaptureService.Enum.CameraTypeEnum.HTTP:
                     ret = "WIFI";
                     break;
                 default:
@@ -365,21 +365,21 @@ namespace BoothLeft.ViewModels
         {
             switch (entity.Action)
             {
-                case ActionEnum.EventManager:
+                case ActionEnum.Event:
                     {
                         // The entity is cast with as. A payload of another type reaches
                         // ReceiveEventMsg as null and is dereferenced there.
                         ReceiveEventMsg(entity.Entity as CommonLib.Events.Entities.EventEntity);
                         break;
                     }
-                case ActionEnum.LanguageManager:
+                case ActionEnum.Language:
                     {
                         // Reloads every label so the page follows a language switch without being
                         // rebuilt.
                         LoadLanguage();
                         break;
                     }
-                case ActionEnum.VideoManager:
+                case ActionEnum.Video:
                     ReceiveVideoMsg(entity.Entity as CommonLib.Events.Entities.VideoEntity);
                     break;
             }
@@ -393,7 +393,7 @@ namespace BoothLeft.ViewModels
         {
             switch (entity.EventAction)
             {
-                case EventEnum.DefaultLayout:
+                case EventEnum.DefaultSettings:
                     {
                         // A default-layout event also resets these settings to their defaults.
                         Default();
@@ -406,11 +406,11 @@ namespace BoothLeft.ViewModels
         {
             switch (entity.VideoAction)
             {
-                case VideoEnum.DevcieChanged:
+                case VideoEnum.HotDeviceChange:
                     // A general device change triggers a full rebuild of the list.
                     SetDeivecInfo();
                     break;
-                case VideoEnum.DevcieNew:
+                case VideoEnum.DiscoveredDevice:
                     {
                         // A new device is appended without checking for duplicates. A later
                         // DevcieChanged rebuild removes any repeats.

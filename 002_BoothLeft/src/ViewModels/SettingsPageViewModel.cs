@@ -104,7 +104,7 @@ namespace BoothLeft.ViewModels
         {
             // Publishes with no payload; whoever handles the defaults event does the actual reset,
             // this view model changes nothing itself.
-            EventAggregatorExtendHelper.PublishEvent(_event, EventEnum.SettingsPageDefaultsEvent, (Dictionary<string, object>)null);
+            EventAggregatorExtendHelper.PublishEvent(_event, EventEnum.DefaultSettings, (Dictionary<string, object>)null);
         }
 
         private void Drag(Window window)

@@ -396,7 +396,7 @@ namespace BoothLeft.ViewModels
                 // This is published on every assignment, even when the value is unchanged, as 1
                 // for true and 0 for false.
                 var para = new Dictionary<string, Object> { { "value", Convert.ToInt32(IsCanAF) } };
-                _event.PublishEvent(EventEnum.EnableAfPtz, para);
+                _event.PublishEvent(EventEnum.SetAF, para);
             }
         }
         public bool IsCanPTZ
@@ -409,7 +409,7 @@ namespace BoothLeft.ViewModels
                 SetProperty(ref isCanPTZ, value);
                 _containerProvider.Resolve<LastSettingInstance>().GetLastSetting().EnablePTZ = value;
                 var para = new Dictionary<string, Object> { { "value", Convert.ToInt32(IsCanPTZ) } };
-                _event.PublishEvent(EventEnum.EnablePTZTrack, para);
+                _event.PublishEvent(EventEnum.SetPTZ, para);
 
             }
         }
@@ -530,7 +530,7 @@ namespace BoothLeft.ViewModels
                                     model.Account = account;
                                     model.Password = password;
                                     IsOpenVideo = false;
-                                    _event.PublishVideoEvent(VideoEnum.ModifyDevice, DeviceInfos[CurrentDeviceIndex]);
+                                    _event.PublishVideoEvent(VideoEnum.ChangeVideo, DeviceInfos[CurrentDeviceIndex]);
                                 }
                                 else
                                 {
@@ -555,12 +555,12 @@ namespace BoothLeft.ViewModels
                             }, "CommonDialogWindow");
                         }
                         else
-                            _event.PublishVideoEvent(VideoEnum.ModifyDevice, DeviceInfos[CurrentDeviceIndex]);
+                            _event.PublishVideoEvent(VideoEnum.ChangeVideo, DeviceInfos[CurrentDeviceIndex]);
                     }
                     else
                     {
                         IsOpenVideo = false;
-                        _event.PublishVideoEvent(VideoEnum.ModifyDevice, DeviceInfos[CurrentDeviceIndex]);
+                        _event.PublishVideoEvent(VideoEnum.ChangeVideo, DeviceInfos[CurrentDeviceIndex]);
                     }
                 }
                 isChange = false;
@@ -587,7 +587,7 @@ namespace BoothLeft.ViewModels
                 CurrentDevice.CurrentFormat = CurrentFormat;
                 CurrentDevice.DeviceResolution = CurrentFormat.Resolutions;
                 CurrentDevice.CurrentResolution = CurrentFormat.Resolutions[0];
-                _event.PublishVideoEvent(VideoEnum.ModifyDevice, CurrentDevice);
+                _event.PublishVideoEvent(VideoEnum.ChangeVideo, CurrentDevice);
             }
         }
 
@@ -746,7 +746,7 @@ namespace BoothLeft.ViewModels
             {
                 // Defaults go through the same setters as Load, so they are saved and pushed to
                 // the services. The frequency is not written to the device here.
-                case EventEnum.RestoreDefaults:
+                case EventEnum.DefaultSettings:
                     LastSettingInstance lastSetting = _containerProvider.Resolve<LastSettingInstance>();
                     LastSettingEntity last = lastSetting.GetDefulatLastSetting();
                     FrequencyValue = last.FrequencyType;
@@ -777,7 +777,7 @@ namespace BoothLeft.ViewModels
             switch (entity.VideoAction)
             {
 
-                case VideoEnum.DeviceChanged:
+                case VideoEnum.HotDeviceChange:
                     if (para != null)
                     {
                         //清空当前设备
@@ -807,7 +807,7 @@ namespace BoothLeft.ViewModels
                     // Rebuilds every list from the service after adding a device is backed out.
                     Load();
                     break;
-                case VideoEnum.ConnectDevice:
+                case VideoEnum.DiscoveredDevice:
                     // A device is added only when neither its index nor its name is already
                     // listed. A match on either one drops it.
                     var exist = DeviceInfos.Any(x => x.DeviceIndex == para.DeviceIndex);

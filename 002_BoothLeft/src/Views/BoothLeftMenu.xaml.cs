@@ -1,7 +1,3 @@
-using BoothLeft.Event;
-using BoothLeft.ViewModels.PrismEvent;
-using BoothLeft.Windows;
-using CommonLib.Windows;
 using Prism.Events;
 using System.Windows;
 using System.Windows.Controls;

@@ -10,6 +10,7 @@ namespace CommonLib.Enums
         ZoomOut=3,
         Angle=4,
         Freeze=5,
-        StartApp=6
+        StartApp=6,
+        Video=7
     }
 }

@@ -8,6 +8,8 @@ namespace CommonLib.Enums
         Pen,
         Text,
         DashRect,
-        SolidRect
+        SolidRect,
+        Rectangle,
+        Circle
     }
 }

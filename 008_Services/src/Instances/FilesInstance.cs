@@ -1,4 +1,3 @@
-using CommonLib.FolderWatch;
 using System.Collections.Generic;
 using System.IO;
 

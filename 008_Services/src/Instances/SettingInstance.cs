@@ -15,12 +15,12 @@ namespace Services.Instances
         /// </summary>
         private string _currentSavePath = string.Empty;
         private string _currentSavePrefix = string.Empty;
-        private SettingSaveTypeEnum _savePathType = SettingSaveTypeEnum.AutoGenerate;
-        private SettingSavePrefixTypeEnum _settingSavePrefix = SettingSavePrefixTypeEnum.Custom;
+        private SettingSaveTypeEnum _savePathType = SettingSaveTypeEnum.UserSet;
+        private SettingSavePrefixTypeEnum _settingSavePrefix = SettingSavePrefixTypeEnum.UserSet;
         /// <summary>
         /// StartRecord maps this choice to a bit rate: Low 10240, Middle 5120, High 20480.
         /// </summary>
-        private CompressionTypeEnum _compressionType = CompressionTypeEnum.Low;
+        private CompressionTypeEnum _compressionType = CompressionTypeEnum.Low_Compression_Rate;
         private OutputForamtTypeEnum _outputForamtType = OutputForamtTypeEnum.MP4;
         /// <summary>
         /// Only takes effect in StartRecord when an audio device has also been chosen; otherwise

@@ -14,7 +14,7 @@ namespace Services.Instances
     public class ToolsInstance
     {
         private DrawTypeEnum DrawType = DrawTypeEnum.None;
-        private EraserTypeEnum EraserType = EraserTypeEnum.Stroke;
+        private EraserTypeEnum EraserType = EraserTypeEnum.PointEraser;
         private RectBorderTypeEnum RectType = RectBorderTypeEnum.Solid;
         private int EraserSize = 5;
         /// <summary>
@@ -31,10 +31,10 @@ namespace Services.Instances
 
         public ToolsInstance()
         {
-            Pens.Add(DrawTypeEnum.SimplePen, new DrawParameterEntity() { DrawType = DrawTypeEnum.SimplePen, Color = Brushes.Red, Size = 5 });
+            Pens.Add(DrawTypeEnum.SmoothPen, new DrawParameterEntity() { DrawType = DrawTypeEnum.SmoothPen, Color = Brushes.Red, Size = 5 });
             Pens.Add(DrawTypeEnum.HighlighterPen, new DrawParameterEntity() { DrawType = DrawTypeEnum.HighlighterPen, Color = Brushes.Yellow, Size = 15 });
-            Pens.Add(DrawTypeEnum.DistimeType, new DrawParameterEntity() { DrawType = DrawTypeEnum.DistimeType, Color = Brushes.Magenta, Size = 5 });
-            Pens.Add(DrawTypeEnum.Rect, new DrawParameterEntity() { DrawType = DrawTypeEnum.Rect, Color = Brushes.Black, Size = 5 });
+            Pens.Add(DrawTypeEnum.DisappearPen, new DrawParameterEntity() { DrawType = DrawTypeEnum.DisappearPen, Color = Brushes.Magenta, Size = 5 });
+            Pens.Add(DrawTypeEnum.Rectangle, new DrawParameterEntity() { DrawType = DrawTypeEnum.Rectangle, Color = Brushes.Black, Size = 5 });
         }
 
         public DrawTypeEnum GetDrawType()
@@ -81,12 +81,12 @@ namespace Services.Instances
         }
 
         /// <summary>
-        /// EraserTypeEnum.All is ignored so the stored type stays the last single mode chosen; the
+        /// EraserTypeEnum.ClearAll is ignored so the stored type stays the last single mode chosen; the
         /// previous value is kept.
         /// </summary>
         public void SetEraserType(EraserTypeEnum eraserType)
         {
-            if (eraserType != EraserTypeEnum.All)
+            if (eraserType != EraserTypeEnum.ClearAll)
             {
                 this.EraserType = eraserType;
             }

@@ -1,5 +1,6 @@
 using CmCaptureService;
 using CmCaptureService.Enum;
+using DeviceUVCEnum = CmCaptureService.Enum.DeviceUVCEnum;
 using CmCaptureService.Model;
 using CommonLib.Enums;
 using CommonLib.Events.Enums;
@@ -59,9 +60,9 @@ namespace Services.Instances
             LogHelper.LogInfo("Load CmImage");
             _cmImageService.Init(@"CamSDK\CmImage.dll");
             LogHelper.LogInfo("Set Discover Type all");
-            _service.SetDiscoverType(ConnectionTypeEnum.All);
+            _service.SetDiscoverType(ConnectionTypeEnum.ALL);
             LogHelper.LogInfo("Set Software License mode");
-            _service.SetLicenseType(LicenseTypeEnum.Software);
+            _service.SetLicenseType(LicenseTypeEnum.SoftwareLicense);
             _service.OnDeviceChanged += HotDeviceChange;
             _service.OnDeviceDiscovered += DeviceDiscovered;
             int renderMode = 0;
@@ -96,7 +97,7 @@ namespace Services.Instances
                 // Invoke blocks the discovery thread until the UI thread has published the event.
                 Application.Current.Dispatcher.Invoke(() =>
                 {
-                    EventAggregatorExtendHelper.PublishVideoEvent(_event, VideoEnum.DeviceDiscovered, cameraDevice);
+                    EventAggregatorExtendHelper.PublishVideoEvent(_event, VideoEnum.DiscoveredDevice, cameraDevice);
                 });
             }
             else
@@ -108,7 +109,7 @@ namespace Services.Instances
                 else
                 {
                     // Published from the calling thread, unlike the per-device event above.
-                    EventAggregatorExtendHelper.PublishVideoEvent(_event, VideoEnum.DeviceDiscoverFinished, null);
+                    EventAggregatorExtendHelper.PublishVideoEvent(_event, VideoEnum.DiscoveredDeviceOver, null);
                 }
 
             }
@@ -160,7 +161,7 @@ namespace Services.Instances
             }
             Application.Current.Dispatcher.BeginInvoke(() =>
             {
-                EventAggregatorExtendHelper.PublishVideoEvent(_event, VideoEnum.HotDeviceChanged, cameraDevice);
+                EventAggregatorExtendHelper.PublishVideoEvent(_event, VideoEnum.HotDeviceChange, cameraDevice);
             });
         }
 
@@ -197,9 +198,9 @@ namespace Services.Instances
                 case CameraTypeEnum.USB:
                     value = "USB";
                     break;
-                case CameraTypeEnum.WIFI:
-                case CameraTypeEnum.WIFI_UVC:
-                case CameraTypeEnum.HDMI:
+                case CameraTypeEnum.RTSP:
+                case CameraTypeEnum.RTMP:
+                case CameraTypeEnum.HTTP:
                     value = "WIFI";
                     break;
                 default:
@@ -574,13 +575,13 @@ namespace Services.Instances
                 int compression = 10240;
                 switch (_containerProvider.Resolve<SettingInstance>().GetCompression())
                 {
-                    case CompressionTypeEnum.Low:
+                    case CompressionTypeEnum.Low_Compression_Rate:
                         compression = 10240;
                         break;
-                    case CompressionTypeEnum.High:
+                    case CompressionTypeEnum.High_Compression_Rate:
                         compression = 20480;
                         break;
-                    case CompressionTypeEnum.Middle:
+                    case CompressionTypeEnum.Standard_Compression:
                         compression = 5120;
                         break;
                     default:
@@ -672,7 +673,7 @@ namespace Services.Instances
             }
             else
             {
-                return VideoFilterTypeEnum.None;
+                return VideoFilterTypeEnum.Normal;
             }
 
         }

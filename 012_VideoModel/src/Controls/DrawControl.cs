@@ -163,7 +163,7 @@ namespace VideoModel.Controls
         /// <summary>
         /// 橡皮类型
         /// </summary>
-        private EraserTypeEnum eraserType = EraserTypeEnum.Stroke;
+        private EraserTypeEnum eraserType = EraserTypeEnum.PointEraser;
         /// <summary>
         /// 橡皮尺寸
         /// </summary>
@@ -186,7 +186,7 @@ namespace VideoModel.Controls
         /// <summary>
         /// 矩形框类型
         /// </summary>
-        private RectBorderTypeEnum rectType = RectBorderTypeEnum.Normal;
+        private RectBorderTypeEnum rectType = RectBorderTypeEnum.Solid;
         #endregion
         /// <summary>
         /// 绘制类型
@@ -239,10 +239,10 @@ namespace VideoModel.Controls
 
                 switch (type)
                 {
-                    case DrawTypeEnum.Smooth:
+                    case DrawTypeEnum.SmoothPen:
                         //判断画笔类型
-                    case DrawTypeEnum.Highlighter:
-                    case DrawTypeEnum.Disappearing:
+                    case DrawTypeEnum.HighlighterPen:
+                    case DrawTypeEnum.DisappearPen:
                         if (_visualCanvas != null)
                         {
                             StrokeVisual visual = _visualCanvas.Visual as StrokeVisual;
@@ -264,7 +264,7 @@ namespace VideoModel.Controls
                     //橡皮
                     case DrawTypeEnum.Eraser:
                         //按笔画擦除
-                        if (eraserType == EraserTypeEnum.Stroke)
+                        if (eraserType == EraserTypeEnum.PointEraser)
                         {
                             TranslateTransform eraserTranform = eraserControl.RenderTransform as TranslateTransform;
                             // The same centring is used on every move so the icon follows the
@@ -303,11 +303,11 @@ namespace VideoModel.Controls
                 switch (type)
                 {
                     //判断画笔类型
-                    case DrawTypeEnum.Smooth:
-                    case DrawTypeEnum.Highlighter:
+                    case DrawTypeEnum.SmoothPen:
+                    case DrawTypeEnum.HighlighterPen:
                         _visualCanvas = null;
                         break;
-                    case DrawTypeEnum.Disappearing:
+                    case DrawTypeEnum.DisappearPen:
                         VisualCanvas visual = _visualCanvas;
                         // The fade time is read at release, so changing disTime affects only
                         // strokes finished afterwards.
@@ -334,7 +334,7 @@ namespace VideoModel.Controls
                         _polygon = null;
                         break;
                     case DrawTypeEnum.Eraser:
-                        if (eraserType == EraserTypeEnum.Pointer)
+                        if (eraserType == EraserTypeEnum.LassoEraser)
                         {
                             // Lasso-erase removes everything collected during the drag only on
                             // release, then removes the lasso outline itself.
@@ -382,14 +382,14 @@ namespace VideoModel.Controls
                 {
                     //判断画笔类型
                     //新建笔画
-                    case DrawTypeEnum.Smooth:
-                    case DrawTypeEnum.Disappearing:
+                    case DrawTypeEnum.SmoothPen:
+                    case DrawTypeEnum.DisappearPen:
                         _visualCanvas = null;
                         StrokeVisual strokeVisual = new StrokeVisual(GetCurrentTypeDrawingAttributes());
                         _visualCanvas = new VisualCanvas(strokeVisual);
                         Children.Add(_visualCanvas);
                         break;
-                    case DrawTypeEnum.Highlighter:
+                    case DrawTypeEnum.HighlighterPen:
                         // Highlighter opacity is applied to the visual rather than the brush
                         // colour, so overlapping points within one stroke do not darken each
                         // other.
@@ -525,11 +525,11 @@ namespace VideoModel.Controls
             switch (type)
             {
                 //判断画笔类型
-                case DrawTypeEnum.Smooth:
-                case DrawTypeEnum.Highlighter:
-                case DrawTypeEnum.Disappearing:
+                case DrawTypeEnum.SmoothPen:
+                case DrawTypeEnum.HighlighterPen:
+                case DrawTypeEnum.DisappearPen:
                     //处理消失殆尽问题
-                    if (type == DrawTypeEnum.Disappearing)
+                    if (type == DrawTypeEnum.DisappearPen)
                     {
                         int time = (int)disTime;
                         if (VisualCanvasList.TryGetValue(id, out VisualCanvas visual))
@@ -560,7 +560,7 @@ namespace VideoModel.Controls
                     }
                     break;
                 case DrawTypeEnum.Eraser:
-                    if (eraserType == EraserTypeEnum.Pointer)
+                    if (eraserType == EraserTypeEnum.LassoEraser)
                     {
                         Elements.ForEach(item =>
                         {
@@ -611,9 +611,9 @@ namespace VideoModel.Controls
         {
             switch (type)
             {
-                case DrawTypeEnum.Smooth:
-                case DrawTypeEnum.Highlighter:
-                case DrawTypeEnum.Disappearing:
+                case DrawTypeEnum.SmoothPen:
+                case DrawTypeEnum.HighlighterPen:
+                case DrawTypeEnum.DisappearPen:
                     break;
                 //绘制画框
                 case DrawTypeEnum.Rectangle:
@@ -691,15 +691,15 @@ namespace VideoModel.Controls
             {
                 //判断画笔类型
                 //修改透明度属性后无法取笔画集，需重新生成新的笔画
-                case DrawTypeEnum.Smooth:
-                case DrawTypeEnum.Highlighter:
-                case DrawTypeEnum.Disappearing:
+                case DrawTypeEnum.SmoothPen:
+                case DrawTypeEnum.HighlighterPen:
+                case DrawTypeEnum.DisappearPen:
                     // Each stylus id gets its own stroke canvas, which allows several pens to draw
                     // at once. The entry is created on first move and removed on lift.
                     visual = GetStrokeVisual(e.StylusDevice.Id);
                     // Opacity is set again on every move, so an opacity change takes effect on
                     // strokes already in progress.
-                    if (type == DrawTypeEnum.Highlighter)
+                    if (type == DrawTypeEnum.HighlighterPen)
                         visual.Opacity = opacity;
                     var arr = e.GetStylusPoints(this);
                     foreach (var stylusPoint in arr)
@@ -733,7 +733,7 @@ namespace VideoModel.Controls
                             point.X = stylusPoint.X;
                             point.Y = stylusPoint.Y;
                         }
-                        if (eraserType == EraserTypeEnum.Stroke)
+                        if (eraserType == EraserTypeEnum.PointEraser)
                         {
                             TranslateTransform eraserTranform = eraserControl.RenderTransform as TranslateTransform;
                             eraserTranform.X = point.X - eraserSize / 2;
@@ -833,7 +833,7 @@ namespace VideoModel.Controls
         private void DrawRect(PolygonModel polygonModel, Point endPoint)
         {
             //绘制框图
-            DoubleCollection dashArray = rectType == RectBorderTypeEnum.Normal ? new DoubleCollection() : new DoubleCollection { 2 };
+            DoubleCollection dashArray = rectType == RectBorderTypeEnum.Solid ? new DoubleCollection() : new DoubleCollection { 2 };
             Point startPoint = polygonModel.StartPoint;
             polygonModel.Polygon = new Polygon
             {
@@ -885,7 +885,7 @@ namespace VideoModel.Controls
         /// <param name="point"></param>
         private void EraserLassoCreate(Point point)
         {
-            if (eraserType == EraserTypeEnum.Stroke)
+            if (eraserType == EraserTypeEnum.PointEraser)
             {
                 eraserControl.Width = eraserControl.Height = eraserSize;
                 Children.Remove(eraserControl);
@@ -896,7 +896,7 @@ namespace VideoModel.Controls
                 eraserControl.RenderTransform = eraserTranform;
                 eraserControl.Visibility = Visibility.Visible;
             }
-            else if (eraserType == EraserTypeEnum.Pointer)
+            else if (eraserType == EraserTypeEnum.LassoEraser)
             {
                 RemoveLasso();
                 LassoHit(point);
@@ -1104,25 +1104,25 @@ namespace VideoModel.Controls
                                 if (TextStrokes.TryGetValue(lassoStroke, out TextInput tb))
                                 {
                                     //当使用套索擦除工具时，文本控件只作为命中源，不参与擦除工具，不会被移除
-                                    if (eraserType == EraserTypeEnum.Pointer)
+                                    if (eraserType == EraserTypeEnum.LassoEraser)
                                         Elements.Add(tb);
                                     adornerLayer.Add(new LassoAdorner(lassoStroke, StrokeTypeEnum.Text, null));
                                 }
                                 break;
                             case "DashRect":
                             case "Rect":
-                                adornerLayer.Add(new LassoAdorner(lassoStroke, StrokeTypeEnum.Rect, null));
+                                adornerLayer.Add(new LassoAdorner(lassoStroke, StrokeTypeEnum.SolidRect, null));
                                 break;
                         }
                         //将图层添加到可擦除集合
-                        if (eraserType == EraserTypeEnum.Pointer)
+                        if (eraserType == EraserTypeEnum.LassoEraser)
                             Elements.Add(lassoStroke);
                         return;
                     }
                 }
-                adornerLayer.Add(new LassoAdorner(lassoStroke, StrokeTypeEnum.Strokes, null));
+                adornerLayer.Add(new LassoAdorner(lassoStroke, StrokeTypeEnum.Pen, null));
                 //将图层添加到可擦除集合
-                if (eraserType == EraserTypeEnum.Pointer)
+                if (eraserType == EraserTypeEnum.LassoEraser)
                     Elements.Add(lassoStroke);
             }
         }
@@ -1161,8 +1161,8 @@ namespace VideoModel.Controls
             switch (type)
             {
                 //判断画笔类型
-                case DrawTypeEnum.Smooth:
-                case DrawTypeEnum.Highlighter:
+                case DrawTypeEnum.SmoothPen:
+                case DrawTypeEnum.HighlighterPen:
                 case DrawTypeEnum.Rectangle:
                 case DrawTypeEnum.Eraser:
                 case DrawTypeEnum.Text:
@@ -1227,11 +1227,11 @@ namespace VideoModel.Controls
             switch (type)
             {
                 //判断画笔类型
-                case DrawTypeEnum.Smooth:
+                case DrawTypeEnum.SmoothPen:
                     return drawingSmoothAttributes;
-                case DrawTypeEnum.Highlighter:
+                case DrawTypeEnum.HighlighterPen:
                     return drawingHighlgtherAttributes;
-                case DrawTypeEnum.Disappearing:
+                case DrawTypeEnum.DisappearPen:
                     return drawingDisappearAttributes;
                 case DrawTypeEnum.Rectangle:
                     return drawingRectAttributes;
@@ -1328,7 +1328,7 @@ namespace VideoModel.Controls
         public void SetEraserType(EraserTypeEnum type)
         {
             //擦除工具仅作为快捷键使用，不保存结果集
-            if (type == EraserTypeEnum.Clear)
+            if (type == EraserTypeEnum.ClearAll)
             {
                 // Clearing removes all children and all history, so nothing can be undone
                 // afterwards.

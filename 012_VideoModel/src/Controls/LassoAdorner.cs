@@ -52,7 +52,7 @@ namespace VideoModel.Controls
         /// <summary>
         /// 绘制类型
         /// </summary>
-        private StrokeTypeEnum StrokeType = StrokeTypeEnum.Canvas;
+        private StrokeTypeEnum StrokeType = StrokeTypeEnum.Pen;
 
         #endregion
 
@@ -114,7 +114,7 @@ namespace VideoModel.Controls
 
             switch (StrokeType)
             {
-                case StrokeTypeEnum.Canvas:
+                case StrokeTypeEnum.Pen:
                     break;
                 case StrokeTypeEnum.Text:
                     // For Text, Element must be a StrokeTextControl whose RenderTransform is a

@@ -44,7 +44,7 @@ namespace VideoModel.ViewModels
         public double Width { get; set; } = 0;
         public double Height { get; set; } = 0;
 
-        private CurrentAppTypeEnum currentAppType = CurrentAppTypeEnum.CameraApp;
+        private CurrentAppTypeEnum currentAppType = CurrentAppTypeEnum.MainView;
         
         private MaskingEnum currentMode = MaskingEnum.None;
         private bool isFirstLoad = true;
@@ -255,7 +255,7 @@ namespace VideoModel.ViewModels
                         // that gets sized, not on later size changes.
                         if (isFirstLoad)
                         {
-                            EventAggregatorExtendHelper.PublishEvent(_event, EventEnum.Loaded);
+                            EventAggregatorExtendHelper.PublishEvent(_event, EventEnum.FirstLoad);
 
                             //切换缩略图
                             EventAggregatorExtendHelper.PublishVideoEvent(_event, VideoEnum.SortVideos);
@@ -305,7 +305,7 @@ namespace VideoModel.ViewModels
             if (entity.EventAction == EventEnum.OpenSpectrometerControl
                 || entity.EventAction == EventEnum.OpenInstructorApp)
             {
-                this.currentAppType = CurrentAppTypeEnum.CameraApp;
+                this.currentAppType = CurrentAppTypeEnum.MainView;
             }
 
             // Freeze is handled in every app mode, not just camera mode.
@@ -317,11 +317,11 @@ namespace VideoModel.ViewModels
             // Drawing, masking, recording and similar events are ignored while the flashcard or
             // image app is active. FlashCard and OpenImageViewControl leave camera mode until one
             // of the two events above restores it.
-            if (this.currentAppType == CurrentAppTypeEnum.CameraApp)
+            if (this.currentAppType == CurrentAppTypeEnum.MainView)
             {
                 switch (entity.EventAction)
                 {
-                    case EventEnum.SetDrawType:
+                    case EventEnum.SetDraw:
                         //工具条默认开启功能
                         var drawEntity = entity.EventModel as DrawEntity;
                         // The draw type is converted by name, so the incoming Type must have a
@@ -342,15 +342,15 @@ namespace VideoModel.ViewModels
                         var _penOpacity = entity.EventModel as DrawEntity;
                         _birdEyesEx.SetPenOpacity(_penOpacity.DrawOpacity);
                         break;
-                    case EventEnum.SetDistimePenDisTime:
+                    case EventEnum.SetPenDisTime:
                         var _penDistime = entity.EventModel as DrawEntity;
                         _birdEyesEx.SetPenDisTime(_penDistime.DisTime);
                         break;
-                    case EventEnum.SetRectBoderType:
+                    case EventEnum.SetRectMode:
                         var _penRectType = entity.EventModel as DrawEntity;
                         _birdEyesEx.SetRectType((RectBorderTypeEnum)Enum.Parse(typeof(RectBorderTypeEnum), _penRectType.Type.ToString()));
                         break;
-                    case EventEnum.SetEraserType:
+                    case EventEnum.SetEraserMode:
                         var _eraserType = entity.EventModel as DrawEntity;
                         _birdEyesEx.SetEraserType((EraserTypeEnum)Enum.Parse(typeof(EraserTypeEnum), _eraserType.Type.ToString()));
                         break;
@@ -361,10 +361,10 @@ namespace VideoModel.ViewModels
                     case EventEnum.Undo:
                         _birdEyesEx.Undo();//撤销
                         break;
-                    case EventEnum.Masking:
+                    case EventEnum.SetMarkingMode:
                         MaskingMsg(entity.EventModel as MaskingEntity);
                         break;
-                    case EventEnum.PauseVideo:
+                    case EventEnum.SetFreeze:
                         _videoInstance.FreezeVideo(entity.Value);
 
                         break;
@@ -384,7 +384,7 @@ namespace VideoModel.ViewModels
                         _videoInstance.AutoFocus(_videoInstance.GetCurrentInfo().Index);
                         break;
                     
-                    case EventEnum.HasDevice:
+                    case EventEnum.SetNoCameraInfo:
                         // The HasDevice value is inverted: 0 means a device is present. This
                         // matches SetVideoSucess, which publishes 0 on success and 1 on failure.
                         HasDevice = entity.Value == 0 ? true : false;
@@ -415,7 +415,7 @@ namespace VideoModel.ViewModels
         {
             // Adjustments are dropped until Loaded has supplied the control, and also while
             // another app mode is active.
-            if ((_birdEyesEx != null) && this.currentAppType==CurrentAppTypeEnum.CameraApp)
+            if ((_birdEyesEx != null) && this.currentAppType==CurrentAppTypeEnum.MainView)
             {
                 switch (entity.AdjustmentAction)
                 {
@@ -430,21 +430,21 @@ namespace VideoModel.ViewModels
                         this.isFlip = !this.isFlip;
                         _birdEyesEx.SetMirrorOrFlip(false);
                         break;
-                    case AdjustmentEnum.Maximize:
+                    case AdjustmentEnum.FullScale:
                         _birdEyesEx.AdaptiveSize(true);
                         break;
                     case AdjustmentEnum.Minimize:
                         _birdEyesEx.AdaptiveSize(false);
                         break;
-                    case AdjustmentEnum.Angle:
+                    case AdjustmentEnum.SetAngle:
 
                         Angle = entity.Value;
 
                         break;
-                    case AdjustmentEnum.Zoom:
+                    case AdjustmentEnum.SetZoom:
                         _birdEyesEx.SetZoom(entity.Value);
                         break;
-                    case AdjustmentEnum.ReSetAll:
+                    case AdjustmentEnum.DefaultParameter:
                         this.isMirror = false;
                         this.isFlip = false;
                         // The current angle is passed to the control's reset, while the local
@@ -472,10 +472,10 @@ namespace VideoModel.ViewModels
             {
                 // Only stroke tools carry their own color and size. The settings below are pushed
                 // for every tool.
-                case DrawTypeEnum.Pen:
-                case DrawTypeEnum.Fluorescentpen:
-                case DrawTypeEnum.Rect:
-                case DrawTypeEnum.Distimepen:
+                case DrawTypeEnum.SmoothPen:
+                case DrawTypeEnum.HighlighterPen:
+                case DrawTypeEnum.Rectangle:
+                case DrawTypeEnum.DisappearPen:
                     DrawParameterEntity _penEntity = toolsInstance.GetDrawParameter(drawType);
 
                     _birdEyesEx.SetPenColor(_penEntity.Color.Color);
@@ -500,13 +500,13 @@ namespace VideoModel.ViewModels
         /// <param name="entity"></param>
         private void ShotMsg(ShotEntity entity)
         {
-            if (this.currentAppType == CurrentAppTypeEnum.CameraApp)
+            if (this.currentAppType == CurrentAppTypeEnum.MainView)
             {
                 // With no open camera, the shot is abandoned, but CutScreenFinish is still
                 // published so the caller does not wait for it.
                 if (_videoInstance.GetCurrentVideo() == null)
                 {
-                    EventAggregatorExtendHelper.PublishEvent(_event, EventEnum.CutScreenFinish);
+                    EventAggregatorExtendHelper.PublishEvent(_event, EventEnum.IsCanShot);
                     return;
                 }
 
@@ -514,7 +514,7 @@ namespace VideoModel.ViewModels
                 IRegionManager region = _containerProvider.Resolve<IRegionManager>();
                 switch (entity.ShotAction)
                 {
-                    case ShotEnum.Snapshot:
+                    case ShotEnum.Capture:
 
                         if (entity.Seconds > 0)
                         {
@@ -547,7 +547,7 @@ namespace VideoModel.ViewModels
                             control.OnComplate += SnapshotComplate;
                         }
                         break;
-                    case ShotEnum.Cutting:
+                    case ShotEnum.AreaCaptrue:
                         CuttingImage(entity.Element);
                         break;
                 }
@@ -567,7 +567,7 @@ namespace VideoModel.ViewModels
             string path = string.Empty;
             // Without a folder prompt, the name comes from the configured save path and either
             // today's date or the configured prefix.
-            if (settingInstance.GetSavePrefix() == SettingSavePrefixTypeEnum.Date)
+            if (settingInstance.GetSavePrefix() == SettingSavePrefixTypeEnum.YYYY_MM_DD)
             {
                 path = PathHelper.GetNewPhotoName(settingInstance.GetCurrentSavePath(), DateTime.Now.ToString("yyyy-MM-dd"));
             }
@@ -578,14 +578,14 @@ namespace VideoModel.ViewModels
 
             // In Modify mode the user picks the folder. Cancelling ends the shot with
             // CutScreenFinish and saves nothing.
-            if (settingInstance.GetSaveType() == SettingSaveTypeEnum.Modify)
+            if (settingInstance.GetSaveType() == SettingSaveTypeEnum.AlwaysAsk)
             {
                 using (var folder = new System.Windows.Forms.FolderBrowserDialog())
                 {
                     var result = folder.ShowDialog();
                     if (result == System.Windows.Forms.DialogResult.OK)
                     {
-                        if (settingInstance.GetSavePrefix() == SettingSavePrefixTypeEnum.Date)
+                        if (settingInstance.GetSavePrefix() == SettingSavePrefixTypeEnum.YYYY_MM_DD)
                         {
                             path = PathHelper.GetNewPhotoName(folder.SelectedPath, DateTime.Now.ToString("yyyy-MM-dd"));
                         }
@@ -596,7 +596,7 @@ namespace VideoModel.ViewModels
                     }
                     else
                     {
-                        EventAggregatorExtendHelper.PublishEvent(_event, EventEnum.CutScreenFinish);
+                        EventAggregatorExtendHelper.PublishEvent(_event, EventEnum.IsCanShot);
                         return;
                     }
                 }
@@ -622,11 +622,11 @@ namespace VideoModel.ViewModels
                         FileType = 1
                     };
 
-                    EventAggregatorExtendHelper.PublishFileEvent(_event, FileActionEnum.Add, FileTypeEnum.Image, fileEntity);
+                    EventAggregatorExtendHelper.PublishFileEvent(_event, FileActionEnum.Add, FileTypeEnum.Photo, fileEntity);
                 }
 
                 // CutScreenFinish is published only when the capture succeeds.
-                EventAggregatorExtendHelper.PublishEvent(_event, EventEnum.CutScreenFinish);
+                EventAggregatorExtendHelper.PublishEvent(_event, EventEnum.IsCanShot);
             }
         }
 
@@ -638,12 +638,12 @@ namespace VideoModel.ViewModels
         {
             switch (maskingEntity.MaskingAction)
             {
-                case MaskingEnum.MarkingModal:
+                case MaskingEnum.TransparentMasking:
 
                     // Choosing the active mask mode again while it is showing turns it off.
                     // Choosing any other mode shows it and hides the rest, so at most one overlay
                     // is visible.
-                    if (currentMode == MaskingEnum.MarkingModal&& IsShowMarking)
+                    if (currentMode == MaskingEnum.TransparentMasking&& IsShowMarking)
                     {
                         HiddenMarking();
                     }
@@ -656,11 +656,11 @@ namespace VideoModel.ViewModels
                         // Both marking modes use the same overlay, and only MarkingType tells them
                         // apart.
                         MarkingType = true;
-                        currentMode = MaskingEnum.MarkingModal;
+                        currentMode = MaskingEnum.TransparentMasking;
                     }
                     break;
-                case MaskingEnum.MarkingModel:
-                    if (currentMode == MaskingEnum.MarkingModel && IsShowMarking)
+                case MaskingEnum.SolidMasking:
+                    if (currentMode == MaskingEnum.SolidMasking && IsShowMarking)
                     {
                         HiddenMarking();
                     }
@@ -670,11 +670,11 @@ namespace VideoModel.ViewModels
                         IsShowElispMarking = false;
                         IsShowSpotlight = false;
                         MarkingType = false;
-                        currentMode = MaskingEnum.MarkingModel;
+                        currentMode = MaskingEnum.SolidMasking;
                     }
                     break;
-                case MaskingEnum.ElipseModal:
-                    if (currentMode == MaskingEnum.ElipseModal && IsShowElispMarking)
+                case MaskingEnum.EllipseSpotlight:
+                    if (currentMode == MaskingEnum.EllipseSpotlight && IsShowElispMarking)
                     {
                         HiddenMarking();
                     }
@@ -683,11 +683,11 @@ namespace VideoModel.ViewModels
                         IsShowMarking = false;
                         IsShowElispMarking = true;
                         IsShowSpotlight = false;
-                        currentMode = MaskingEnum.ElipseModal;
+                        currentMode = MaskingEnum.EllipseSpotlight;
                     }
                     break;
-                case MaskingEnum.SpotlightModel:
-                    if (currentMode == MaskingEnum.SpotlightModel && IsShowSpotlight)
+                case MaskingEnum.RectangleSpotlight:
+                    if (currentMode == MaskingEnum.RectangleSpotlight && IsShowSpotlight)
                     {
                         HiddenMarking();
                     }
@@ -696,7 +696,7 @@ namespace VideoModel.ViewModels
                         IsShowMarking = false;
                         IsShowElispMarking = false;
                         IsShowSpotlight = true;
-                        currentMode = MaskingEnum.SpotlightModel;
+                        currentMode = MaskingEnum.RectangleSpotlight;
                     }
                     break;
             }
@@ -727,7 +727,7 @@ namespace VideoModel.ViewModels
             bool hasDevice = false;
             switch (entity.VideoAction)
             {
-                case VideoEnum.Open:
+                case VideoEnum.OpenVideo:
                     if (deviceModel != null)
                     {
                         LogHelper.LogInfo($"VideoVM Open Video Index:{deviceModel.DeviceIndex} Name:{deviceModel.DeviceName} {deviceModel.CurrentResolution}");
@@ -767,7 +767,7 @@ namespace VideoModel.ViewModels
                         SetVideoSucess(videoInstance, deviceModel, false, hasDevice);//公用方法
                     }
                     break;
-                case VideoEnum.Changing:
+                case VideoEnum.ChangeVideo:
                     LogHelper.LogInfo($"VideoVM Change Video Index:{deviceModel.DeviceIndex} Name:{deviceModel.DeviceName} {deviceModel.CurrentResolution} Foramt: {deviceModel.CurrentFormat.Format}");
 
                     var oldDeviceName = videoInstance.GetCurrentVideo();
@@ -829,7 +829,7 @@ namespace VideoModel.ViewModels
                     lastSettingEntity.DeviceVid = deviceModel.DeviceVID;
                     SetVideoSucess(videoInstance, deviceModel, true, hasDevice);//公用方法
                     break;
-                case VideoEnum.Close:
+                case VideoEnum.CloseVideo:
                     // The record timer is disposed when a camera closes. Any later StartRecord or
                     // StopRecord on this instance would call Change on a disposed timer.
                     timer.Dispose();
@@ -917,7 +917,7 @@ namespace VideoModel.ViewModels
             var param2 = new Dictionary<string, object>()
             {
                 { "id", deviceModel.Id},
-                { "filetype", FileTypeEnum.IamgeControl},
+                { "filetype", FileTypeEnum.Visualizer},
                 { "deviceindex", deviceModel.DeviceIndex}
             };
             EventAggregatorExtendHelper.PublishAdjustmentEvent(_event, AdjustmentEnum.Loaded, param2);
@@ -933,7 +933,7 @@ namespace VideoModel.ViewModels
             {
                 { "value", result ? 0 : 1 }
             };
-            EventAggregatorExtendHelper.PublishEvent(_event, EventEnum.HasDevice, param3);
+            EventAggregatorExtendHelper.PublishEvent(_event, EventEnum.SetNoCameraInfo, param3);
 
             var param4 = new Dictionary<string, object>()
             {
@@ -954,7 +954,7 @@ namespace VideoModel.ViewModels
                 { "id", Guid.Empty },
                 { "value", angle}
             };
-            EventAggregatorExtendHelper.PublishAdjustmentEvent(_event, AdjustmentEnum.Angle, param);
+            EventAggregatorExtendHelper.PublishAdjustmentEvent(_event, AdjustmentEnum.SetAngle, param);
         }
 
         /// <summary>
@@ -980,14 +980,14 @@ namespace VideoModel.ViewModels
                     string path = string.Empty;
 
                     var settingInstance = _containerProvider.Resolve<SettingInstance>();
-                    if (settingInstance.GetSaveType() == SettingSaveTypeEnum.Modify)
+                    if (settingInstance.GetSaveType() == SettingSaveTypeEnum.AlwaysAsk)
                     {
                         using (var folder = new System.Windows.Forms.FolderBrowserDialog())
                         {
                             var result = folder.ShowDialog();
                             if (result == System.Windows.Forms.DialogResult.OK)
                             {
-                                if (settingInstance.GetSavePrefix() == SettingSavePrefixTypeEnum.Date)
+                                if (settingInstance.GetSavePrefix() == SettingSavePrefixTypeEnum.YYYY_MM_DD)
                                 {
                                     path = PathHelper.GetNewPhotoName(folder.SelectedPath, DateTime.Now.ToString("yyyy-MM-dd"));
                                 }
@@ -998,14 +998,14 @@ namespace VideoModel.ViewModels
                             }
                             else
                             {
-                                EventAggregatorExtendHelper.PublishEvent(_event, EventEnum.CutScreenFinish);
+                                EventAggregatorExtendHelper.PublishEvent(_event, EventEnum.IsCanShot);
                                 return;
                             }
                         }
                     }
                     else
                     {
-                        if (settingInstance.GetSavePrefix() == SettingSavePrefixTypeEnum.Date)
+                        if (settingInstance.GetSavePrefix() == SettingSavePrefixTypeEnum.YYYY_MM_DD)
                         {
                             path = PathHelper.GetNewPhotoName(settingInstance.GetCurrentSavePath(), DateTime.Now.ToString("yyyy-MM-dd"));
                         }
@@ -1023,7 +1023,7 @@ namespace VideoModel.ViewModels
                     videoStance.Capture(_birdEyesEx, path);
                     _birdEyesEx.IsShow = _isShow;
 
-                    EventAggregatorExtendHelper.PublishEvent(_event, EventEnum.CutScreenFinish);
+                    EventAggregatorExtendHelper.PublishEvent(_event, EventEnum.IsCanShot);
 
                     FileEntity fileEntity = new FileEntity()
                     {
@@ -1033,7 +1033,7 @@ namespace VideoModel.ViewModels
                         IsSelected = false,
                         FileType = 1
                     };
-                    EventAggregatorExtendHelper.PublishFileEvent(_event, FileActionEnum.Add, FileTypeEnum.Image, fileEntity);
+                    EventAggregatorExtendHelper.PublishFileEvent(_event, FileActionEnum.Add, FileTypeEnum.Photo, fileEntity);
                 }
                 catch (Exception ex)
                 {
@@ -1085,7 +1085,7 @@ namespace VideoModel.ViewModels
                 string path = string.Empty;
 
                 var settingInstance = _containerProvider.Resolve<SettingInstance>();
-                if (settingInstance.GetSaveType() == SettingSaveTypeEnum.Modify)
+                if (settingInstance.GetSaveType() == SettingSaveTypeEnum.AlwaysAsk)
                 {
                     using (var folder = new System.Windows.Forms.FolderBrowserDialog())
                     {
@@ -1093,7 +1093,7 @@ namespace VideoModel.ViewModels
                         if (result == System.Windows.Forms.DialogResult.OK)
                         {
 
-                            if (settingInstance.GetSavePrefix() == SettingSavePrefixTypeEnum.Date)
+                            if (settingInstance.GetSavePrefix() == SettingSavePrefixTypeEnum.YYYY_MM_DD)
                             {
                                 path = PathHelper.GetNewPhotoName(folder.SelectedPath, DateTime.Now.ToString("yyyy-MM-dd"));
                             }
@@ -1104,14 +1104,14 @@ namespace VideoModel.ViewModels
                         }
                         else
                         {
-                            EventAggregatorExtendHelper.PublishEvent(_event, EventEnum.CutScreenFinish);
+                            EventAggregatorExtendHelper.PublishEvent(_event, EventEnum.IsCanShot);
                             return;
                         }
                     }
                 }
                 else
                 {
-                    if (settingInstance.GetSavePrefix() == SettingSavePrefixTypeEnum.Date)
+                    if (settingInstance.GetSavePrefix() == SettingSavePrefixTypeEnum.YYYY_MM_DD)
                     {
                         path = PathHelper.GetNewPhotoName(settingInstance.GetCurrentSavePath(), DateTime.Now.ToString("yyyy-MM-dd"));
                     }
@@ -1182,7 +1182,7 @@ namespace VideoModel.ViewModels
                         IsSelected = false,
                         FileType = 1
                     };
-                    EventAggregatorExtendHelper.PublishFileEvent(_event, FileActionEnum.Add, FileTypeEnum.Image, fileEntity);
+                    EventAggregatorExtendHelper.PublishFileEvent(_event, FileActionEnum.Add, FileTypeEnum.Photo, fileEntity);
                 }
             }
         }
@@ -1199,7 +1199,7 @@ namespace VideoModel.ViewModels
                 { "id",_containerProvider.Resolve<VideoInstance>().GetCurrentInfo().Id },
                 { "value",scale}
             };
-            EventAggregatorExtendHelper.PublishAdjustmentEvent(_event, AdjustmentEnum.Scale, param2);
+            EventAggregatorExtendHelper.PublishAdjustmentEvent(_event, AdjustmentEnum.SynchronizeScaleValue, param2);
         }
 
         /// <summary>
@@ -1223,7 +1223,7 @@ namespace VideoModel.ViewModels
             // normally rounds to 3, and RecordStart is published once per recording.
             if (Convert.ToInt32(((Stopwatch)state).Elapsed.TotalSeconds) == 3)
             {
-                EventAggregatorExtendHelper.PublishEvent(_event, EventEnum.RecordStart);
+                EventAggregatorExtendHelper.PublishEvent(_event, EventEnum.CanStopRecord);
             }
         }
 
@@ -1234,7 +1234,7 @@ namespace VideoModel.ViewModels
         {
             string path = string.Empty;
             var settingInstance = _containerProvider.Resolve<SettingInstance>();
-            if (settingInstance.GetSaveType() == SettingSaveTypeEnum.Modify)
+            if (settingInstance.GetSaveType() == SettingSaveTypeEnum.AlwaysAsk)
             {
                 using (var folder = new System.Windows.Forms.FolderBrowserDialog())
                 {
@@ -1245,7 +1245,7 @@ namespace VideoModel.ViewModels
                     }
                     else
                     {
-                        EventAggregatorExtendHelper.PublishEvent(_event, EventEnum.RecordFailed);
+                        EventAggregatorExtendHelper.PublishEvent(_event, EventEnum.RestoreRecord);
                         return;
                     }
                 }
@@ -1259,7 +1259,7 @@ namespace VideoModel.ViewModels
             // This branch tests the prefix enum value Modify, while the photo paths elsewhere test
             // Date. Either way the name starts with "Video", for example Video_2024-01-31 or
             // Video_<custom prefix>.
-            if (_settingInstance.GetSavePrefix() == SettingSavePrefixTypeEnum.Modify)
+            if (_settingInstance.GetSavePrefix() == SettingSavePrefixTypeEnum.UserSet)
             {
                 prefix = prefix + "_" + _settingInstance.GetCurrentSavePrefix();
             }
@@ -1290,7 +1290,7 @@ namespace VideoModel.ViewModels
             }
             else
             {
-                EventAggregatorExtendHelper.PublishEvent(_event, EventEnum.RecordFailed);
+                EventAggregatorExtendHelper.PublishEvent(_event, EventEnum.RestoreRecord);
             }
         }
 

@@ -1,4 +1,3 @@
-using CmCaptureService.Entity;
 using CmCaptureService.Enum;
 using CmCaptureService.Model;
 using Event;
@@ -149,7 +148,7 @@ namespace Shell.ViewModels
       cameraModels.ForEach(item =>
       {
         // Normal and TH cameras are left out; every other camera type is listed.
-        if (item.CameraType != CameraTypeEnum.Normal && item.CameraType != CameraTypeEnum.TH)
+        if (item.CameraType != CameraTypeEnum.USB && item.CameraType != CameraTypeEnum.Unknown)
         {
           Devices.Add(new DeviceEntity { Id = item.Id, PID = item.DevicePID, VID = item.DeviceVID, Index = item.DeviceIndex, Name = item.DeviceName, IP = item.IP });
         }
@@ -188,7 +187,7 @@ namespace Shell.ViewModels
                 deviceModel.Password = password;
                 _event.GetEvent<BaseEvent<BaseEntity>>().Publish(new BaseEntity
                 {
-                  Action = ActionEnum.VideoAction,
+                  Action = ActionEnum.Video,
                   Message = "Open Video",
                   Entity = new VideoEntity
                   {
@@ -205,7 +204,7 @@ namespace Shell.ViewModels
           {
             _event.GetEvent<BaseEvent<BaseEntity>>().Publish(new BaseEntity
             {
-              Action = ActionEnum.VideoAction,
+              Action = ActionEnum.Video,
               Message = "Open Video",
               Entity = new VideoEntity
               {
@@ -242,10 +241,10 @@ namespace Shell.ViewModels
     {
       switch (obj.Action)
       {
-        case ActionEnum.VideoAction:
+        case ActionEnum.Video:
           ReceiveVideoMsg(obj.Entity as VideoEntity);
           break;
-        case ActionEnum.LanguageAction:
+        case ActionEnum.Language:
           LoadLanguage();
           break;
       }
@@ -254,15 +253,15 @@ namespace Shell.ViewModels
     {
       switch (videoEntity.VideoAction)
       {
-        case VideoEnum.RefreshVideo:
+        case VideoEnum.HotDeviceChange:
           // RefreshVideo rebuilds the whole list from the video collection.
           LogHelper.LogInfo("DevicelistView Get Devices list");
           this.GetDeviceList();
           break;
-        case VideoEnum.LoadVideo:
+        case VideoEnum.DiscoveredDevice:
           var deviceModel = videoEntity.DeviceModel as CameraDeviceModel;
           // Uses the same camera-type filter as GetDeviceList.
-          if (deviceModel.CameraType != CameraTypeEnum.Normal && deviceModel.CameraType != CameraTypeEnum.TH)
+          if (deviceModel.CameraType != CameraTypeEnum.USB && deviceModel.CameraType != CameraTypeEnum.Unknown)
           {
             // A device already listed under the same index or the same name is skipped, so
             // announcing it again adds no duplicate.

@@ -87,7 +87,7 @@ namespace Shell.ViewModels
     {
       switch (entity.Action)
       {
-        case ActionEnum.LanguageAction:
+        case ActionEnum.Language:
           LoadLanguage();
           break;
         default:
@@ -107,11 +107,11 @@ namespace Shell.ViewModels
       // handle.
       _event.GetEvent<BaseEvent<BaseEntity>>().Publish(new BaseEntity
       {
-        Action = ActionEnum.PaintAction,
+        Action = ActionEnum.Event,
         Message = "Disable Gestrue Reference Page",
         Entity = new EventEntity
         {
-          EventAction = EventEnum.ClosePage
+          EventAction = EventEnum.DisableGestrueReferencePage
         }
       });
     }

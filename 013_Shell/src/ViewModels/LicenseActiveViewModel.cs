@@ -5,6 +5,8 @@ using CommonLib.Helpers;
 using CommonLib.Languages;
 using Event;
 using MToolkit.Log;
+using MT.Common.Helper;
+using MT.Entity.License;
 using Prism.Commands;
 using Prism.Events;
 using Prism.Ioc;
@@ -446,11 +448,11 @@ namespace Shell.ViewModels
             ConfigurationHelper.Save();
             _event.GetEvent<BaseEvent<BaseEntity>>().Publish(new BaseEntity()
             {
-                Action = ActionEnum.State,
+                Action = ActionEnum.Event,
                 Message = "Has License",
                 Entity = new EventEntity()
                 {
-                    EventAction = CommonLib.Events.Enums.EventEnum.LicenseActiveSucess
+                    EventAction = CommonLib.Events.Enums.EventEnum.HasLicense
                 }
             });
         }
@@ -498,7 +500,7 @@ namespace Shell.ViewModels
         {
             _event.GetEvent<BaseEvent<BaseEntity>>().Publish(new BaseEntity()
             {
-                Action = ActionEnum.State,  //执行前台Action
+                Action = ActionEnum.Event,  //执行前台Action
                 Message = "Close App",
                 Entity = new EventEntity()
                 {
@@ -531,7 +533,7 @@ namespace Shell.ViewModels
                     // success message shown earlier is replaced by the prompt text.
                     LoadLanguage();
                     break;
-                case ActionEnum.State:
+                case ActionEnum.Event:
                     // Only State messages carry an EventEntity; any other payload type reaches
                     // ReceiveEventMsg as null.
                     ReceiveEventMsg(entity.Entity as EventEntity);
@@ -551,7 +553,7 @@ namespace Shell.ViewModels
             {
                 // Only a failed-licence event is handled; it clears the cached key and the success
                 // and error flags so the page starts over. Other events are ignored.
-                case CommonLib.Events.Enums.EventEnum.LicenseActiveUnSucess:
+                case CommonLib.Events.Enums.EventEnum.NoLicense:
                     #region 页面重置
                     cacheCode = string.Empty;
                     IsActiveSucess = false;

@@ -49,6 +49,8 @@ namespace CommonLib.Events.Enums
         /// <summary>
         /// 設定預設參數
         /// </summary>
-        DefaultParameter
+        DefaultParameter,
+        Minimize,
+        Loaded
     }
 }

@@ -16,6 +16,8 @@ namespace CommonLib.Events.Enums
         /// <summary>
         /// 比對
         /// </summary>
-        ComparisonView
+        ComparisonView,
+        ImageApp,
+        FlashcardApp
     }
 }

@@ -65,5 +65,20 @@ namespace CommonLib.Events.Enums
         HideBar,
         AutoHideBar,
         AdjustmentMenuIsOpen,
+        ReverseSideMenu,
+        DisableEnableBtn,
+        EnterPapersDesign,
+        EnterMainPage,
+        OpenFileCtrlState,
+        OpenSpectrometerControl,
+        OpenInstructorApp,
+        FreezeScreen,
+        FlashCard,
+        OpenImageViewControl,
+        RemoveLasso,
+        DeviceModel,
+        CloseImageEvent,
+        HideCameraFindEvent,
+        SaveLanguageEvent
     }
 }

@@ -12,6 +12,9 @@ namespace CommonLib.Events.Enums
         HotDeviceChange,
         DiscoveredDevice,
         DiscoveredDeviceOver,
-        VideoOpenEnd
+        VideoOpenEnd,
+        SortVideos,
+        RebackAddDevice,
+        GetDeviceSetting
     }
 }

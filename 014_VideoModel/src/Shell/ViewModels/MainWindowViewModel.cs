@@ -7,6 +7,7 @@ using CommonLib.Helpers;
 using CommonLib.Languages;
 using HIDToolkit;
 using MToolkit.Log;
+using MT.Common.Helper;
 using Newtonsoft.Json;
 using Prism.Commands;
 using Prism.Events;
@@ -18,7 +19,6 @@ using Services;
 using Services.Entity;
 using Services.Instances;
 using Shell.Views;
-using Shell.Views.CustomControls;
 using Shell.Views.Events;
 using System;
 using System.Collections.Generic;
@@ -298,7 +298,7 @@ namespace Shell.ViewModels
                     leftStoryboard?.Begin();
                     rightStoryboard?.Begin();
                     centerBarStoryboard?.Begin();
-                    EventAggregatorExtendHelper.PublishEvent(_event, EventEnum.HiddenMenuEvent, new Dictionary<string, object>
+                    EventAggregatorExtendHelper.PublishEvent(_event, EventEnum.HideBar, new Dictionary<string, object>
                     {
                         { nameof(VideoAssistantMenuEvent.value), 0 }
                     });
@@ -350,7 +350,7 @@ namespace Shell.ViewModels
                     leftStoryboard?.Begin();
                     rightStoryboard?.Begin();
                     centerBarStoryboard?.Begin();
-                    EventAggregatorExtendHelper.PublishEvent(_event, EventEnum.HiddenMenuEvent, new Dictionary<string, object> {
+                    EventAggregatorExtendHelper.PublishEvent(_event, EventEnum.HideBar, new Dictionary<string, object> {
                         { nameof(VideoAssistantMenuEvent.value), 1 }
                     });
                 });
@@ -391,10 +391,10 @@ namespace Shell.ViewModels
         {
             switch (entity.Action)
             {
-                case ActionEnum.VideoEvent:
+                case ActionEnum.Video:
                     ReceiveVideoMsg(entity.Entity as VideoEntity);
                     break;
-                case ActionEnum.AppEvent:
+                case ActionEnum.Event:
                     ReceiveEventMsg(entity.Entity as EventEntity);
                     break;
             }
@@ -404,13 +404,13 @@ namespace Shell.ViewModels
         {
             switch (entity.EventAction)
             {
-                case EventEnum.MinimizeAppEvent:
+                case EventEnum.MinimizeApp:
                     Minimize();
                     break;
-                case EventEnum.CloseAppEvent:
+                case EventEnum.CloseApp:
                     Close();
                     break;
-                case EventEnum.SetMenuEvent:
+                case EventEnum.AutoHideBar:
                     int value = entity.Value;
                     if (value == 1)
                     {
@@ -422,7 +422,7 @@ namespace Shell.ViewModels
                         ShowToolbars();
                     }
                     break;
-                case EventEnum.SetMenuAlignmentEvent:
+                case EventEnum.ReverseSideMenu:
                     if (LeftGridAlignment == HorizontalAlignment.Left)
                     {
                         LeftGridColumn = 2;
@@ -438,28 +438,28 @@ namespace Shell.ViewModels
                         RightGridAlignment = HorizontalAlignment.Right;
                     }
                     break;
-                case EventEnum.SelectionFileEvent:
-                    currentType = CurrentAppTypeEnum.File;
+                case EventEnum.OpenImageViewControl:
+                    currentType = CurrentAppTypeEnum.ImageApp;
                     break;
-                case EventEnum.SelectFileChooseEvent:
+                case EventEnum.ChoseFile:
                     if ((entity.EventModel as FileEntity).IsSelected)
                     {
-                        currentType = CurrentAppTypeEnum.VideoFile;
+                        currentType = CurrentAppTypeEnum.SingleShowView;
                     }
                     break;
-                case EventEnum.CloseFileEvent:
+                case EventEnum.CloseFile:
                 case EventEnum.CloseImageEvent:
-                    currentType = CurrentAppTypeEnum.Camera;
+                    currentType = CurrentAppTypeEnum.MainView;
                     break;
-                case EventEnum.ShowActivationEvent:
+                case EventEnum.HasLicense:
                     IsShowActivation = false;
                     SetMainVideoModel();
                     break;
-                case EventEnum.InactivationActivationEvent:
+                case EventEnum.NoLicense:
                     PublishCameraInfo(1);
                     IsShowActivation = true;
                     break;
-                case EventEnum.HideGestrueEvent:
+                case EventEnum.DisableGestrueReferencePage:
                     IsEnableGestrueReference = false;
                     break;
                 case EventEnum.HideCameraFindEvent:
@@ -474,16 +474,16 @@ namespace Shell.ViewModels
         {
             switch (currentType)
             {
-                case CurrentAppTypeEnum.VideoFile:
-                    EventAggregatorExtendHelper.PublishEvent(_event, EventEnum.CloseFileEvent);
+                case CurrentAppTypeEnum.SingleShowView:
+                    EventAggregatorExtendHelper.PublishEvent(_event, EventEnum.CloseFile);
                     break;
-                case CurrentAppTypeEnum.File:
+                case CurrentAppTypeEnum.ImageApp:
                     EventAggregatorExtendHelper.PublishEvent(_event, EventEnum.CloseImageEvent);
                     break;
             }
             switch (entity.VideoAction)
             {
-                case VideoEnum.FindDevice:
+                case VideoEnum.HotDeviceChange:
                     CameraDeviceModel model = entity.DeviceModel as CameraDeviceModel;
                     if (!IsShowActivation && (this.deviceList == null || !deviceList.IsActive))
                     {
@@ -500,7 +500,7 @@ namespace Shell.ViewModels
                                 {
                                     { "eventmodel", model }
                                 });
-                                EventAggregatorExtendHelper.PublishVideoEvent(_event, VideoEnum.PublishVideo, model);
+                                EventAggregatorExtendHelper.PublishVideoEvent(_event, VideoEnum.ChangeVideo, model);
                                 PublishCameraInfo(0);
                             }
                         }
@@ -508,7 +508,7 @@ namespace Shell.ViewModels
                         OpenTouchPanel();
                     }
                     break;
-                case VideoEnum.UpDate:
+                case VideoEnum.DiscoveredDeviceOver:
                     SetMainVideoModel();
                     Task.Run(() => Update());
                     break;
@@ -675,7 +675,7 @@ namespace Shell.ViewModels
                                     parameters.Add("account", model.Account);
                                     parameters.Add("password", model.Password);
 
-                                    _dialogService.ShowDialog(nameof(AccountDialog), parameters, r =>
+                                    _dialogService.ShowDialog("AccountDialog", parameters, r =>
                                     {
                                         if (r.Result == ButtonResult.OK)
                                         {
@@ -693,7 +693,7 @@ namespace Shell.ViewModels
                             {
                                 { "eventmodel", model }
                             });
-                            EventAggregatorExtendHelper.PublishVideoEvent(_event, VideoEnum.SelectSingle, model);
+                            EventAggregatorExtendHelper.PublishVideoEvent(_event, VideoEnum.OpenVideo, model);
                         }
 
                         PublishCameraInfo(0);
@@ -725,7 +725,7 @@ namespace Shell.ViewModels
         {
             LogHelper.LogInfo($"Set Show Camera Info :{isShow.ToString()}");
             var maps = new Dictionary<string, object> { { nameof(HintInfoEvent.value), isShow } };
-            EventAggregatorExtendHelper.PublishEvent(_event, EventEnum.HintInfoEvent, maps);
+            EventAggregatorExtendHelper.PublishEvent(_event, EventEnum.SetNoCameraInfo, maps);
         }
         /// <summary>
         /// 打开触摸设置
@@ -814,14 +814,14 @@ namespace Shell.ViewModels
             {
                 _event.GetEvent<Event.BaseEvent<BaseEntity>>().Publish(new BaseEntity
                 {
-                    Action = ActionEnum.ReceiveEvent,
+                    Action = ActionEnum.SetCH9323Data,
                     Message = "Set CH9323 Data",
                     Entity = new ReceiveEntity { ReceiveTypeEnum = type }
                 });
             }));
             Application.Current.Dispatcher.Invoke(new Action(() =>
             {
-                if (type == ReceiveTypeEnum.FullScreenControl)
+                if (type == ReceiveTypeEnum.StartApp)
                 {
                     WindowState windowState = Application.Current.MainWindow.WindowState;
                     if (windowState == WindowState.Maximized)
@@ -849,7 +849,7 @@ namespace Shell.ViewModels
             if (lstate == 1)
             {
                 //发送指令
-                SendHidData(ReceiveTypeEnum.FullScreenControl);
+                SendHidData(ReceiveTypeEnum.StartApp);
             }
         }
     }

@@ -1,0 +1,9 @@
+using CommonLib.Events.Enums;
+
+namespace CommonLib.Events.Entities
+{
+    public class MaskingEntity
+    {
+        public MaskingEnum MaskingAction { get; set; }
+    }
+}

@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+using CommonLib.Classes;
+using Xunit;
+
+namespace Booth.Tests
+{
+    /// <summary>
+    /// DrawControl keeps its undo history in a RverseLinkList: the newest drawing is the head,
+    /// and undo deletes the head.
+    /// </summary>
+    public class UndoStackTests
+    {
+        [Fact]
+        public void UndoTakesTheNewestDrawingFirst()
+        {
+            var list = new RverseLinkList<string>();
+            list.Add(new[] { "line", "rectangle", "text" });
+            Assert.Equal("text", list.Head.Key);
+
+            list.Delete(list.Head);
+            Assert.Equal("rectangle", list.Head.Key);
+            Assert.Equal(2, list.Count());
+
+            list.Clear();
+            Assert.Null(list.Head);
+            Assert.Equal(0, list.Count());
+        }
+    }
+}
