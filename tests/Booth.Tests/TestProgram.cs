@@ -1,0 +1,57 @@
+using System;
+using System.IO;
+using CmCaptureService;
+using CommonLib.Languages;
+using HIDToolkit;
+using Prism.Events;
+using Prism.Ioc;
+using Services.Instances;
+
+namespace Booth.Tests
+{
+    /// <summary>
+    /// The program's container as App.RegisterTypes fills it, on the Prism stand-in. The
+    /// working directory holds the shipped Languages folder, where LanguageInstance looks for it.
+    /// </summary>
+    internal static class TestProgram
+    {
+        private static readonly object sync = new object();
+        private static bool ready;
+
+        public static UnityContainerExtension Container()
+        {
+            lock (sync)
+            {
+                if (!ready)
+                {
+                    var dir = Path.Combine(Path.GetTempPath(), "booth-tests-" + Guid.NewGuid().ToString("N"));
+                    var languages = Path.Combine(dir, "Languages\\");
+                    Directory.CreateDirectory(languages);
+                    foreach (var file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Languages")))
+                        File.Copy(file, Path.Combine(languages, Path.GetFileName(file)));
+                    Environment.CurrentDirectory = dir;
+                    ready = true;
+                }
+            }
+            var container = new UnityContainerExtension();
+            container.RegisterInstance(typeof(IContainerProvider), container);
+            container.RegisterInstance(typeof(IEventAggregator), new EventAggregator());
+            container.RegisterSingleton<ICaptureService, CaptureService>();
+            container.RegisterSingleton<ImageProcService.ICmImageService, ImageProcService.CmImageService>();
+            container.RegisterSingleton<IHidService, HidService>();
+            container.RegisterSingleton<LanguageInstance>();
+            container.RegisterSingleton<LastSettingInstance>();
+            container.RegisterSingleton<SettingInstance>();
+            container.RegisterSingleton<ToolsInstance>();
+            container.RegisterSingleton<VideoInstance>();
+            return container;
+        }
+
+        public static string TempFolder()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "booth-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+    }
+}
