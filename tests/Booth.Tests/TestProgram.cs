@@ -11,7 +11,8 @@ namespace Booth.Tests
 {
     /// <summary>
     /// The program's container as App.RegisterTypes fills it, on the Prism stand-in. The
-    /// working directory holds the shipped Languages folder, where LanguageInstance looks for it.
+    /// working directory holds the shipped Languages folder, where LanguageInstance looks for it,
+    /// and a small second language (fr-fr) made here.
     /// </summary>
     internal static class TestProgram
     {
@@ -29,6 +30,9 @@ namespace Booth.Tests
                     Directory.CreateDirectory(languages);
                     foreach (var file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Languages")))
                         File.Copy(file, Path.Combine(languages, Path.GetFileName(file)));
+                    File.WriteAllText(Path.Combine(languages, "fr-fr.xml"),
+                        "<BookList Key=\"fr-fr\" Name=\"Français\"><Display Key=\"Common_Ok\" Value=\"D'accord\" />" +
+                        "<Display Key=\"Key_VideoFilter_Normal\" Value=\"Normale\" /></BookList>");
                     Environment.CurrentDirectory = dir;
                     ready = true;
                 }

@@ -1,0 +1,67 @@
+using System.Collections.Generic;
+using System.IO;
+using CommonLib.Events.Entities;
+using CommonLib.Events.Enums;
+using CommonLib.Helpers;
+using CommonLib.Languages;
+using Prism.Events;
+using Prism.Ioc;
+using Services.Instances;
+using Xunit;
+
+namespace Booth.Tests
+{
+    public class LanguageAndSettingsTests
+    {
+        [Fact]
+        public void ShippedLanguageIsReadAndAChangeIsPublishedOnce()
+        {
+            var container = TestProgram.Container();
+            var changes = new List<BaseEntity>();
+            container.Resolve<IEventAggregator>().GetEvent<Event.BaseEvent<BaseEntity>>().Subscribe(changes.Add);
+            var language = container.Resolve<LanguageInstance>();
+
+            language.ChangeCurrentLanguage("en-us");
+            Assert.Equal("OK", language.Read("Common_Ok"));
+            Assert.Equal("", language.Read("No_Such_Key"));
+
+            language.ChangeCurrentLanguage("fr-fr");
+            Assert.Equal("D'accord", language.Read("Common_Ok"));
+            Assert.Equal(new[] { ActionEnum.Language, ActionEnum.Language }, changes.ConvertAll(c => c.Action));
+
+            // The same language again, or an unknown one, publishes nothing.
+            language.ChangeCurrentLanguage("fr-fr");
+            language.ChangeCurrentLanguage("xx-xx");
+            Assert.Equal(2, changes.Count);
+        }
+
+        [Fact]
+        public void LastSettingsSavedOnExitAreLoadedAtTheNextStart()
+        {
+            var saved = new LastSettingInstance();
+            var setting = saved.GetLastSetting();
+            setting.Language = "fr-fr";
+            setting.AutoHideBar = true;
+            setting.Resolution = "1280x720";
+            saved.SaveLastSetting(setting);
+            try
+            {
+                var loaded = new LastSettingInstance().GetLastSetting();
+                Assert.Equal("fr-fr", loaded.Language);
+                Assert.True(loaded.AutoHideBar);
+                Assert.Equal("1280x720", loaded.Resolution);
+            }
+            finally
+            {
+                File.Delete(System.AppDomain.CurrentDomain.BaseDirectory + @"\Configuration\lastsetting.xml");
+            }
+        }
+
+        [Fact]
+        public void MissingConfigurationKeyReadsAsEmpty()
+        {
+            // The video screen lower-cases this value at once when a camera opens.
+            Assert.Equal("", ConfigurationHelper.Read("HasTouchPanelVisualizer"));
+        }
+    }
+}
