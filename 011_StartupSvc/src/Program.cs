@@ -76,6 +76,8 @@ namespace StartupSvc
                     if (CheckIsTouchPanel(dbccName))
                     {
                         WriteLog($"{DateTime.Now.ToString("hh:mm:ss")}\t Event - Device Connected device Path: {dbccName}");
+                        // The device list is read again, so a panel plugged in after start is found.
+                        _hidService.InitHidDevices();
                         if (_hidService.OpenHidDevice(dbccName))
                         {
                             _hidService.StartReadThread(dbccName, _receiveData);
