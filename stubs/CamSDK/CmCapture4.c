@@ -124,7 +124,10 @@ int camGetResolution(int i, int f, int r, int *w, int *h) { if (r < 0 || r > 2) 
 int camSetResolution(int i, int w, int h) { if (!valid(i)) return -1; devs[i].width = w; devs[i].height = h; return 0; }
 void camRegCallBackDiscoverDevice(discover_cb cb) { on_discover = cb; }
 int camRegCallBackDeviceChange(change_cb cb) { on_change = cb; return 0; }
-int camSetAuthentication(int i, const char *user, const char *password) { return 0; }
+/* Network-camera login: user "admin" with the password CMCAP_STUB_PASSWORD (default 9999). */
+int camSetAuthentication(int i, const char *user, const char *password) {
+    return valid(i) && user && password && !strcmp(user, "admin") && !strcmp(password, env("CMCAP_STUB_PASSWORD", "9999")) ? 0 : -1;
+}
 
 int camOpenDev(int i, int format, int w, int h) {
     if (!valid(i) || devs[i].open) return -1;

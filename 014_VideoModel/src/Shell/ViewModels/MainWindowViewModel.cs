@@ -139,6 +139,7 @@ namespace Shell.ViewModels
             _dialogService = dialogService;
             _videoInstance = containerProvider.Resolve<VideoInstance>();
             LoadedCommand = new DelegateCommand(Loaded);
+            CloseCommand = new DelegateCommand(Close);
             ShowToolbarsCommand = new DelegateCommand(ShowToolbars);
             Title = ConfigurationHelper.Read("SoftWareName");
             _event.GetEvent<Event.BaseEvent<BaseEntity>>().Subscribe(ReceiveMsg, ThreadOption.UIThread);
