@@ -330,6 +330,8 @@ namespace VideoModel.Controls
 
                         //用包围线绘制矩形
                         rectVisual.DrawRect(_polygon.Polygon.RenderedGeometry.Bounds, rectType);
+                        // DrawRect leaves only an invisible stroke; the border is drawn over it.
+                        rectVisual.ReDrawRect(_polygon.Polygon.RenderedGeometry.Bounds, rectType);
                         
                         _polygon = null;
                         break;
@@ -556,6 +558,7 @@ namespace VideoModel.Controls
                         VisualCanvas canvas = new VisualCanvas(strokeVisualCanvas);
                         Children.Add(canvas);
                         strokeVisualCanvas.DrawRect(pm.Polygon.RenderedGeometry.Bounds, rectType);
+                        strokeVisualCanvas.ReDrawRect(pm.Polygon.RenderedGeometry.Bounds, rectType);
                         PolygonList.Remove(id);
                     }
                     break;
@@ -1106,7 +1109,7 @@ namespace VideoModel.Controls
                                     //当使用套索擦除工具时，文本控件只作为命中源，不参与擦除工具，不会被移除
                                     if (eraserType == EraserTypeEnum.LassoEraser)
                                         Elements.Add(tb);
-                                    adornerLayer.Add(new LassoAdorner(lassoStroke, StrokeTypeEnum.Text, null));
+                                    adornerLayer.Add(new LassoAdorner(lassoStroke, StrokeTypeEnum.Text, tb));
                                 }
                                 break;
                             case "DashRect":
@@ -1130,7 +1133,7 @@ namespace VideoModel.Controls
         /// <summary>
         /// 移除套索位置效果
         /// </summary>
-        private void RemoveLasso()
+        internal void RemoveLasso()
         {
             foreach (var item in Children)
             {

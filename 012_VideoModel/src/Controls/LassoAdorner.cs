@@ -117,9 +117,9 @@ namespace VideoModel.Controls
                 case StrokeTypeEnum.Pen:
                     break;
                 case StrokeTypeEnum.Text:
-                    // For Text, Element must be a StrokeTextControl whose RenderTransform is a
-                    // MatrixTransform, or the casts throw.
-                    StrokeTextControl textControl = (StrokeTextControl)Element;
+                    // For Text, Element is the text box (a TextInput or StrokeTextControl) whose
+                    // RenderTransform is a MatrixTransform.
+                    UIElement textControl = (UIElement)Element;
                     var matrix = ((MatrixTransform)textControl.RenderTransform).Matrix;
                     matrix.Translate(offsetX, offsetY);
                     ((MatrixTransform)textControl.RenderTransform).Matrix = matrix;

@@ -830,9 +830,9 @@ namespace VideoModel.ViewModels
                     SetVideoSucess(videoInstance, deviceModel, true, hasDevice);//公用方法
                     break;
                 case VideoEnum.CloseVideo:
-                    // The record timer is disposed when a camera closes. Any later StartRecord or
-                    // StopRecord on this instance would call Change on a disposed timer.
-                    timer.Dispose();
+                    // The record timer is stopped when a camera closes; it is kept for the next
+                    // recording.
+                    timer.Change(-1, -1);
                     // deviceModel is dereferenced here, before the null check that follows.
                     LogHelper.LogInfo($"VideoVM Close Video Index:{deviceModel.DeviceIndex} Name:{deviceModel.DeviceName} {deviceModel.CurrentResolution}");
                     if (deviceModel != null)
