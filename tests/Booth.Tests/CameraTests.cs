@@ -45,6 +45,7 @@ namespace Booth.Tests
             var videoInstance = container.Resolve<VideoInstance>();
             var camera = container.Resolve<ICaptureService>().GetDeviceList().First();
             camera.CurrentResolution = "1280x720";
+            TestProgram.CloseCamera();
             Assert.True(videoInstance.OpenVideo(camera, 640, 480));
 
             var path = Path.Combine(TestProgram.TempFolder(), "shot.jpg");

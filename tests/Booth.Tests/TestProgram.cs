@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.InteropServices;
 using CmCaptureService;
 using CommonLib.Languages;
 using HIDToolkit;
@@ -50,6 +51,15 @@ namespace Booth.Tests
             container.RegisterSingleton<VideoInstance>();
             return container;
         }
+
+        [DllImport("CamSDK\\CmCapture4.dll")]
+        private static extern int camCloseDev(int index);
+
+        /// <summary>
+        /// Closes the stand-in's camera left open by an earlier test; closing it through the
+        /// program would release WPF bitmaps, which do not load here.
+        /// </summary>
+        public static void CloseCamera() => camCloseDev(0);
 
         public static string TempFolder()
         {

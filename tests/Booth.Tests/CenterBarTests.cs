@@ -1,0 +1,77 @@
+using System.Collections.Generic;
+using System.Linq;
+using BoothCenter.ViewModels;
+using CmCaptureService;
+using CommonLib.Enums;
+using CommonLib.Events.Entities;
+using CommonLib.Events.Enums;
+using CommonLib.Languages;
+using Prism.Events;
+using Prism.Ioc;
+using Services.Instances;
+using Xunit;
+
+namespace Booth.Tests
+{
+    /// <summary>
+    /// The centre tool bar's panels, with a camera open as the program opens it.
+    /// </summary>
+    [Collection("Camera")]
+    public class CenterBarTests
+    {
+        private static (UnityContainerExtension container, VideoInstance video) OpenCamera()
+        {
+            var container = TestProgram.Container();
+            container.Resolve<LanguageInstance>().ChangeCurrentLanguage("en-us");
+            var video = container.Resolve<VideoInstance>();
+            var camera = container.Resolve<ICaptureService>().GetDeviceList().First();
+            TestProgram.CloseCamera();
+            Assert.True(video.OpenVideo(camera, 1920, 1080));
+            return (container, video);
+        }
+
+        [Fact]
+        public void ChosenFilterIsAppliedToTheOpenCamera()
+        {
+            var (container, video) = OpenCamera();
+            var filters = container.Resolve<VideoFiltersPanelViewModel>();
+            Assert.Equal(8, filters.FiltersCollection.Count);
+
+            filters.CurrentFilter = filters.FiltersCollection.Single(f => f.VideoFilterType == VideoFilterTypeEnum.YellowOnBlue);
+            filters.SelectionVideoFilterChangedCommand.Execute(null);
+
+            Assert.Equal(VideoFilterTypeEnum.YellowOnBlue, video.GetAssistedReading(0));
+        }
+
+        [Fact]
+        public void BrightnessSetInTheAdjustmentsReachesTheCameraAndIsShownAgain()
+        {
+            var (container, video) = OpenCamera();
+            container.Resolve<AdjustmentPanelViewModel>().BrightnessValue = 200;
+
+            Assert.Equal(200, video.GetVideoParameter(0, 0, 0).Lvalue);
+            Assert.Equal(200, container.Resolve<AdjustmentPanelViewModel>().BrightnessValue);
+        }
+
+        [Fact]
+        public void CapturePanelAsksForTheShotsTheVideoScreenTakes()
+        {
+            var container = TestProgram.Container();
+            container.Resolve<LanguageInstance>().ChangeCurrentLanguage("en-us");
+            var shots = new List<ShotEntity>();
+            container.Resolve<IEventAggregator>().GetEvent<Event.BaseEvent<BaseEntity>>().Subscribe(e =>
+            {
+                if (e.Action == ActionEnum.Shot) shots.Add((ShotEntity)e.Entity);
+            });
+            var panel = container.Resolve<CaptruePanelViewModel>();
+
+            panel.CaptureCommand.Execute("5");
+            panel.CropCommand.Execute("2");
+            panel.SelectAreaCommand.Execute(null);
+
+            Assert.Equal((ShotEnum.Capture, 5, 0), (shots[0].ShotAction, shots[0].Seconds, shots[0].CutType));
+            Assert.Equal((ShotEnum.Capture, 0, 2), (shots[1].ShotAction, shots[1].Seconds, shots[1].CutType));
+            Assert.Equal(ShotEnum.SelectAreaCapture, shots[2].ShotAction);
+        }
+    }
+}
