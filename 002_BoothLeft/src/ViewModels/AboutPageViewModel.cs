@@ -405,6 +405,9 @@ namespace BoothLeft.ViewModels
                 case ActionEnum.Language:
                     LoadLanguage();
                     break;
+                case ActionEnum.Video:
+                    ReceiveVideoMsg(entity.Entity as VideoEntity);
+                    break;
                 case ActionEnum.SetCH9323Data:
                     // Direct cast: a Receive message must carry a ReceiveEntity, or this throws.
                     ReceiveEntity receiveEntity = (ReceiveEntity)entity.Entity;
@@ -521,6 +524,11 @@ namespace BoothLeft.ViewModels
             CurrentVersion = language.Read("AboutPage_CurrentVerion");
             ActivationState = language.Read("AboutPage_ActivationState");
             Activated = language.Read("AboutPage_Activated");
+            DeviceName = language.Read("AboutPage_DeviceName");
+            Manufacturer = language.Read("AboutPage_Manufacturer");
+            DeviceVidAndPid = language.Read("AboutPage_VIDAndPID");
+            DeviceFirmware = language.Read("AboutPage_FirmwareVersion");
+            DeviceSerialNumber = language.Read("AboutPage_SerialNumber");
             SignOutText = language.Read("AboutPage_SignOut");
             SignOutDialog = language.Read("AboutPage_DialogUnbind");
             SignOutDialogTopError = language.Read("AboutPage_DialogUnbindTopError");

@@ -101,7 +101,7 @@ namespace BoothLeft.ViewModels
             {
                 SetProperty(ref fileSaveType, value);
                 // The flag is inverted relative to its name: true selects SettingSaveTypeEnum.AlwaysAsk
-                // and false selects Date. LastSetting stores the raw bool, so LoadSettings and
+                // and false selects UserSet. LastSetting stores the raw bool, so LoadSettings and
                 // Default must pass it back through this setter unchanged.
                 _settingInstance.SetSaveType(value ? SettingSaveTypeEnum.AlwaysAsk : SettingSaveTypeEnum.UserSet);
                 _lastSettingInstance.GetLastSetting().SaveType = value;

@@ -1,0 +1,81 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using BoothLeft.ViewModels;
+using CmCaptureService;
+using CmCaptureService.Model;
+using CommonLib.Events.Entities;
+using CommonLib.Events.Enums;
+using CommonLib.Languages;
+using Prism.Events;
+using Prism.Ioc;
+using Services.Instances;
+using Xunit;
+
+namespace Booth.Tests
+{
+    [Collection("Camera")]
+    public class LeftMenuTests
+    {
+        private static UnityContainerExtension Program()
+        {
+            var container = TestProgram.Container();
+            container.Resolve<LanguageInstance>().ChangeCurrentLanguage("en-us");
+            return container;
+        }
+
+        [Fact]
+        public void GeneralSettingsAreUsedAtOnceAndKeptForTheNextStart()
+        {
+            var container = Program();
+            var general = container.Resolve<GeneralSettingViewModel>();
+            var hideBar = new List<int>();
+            container.Resolve<IEventAggregator>().GetEvent<Event.BaseEvent<BaseEntity>>().Subscribe(e =>
+            {
+                if (e.Entity is EventEntity ev && ev.EventAction == EventEnum.AutoHideBar) hideBar.Add(ev.Value);
+            });
+
+            general.FileSaveType = true;
+            general.FilePrefixType = false;
+            general.PrefixValue = "Lesson";
+            general.AutoHideBarWhenNotUse = true;
+            general.AutoHideBarCommand.Execute(null);
+
+            var setting = container.Resolve<SettingInstance>();
+            Assert.Equal(SettingSaveTypeEnum.AlwaysAsk, setting.GetSaveType());
+            Assert.Equal(SettingSavePrefixTypeEnum.UserSet, setting.GetSavePrefix());
+            Assert.Equal("Lesson", setting.GetCurrentSavePrefix());
+            var last = container.Resolve<LastSettingInstance>().GetLastSetting();
+            Assert.True(last.SaveType);
+            Assert.False(last.FormatType);
+            Assert.Equal("Lesson", last.CustomPrefix);
+            Assert.True(last.AutoHideBar);
+            Assert.Equal(new[] { 1 }, hideBar);
+        }
+
+        [Fact]
+        public void KindOfACameraComesFromTheKindsFileByVidAndPidOrVid()
+        {
+            var kinds = System.AppDomain.CurrentDomain.BaseDirectory + @"\Configuration\DevicePIDVIDEntitys.xml";
+            File.WriteAllText(kinds, "<DevicePIDVIDEntitys>" +
+                "<DevicePIDVIDEntity><VIDPIDEntity><VIDPID>2E5A,1234</VIDPID></VIDPIDEntity><IsShowWhiteboard>true</IsShowWhiteboard></DevicePIDVIDEntity>" +
+                "<DevicePIDVIDEntity><VIDPIDEntity><VIDPID>2e5a</VIDPID></VIDPIDEntity><IsShowVisualizer>true</IsShowVisualizer><IsShowGeneralVisualizer>true</IsShowGeneralVisualizer></DevicePIDVIDEntity>" +
+                "</DevicePIDVIDEntitys>");
+            try
+            {
+                var menu = Program().Resolve<BoothLeftMenuViewModel>();
+                CameraDeviceModel Camera(string vid, string pid) => new CameraDeviceModel(false) { DeviceVID = vid, DevicePID = pid };
+
+                Assert.Equal(new[] { BoothLeftMenuViewModel.Whiteboard }, menu.GetKinds(Camera("2e5a", "1234")));
+                Assert.Equal(new[] { BoothLeftMenuViewModel.Visualizer, BoothLeftMenuViewModel.GeneralVisualizer }, menu.GetKinds(Camera("2E5A", "100F")));
+                Assert.Equal(new[] { BoothLeftMenuViewModel.UsbCamera }, menu.GetKinds(Camera("046d", "0825")));
+                // No camera is attached yet: no camera button shows.
+                Assert.DoesNotContain(true, menu.PresentKinds.Values);
+            }
+            finally
+            {
+                File.Delete(kinds);
+            }
+        }
+    }
+}
