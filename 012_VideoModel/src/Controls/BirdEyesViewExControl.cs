@@ -60,6 +60,8 @@ namespace VideoModel.Controls
             stage.RenderTransform = pan;
             stage.Children.Add(bgImage);
             stage.Children.Add(drawControl);
+            // No tool is chosen at first, so the picture is not drawn on.
+            drawControl.IsHitTestVisible = false;
             Children.Add(stage);
             Children.Add(overview);
             drawControl.IsCanUndoEvent += value => Dispatcher.BeginInvoke(new Action(() => IsCanUndo = value));
