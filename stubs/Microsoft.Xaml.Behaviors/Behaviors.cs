@@ -60,7 +60,18 @@ namespace Microsoft.Xaml.Behaviors
     [ContentProperty("Actions")]
     public abstract class TriggerBase : Animatable, IAttachedObject
     {
-        public TriggerActionCollection Actions { get; } = new TriggerActionCollection();
+        private static readonly DependencyPropertyKey ActionsPropertyKey = DependencyProperty.RegisterReadOnly(
+            nameof(Actions), typeof(TriggerActionCollection), typeof(TriggerBase), new PropertyMetadata(null));
+
+        /// <summary>
+        /// Held in a dependency property, so the actions inherit the element's DataContext for their bindings.
+        /// </summary>
+        public TriggerActionCollection Actions => (TriggerActionCollection)GetValue(ActionsPropertyKey.DependencyProperty);
+
+        protected TriggerBase()
+        {
+            SetValue(ActionsPropertyKey, new TriggerActionCollection());
+        }
 
         protected DependencyObject AssociatedObject { get; private set; }
 
