@@ -61,11 +61,13 @@ namespace HidLibrary
 
         public bool IsOpen { get; private set; }
 
-        public bool IsConnected => device == null || HidSharp.DeviceList.Local.GetHidDevices().Any(d => d.DevicePath == device.DevicePath);
+        /// <summary>False once a read found the device gone.</summary>
+        public bool IsConnected { get; private set; } = true;
 
         public void OpenDevice()
         {
             closed = new CancellationTokenSource();
+            IsConnected = true;
             if (device != null)
             {
                 stream = device.Open();
@@ -98,6 +100,11 @@ namespace HidLibrary
             }
             catch (OperationCanceledException)
             {
+                return new HidDeviceData(new byte[0], HidDeviceData.ReadStatus.NotConnected);
+            }
+            catch (System.IO.IOException)
+            {
+                IsConnected = false;
                 return new HidDeviceData(new byte[0], HidDeviceData.ReadStatus.NotConnected);
             }
             catch (Exception)
