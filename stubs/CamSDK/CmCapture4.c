@@ -21,7 +21,6 @@ static const char *formats[] = {"MJPG", "YUY2"};
 static const int resolutions[][2] = {{1920, 1080}, {1280, 720}, {640, 480}};
 static int stub_devices = -1;
 static discover_cb on_discover;
-static change_cb on_change;
 static int freq[MAXDEV], reading[MAXDEV];
 static int uvc[MAXDEV][2][32], uvc_set[MAXDEV][2][32], uvc_flag[MAXDEV][2][32];
 
@@ -123,7 +122,7 @@ int camGetResolutionCount(int i, int f, int *n) { *n = 3; return 0; }
 int camGetResolution(int i, int f, int r, int *w, int *h) { if (r < 0 || r > 2) return -1; *w = resolutions[r][0]; *h = resolutions[r][1]; return 0; }
 int camSetResolution(int i, int w, int h) { if (!valid(i)) return -1; devs[i].width = w; devs[i].height = h; return 0; }
 void camRegCallBackDiscoverDevice(discover_cb cb) { on_discover = cb; }
-int camRegCallBackDeviceChange(change_cb cb) { on_change = cb; return 0; }
+int camRegCallBackDeviceChange(change_cb cb) { return 0; }
 /* Network-camera login: user "admin" with the password CMCAP_STUB_PASSWORD (default 9999). */
 int camSetAuthentication(int i, const char *user, const char *password) {
     return valid(i) && user && password && !strcmp(user, "admin") && !strcmp(password, env("CMCAP_STUB_PASSWORD", "9999")) ? 0 : -1;
@@ -151,7 +150,6 @@ int camCaptureImageFile(int i, char *path) {
     if (!valid(i)) return -1;
     return write_image(path, devs[i].width > 0 ? devs[i].width : 640, devs[i].height > 0 ? devs[i].height : 480);
 }
-int camCaptureMJPGFile(int i, const char *path) { return camCaptureImageFile(i, (char *)path); }
 int camSetImageAutoCrop(int i, int type) { return 0; }
 
 int camGetVideoParameter(int i, int p1, int p2, int *min, int *max, int *value, int *def, int *flag) {
@@ -191,7 +189,3 @@ int camStopRecord(char *path) {
     fclose(record_file);
     return 0;
 }
-
-/* Test hooks: change the number of attached devices and report a device change. */
-void StubSetDeviceCount(int n) { stub_devices = n; }
-void StubFireDeviceChange(int type) { char name[256] = "stub"; if (on_change) on_change(type, name); }

@@ -1,6 +1,5 @@
 /* Stand-in for CamSDK\UsbHidKeyTools.dll (HID arrival and removal notices). Where FAKE_HID_ARRIVAL
- * names a device path, its arrival (type 1) is reported a second after registration;
- * StubFireHidChange reports a change on demand. */
+ * names a device path, its arrival (type 1) is reported a second after registration. */
 #include <pthread.h>
 #include <stdlib.h>
 #include <unistd.h>
@@ -8,9 +7,7 @@
 typedef void (*change_cb)(int type, const char *name);
 static change_cb on_change;
 
-void StubFireHidChange(int type, const char *name) { if (on_change) on_change(type, name); }
-
-static void *arrive(void *arg) { usleep(1000000); StubFireHidChange(1, getenv("FAKE_HID_ARRIVAL")); return NULL; }
+static void *arrive(void *arg) { usleep(1000000); if (on_change) on_change(1, getenv("FAKE_HID_ARRIVAL")); return NULL; }
 
 int RegisterAnyHIDDeviceChanged(change_cb cb) {
     on_change = cb;

@@ -1,6 +1,5 @@
 /* Stand-in for CamSDK\UvcEuKey.dll (camera key presses). Where FAKE_EUKEY_PRESS is set, a key
- * press (state 1) is reported half a second after the callbacks are registered; StubFireKey
- * reports one on demand. */
+ * press (state 1) is reported half a second after the callbacks are registered. */
 #include <pthread.h>
 #include <stdint.h>
 #include <stdlib.h>
@@ -11,9 +10,7 @@ typedef void (*dev_cb)(int type);
 static key_cb on_key;
 static dev_cb on_dev;
 
-void StubFireKey(int state) { if (on_key) on_key(state, 0x2e5a100f, 0); }
-
-static void *press(void *arg) { usleep(500000); StubFireKey(1); return NULL; }
+static void *press(void *arg) { usleep(500000); if (on_key) on_key(1, 0x2e5a100f, 0); return NULL; }
 
 int RegEuKeyEventByIni(key_cb key, dev_cb dev) {
     on_key = key; on_dev = dev;

@@ -15,15 +15,17 @@ namespace Gma.QrCodeNet.Encoding
         H
     }
 
+    /// <summary>The symbol alone: QRCoder's module matrix without the quiet zone it holds around it.</summary>
     public class BitMatrix
     {
+        private const int QRCoderQuietZone = 4;
         private readonly QRCodeData data;
 
         internal BitMatrix(QRCodeData data) => this.data = data;
 
-        public int Width => data.ModuleMatrix.Count;
+        public int Width => data.ModuleMatrix.Count - 2 * QRCoderQuietZone;
 
-        public bool this[int i, int j] => data.ModuleMatrix[j][i];
+        public bool this[int i, int j] => data.ModuleMatrix[j + QRCoderQuietZone][i + QRCoderQuietZone];
     }
 
     public class QrCode

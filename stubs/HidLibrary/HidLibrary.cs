@@ -15,9 +15,6 @@ namespace HidLibrary
         public enum ReadStatus
         {
             Success,
-            WaitTimedOut,
-            WaitFail,
-            NoDataRead,
             ReadError,
             NotConnected
         }

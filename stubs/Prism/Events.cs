@@ -9,8 +9,7 @@ namespace Prism.Events
     public enum ThreadOption
     {
         PublisherThread,
-        UIThread,
-        BackgroundThread
+        UIThread
     }
 
     public interface IEventAggregator
@@ -47,8 +46,6 @@ namespace Prism.Events
             {
                 if (option == ThreadOption.UIThread && SynchronizationContext != null)
                     SynchronizationContext.Post(_ => action(payload), null);
-                else if (option == ThreadOption.BackgroundThread)
-                    ThreadPool.QueueUserWorkItem(_ => action(payload));
                 else
                     action(payload);
             }

@@ -17,15 +17,10 @@ namespace Prism.Ioc
     {
         IContainerRegistry RegisterInstance(Type type, object instance);
         IContainerRegistry RegisterSingleton(Type from, Type to);
-        IContainerRegistry Register(Type from, Type to);
         IContainerRegistry Register(Type from, Type to, string name);
     }
 
-    public interface IContainerExtension : IContainerProvider, IContainerRegistry
-    {
-    }
-
-    public class UnityContainerExtension : IContainerExtension
+    public class UnityContainerExtension : IContainerProvider, IContainerRegistry
     {
         private readonly IUnityContainer container = new UnityContainer();
 
@@ -42,12 +37,6 @@ namespace Prism.Ioc
         public IContainerRegistry RegisterSingleton(Type from, Type to)
         {
             container.RegisterType(from, to, new ContainerControlledLifetimeManager());
-            return this;
-        }
-
-        public IContainerRegistry Register(Type from, Type to)
-        {
-            container.RegisterType(from, to);
             return this;
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for Prism's Mvvm namespace (BindableBase, view-model location); see stubs/README in the root README.
+// Stand-in for Prism's Mvvm namespace: BindableBase and view-model location by naming convention.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

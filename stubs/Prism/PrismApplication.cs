@@ -27,7 +27,6 @@ namespace Prism.DryIoc
             var moduleCatalog = CreateModuleCatalog();
             container.RegisterInstance(typeof(IContainerProvider), container);
             container.RegisterInstance(typeof(IContainerRegistry), container);
-            container.RegisterInstance(typeof(IContainerExtension), container);
             container.RegisterInstance(typeof(IModuleCatalog), moduleCatalog);
             container.RegisterInstance(typeof(IEventAggregator), new EventAggregator());
             container.RegisterInstance(typeof(IRegionManager), new RegionManager(container));

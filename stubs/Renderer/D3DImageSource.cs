@@ -8,7 +8,6 @@ namespace Renderer.Core
     public enum FrameFormat
     {
         YUY2,
-        NV12,
         H264
     }
 

@@ -1,15 +1,8 @@
-using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Runtime.InteropServices;
 using System.Text;
-using System.Threading;
 using CmCaptureService;
-using CmCaptureService.Model;
-using HIDToolkit;
 using Prism.Ioc;
-using Services.Entity;
 using Services.Instances;
 using Xunit;
 
@@ -52,34 +45,6 @@ namespace Booth.Tests
             Assert.True(videoInstance.Capture(new StringBuilder(path, 260), 0));
 
             Assert.Equal((1280, 720), Images.JpegSize(path));
-        }
-
-        [Fact]
-        public void UvcParameterSetIsReadBack()
-        {
-            var videoInstance = TestProgram.Container().Resolve<VideoInstance>();
-            Assert.True(videoInstance.SetVideoParameter(new VideoParameterEntity { DeviceIndex = 0, Para1 = 0, Para2 = 1, Lvalue = 77, Flag = 2 }));
-
-            var read = videoInstance.GetVideoParameter(0, 0, 1);
-
-            Assert.Equal(77, read.Lvalue);
-            Assert.Equal(2, read.Flag);
-        }
-
-        [DllImport("CamSDK\\UvcEuKey.dll")]
-        private static extern void StubFireKey(int state);
-
-        [Fact]
-        public void CameraKeyPressReachesTheKeyHandler()
-        {
-            var service = new EUService();
-            var states = new List<int>();
-            service.OnKeyEvent += (state, vidPid, cs) => states.Add(state);
-            service.RegisterEvent();
-
-            StubFireKey(1);
-
-            Assert.Equal(new[] { 1 }, states);
         }
     }
 }

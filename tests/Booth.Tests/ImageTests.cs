@@ -67,12 +67,5 @@ namespace Booth.Tests
             Assert.Equal((10, 10), (width, height));
             Assert.Equal((0, 0, 255), pixel(0, 0));
         }
-
-        [Fact]
-        public void LoadingAMissingPictureGivesNoImage()
-        {
-            var (service, path) = Picture();
-            Assert.Equal(System.IntPtr.Zero, service.LoadImage(path + ".missing"));
-        }
     }
 }

@@ -28,46 +28,139 @@ namespace BoothCenter.ViewModels
 
         #region Labels
         private string select;
-        public string Select { get { return select; } set { SetProperty(ref select, value); } }
+        public string Select
+        {
+            get { return select; }
+            set { SetProperty(ref select, value); }
+        }
+
         private string annotation;
-        public string Annotation { get { return annotation; } set { SetProperty(ref annotation, value); } }
+        public string Annotation
+        {
+            get { return annotation; }
+            set { SetProperty(ref annotation, value); }
+        }
+
         private string eraser;
-        public string Eraser { get { return eraser; } set { SetProperty(ref eraser, value); } }
+        public string Eraser
+        {
+            get { return eraser; }
+            set { SetProperty(ref eraser, value); }
+        }
+
         private string textTool;
-        public string TextTool { get { return textTool; } set { SetProperty(ref textTool, value); } }
+        public string TextTool
+        {
+            get { return textTool; }
+            set { SetProperty(ref textTool, value); }
+        }
+
         private string filters;
-        public string Filters { get { return filters; } set { SetProperty(ref filters, value); } }
+        public string Filters
+        {
+            get { return filters; }
+            set { SetProperty(ref filters, value); }
+        }
+
         private string masking;
-        public string Masking { get { return masking; } set { SetProperty(ref masking, value); } }
+        public string Masking
+        {
+            get { return masking; }
+            set { SetProperty(ref masking, value); }
+        }
+
         private string adjustment;
-        public string Adjustment { get { return adjustment; } set { SetProperty(ref adjustment, value); } }
+        public string Adjustment
+        {
+            get { return adjustment; }
+            set { SetProperty(ref adjustment, value); }
+        }
+
         private string capture;
-        public string Capture { get { return capture; } set { SetProperty(ref capture, value); } }
+        public string Capture
+        {
+            get { return capture; }
+            set { SetProperty(ref capture, value); }
+        }
+
         private string record;
-        public string Record { get { return record; } set { SetProperty(ref record, value); } }
+        public string Record
+        {
+            get { return record; }
+            set { SetProperty(ref record, value); }
+        }
+
         private string undo;
-        public string Undo { get { return undo; } set { SetProperty(ref undo, value); } }
+        public string Undo
+        {
+            get { return undo; }
+            set { SetProperty(ref undo, value); }
+        }
+
         private string freeze;
-        public string Freeze { get { return freeze; } set { SetProperty(ref freeze, value); } }
+        public string Freeze
+        {
+            get { return freeze; }
+            set { SetProperty(ref freeze, value); }
+        }
+
         private string autofocus;
-        public string Autofocus { get { return autofocus; } set { SetProperty(ref autofocus, value); } }
+        public string Autofocus
+        {
+            get { return autofocus; }
+            set { SetProperty(ref autofocus, value); }
+        }
         #endregion
 
         #region Panels
         private bool isPenOpen;
-        public bool IsPenOpen { get { return isPenOpen; } set { SetProperty(ref isPenOpen, value); } }
+        public bool IsPenOpen
+        {
+            get { return isPenOpen; }
+            set { SetProperty(ref isPenOpen, value); }
+        }
+
         private bool isEraserOpen;
-        public bool IsEraserOpen { get { return isEraserOpen; } set { SetProperty(ref isEraserOpen, value); } }
+        public bool IsEraserOpen
+        {
+            get { return isEraserOpen; }
+            set { SetProperty(ref isEraserOpen, value); }
+        }
+
         private bool isFiltersOpen;
-        public bool IsFiltersOpen { get { return isFiltersOpen; } set { SetProperty(ref isFiltersOpen, value); } }
+        public bool IsFiltersOpen
+        {
+            get { return isFiltersOpen; }
+            set { SetProperty(ref isFiltersOpen, value); }
+        }
+
         private bool isMaskingOpen;
-        public bool IsMaskingOpen { get { return isMaskingOpen; } set { SetProperty(ref isMaskingOpen, value); } }
+        public bool IsMaskingOpen
+        {
+            get { return isMaskingOpen; }
+            set { SetProperty(ref isMaskingOpen, value); }
+        }
+
         private bool isAdjustmentOpen;
-        public bool IsAdjustmentOpen { get { return isAdjustmentOpen; } set { SetProperty(ref isAdjustmentOpen, value); } }
+        public bool IsAdjustmentOpen
+        {
+            get { return isAdjustmentOpen; }
+            set { SetProperty(ref isAdjustmentOpen, value); }
+        }
+
         private bool isCaptureOpen;
-        public bool IsCaptureOpen { get { return isCaptureOpen; } set { SetProperty(ref isCaptureOpen, value); } }
+        public bool IsCaptureOpen
+        {
+            get { return isCaptureOpen; }
+            set { SetProperty(ref isCaptureOpen, value); }
+        }
+
         private bool isRecordOpen;
-        public bool IsRecordOpen { get { return isRecordOpen; } set { SetProperty(ref isRecordOpen, value); } }
+        public bool IsRecordOpen
+        {
+            get { return isRecordOpen; }
+            set { SetProperty(ref isRecordOpen, value); }
+        }
         #endregion
 
         private int penIndex;
@@ -85,10 +178,18 @@ namespace BoothCenter.ViewModels
         }
 
         private bool isCanUndo;
-        public bool IsCanUndo { get { return isCanUndo; } set { SetProperty(ref isCanUndo, value); } }
+        public bool IsCanUndo
+        {
+            get { return isCanUndo; }
+            set { SetProperty(ref isCanUndo, value); }
+        }
 
         private bool isCanAutoFocus;
-        public bool IsCanAutoFocus { get { return isCanAutoFocus; } set { SetProperty(ref isCanAutoFocus, value); } }
+        public bool IsCanAutoFocus
+        {
+            get { return isCanAutoFocus; }
+            set { SetProperty(ref isCanAutoFocus, value); }
+        }
 
         public ICommand MoveCommand { get; set; }
         public ICommand PenCommand { get; set; }

@@ -41,35 +41,91 @@ namespace BoothLeft.ViewModels
 
         #region Labels
         private string menu;
-        public string Menu { get { return menu; } set { SetProperty(ref menu, value); } }
+        public string Menu
+        {
+            get { return menu; }
+            set { SetProperty(ref menu, value); }
+        }
+
         private string minimize;
-        public string Minimize { get { return minimize; } set { SetProperty(ref minimize, value); } }
+        public string Minimize
+        {
+            get { return minimize; }
+            set { SetProperty(ref minimize, value); }
+        }
+
         private string settings;
-        public string Settings { get { return settings; } set { SetProperty(ref settings, value); } }
+        public string Settings
+        {
+            get { return settings; }
+            set { SetProperty(ref settings, value); }
+        }
+
         private string about;
-        public string About { get { return about; } set { SetProperty(ref about, value); } }
+        public string About
+        {
+            get { return about; }
+            set { SetProperty(ref about, value); }
+        }
+
         private string exit;
-        public string Exit { get { return exit; } set { SetProperty(ref exit, value); } }
+        public string Exit
+        {
+            get { return exit; }
+            set { SetProperty(ref exit, value); }
+        }
+
         private string visualizerText;
-        public string VisualizerText { get { return visualizerText; } set { SetProperty(ref visualizerText, value); } }
+        public string VisualizerText
+        {
+            get { return visualizerText; }
+            set { SetProperty(ref visualizerText, value); }
+        }
+
         private string generalVisualizerText;
-        public string GeneralVisualizerText { get { return generalVisualizerText; } set { SetProperty(ref generalVisualizerText, value); } }
+        public string GeneralVisualizerText
+        {
+            get { return generalVisualizerText; }
+            set { SetProperty(ref generalVisualizerText, value); }
+        }
+
         private string whiteboardText;
-        public string WhiteboardText { get { return whiteboardText; } set { SetProperty(ref whiteboardText, value); } }
+        public string WhiteboardText
+        {
+            get { return whiteboardText; }
+            set { SetProperty(ref whiteboardText, value); }
+        }
+
         private string usbCameraText;
-        public string UsbCameraText { get { return usbCameraText; } set { SetProperty(ref usbCameraText, value); } }
+        public string UsbCameraText
+        {
+            get { return usbCameraText; }
+            set { SetProperty(ref usbCameraText, value); }
+        }
         #endregion
 
         private bool isMenuOpen;
-        public bool IsMenuOpen { get { return isMenuOpen; } set { SetProperty(ref isMenuOpen, value); } }
+        public bool IsMenuOpen
+        {
+            get { return isMenuOpen; }
+            set { SetProperty(ref isMenuOpen, value); }
+        }
 
         /// <summary>For each kind, whether a camera of that kind is attached.</summary>
         private Dictionary<string, bool> presentKinds;
-        public Dictionary<string, bool> PresentKinds { get { return presentKinds; } set { SetProperty(ref presentKinds, value); } }
+        public Dictionary<string, bool> PresentKinds
+        {
+            get { return presentKinds; }
+            set { SetProperty(ref presentKinds, value); }
+        }
 
         /// <summary>For each kind, whether the camera shown now is of that kind.</summary>
         private Dictionary<string, bool> currentKinds;
-        public Dictionary<string, bool> CurrentKinds { get { return currentKinds; } set { SetProperty(ref currentKinds, value); } }
+        public Dictionary<string, bool> CurrentKinds
+        {
+            get { return currentKinds; }
+            set { SetProperty(ref currentKinds, value); }
+        }
 
         public ICommand MinimizeCommand { get; set; }
         public ICommand SettingsCommand { get; set; }
