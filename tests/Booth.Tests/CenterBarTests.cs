@@ -5,6 +5,7 @@ using CmCaptureService;
 using CommonLib.Enums;
 using CommonLib.Events.Entities;
 using CommonLib.Events.Enums;
+using CommonLib.Helpers;
 using CommonLib.Languages;
 using Prism.Events;
 using Prism.Ioc;
@@ -51,6 +52,27 @@ namespace Booth.Tests
 
             Assert.Equal(200, video.GetVideoParameter(0, 0, 0).Lvalue);
             Assert.Equal(200, container.Resolve<AdjustmentPanelViewModel>().BrightnessValue);
+        }
+
+        [Fact]
+        public void RotateTurnsOnFromTheAngleACameraChangeSet()
+        {
+            var container = TestProgram.Container();
+            container.Resolve<LanguageInstance>().ChangeCurrentLanguage("en-us");
+            var bus = container.Resolve<IEventAggregator>();
+            var angles = new List<double>();
+            bus.GetEvent<Event.BaseEvent<BaseEntity>>().Subscribe(e =>
+            {
+                if (e.Entity is AdjustmentEntity a && a.AdjustmentAction == AdjustmentEnum.SetAngle) angles.Add(a.Value);
+            });
+            var panel = container.Resolve<AdjustmentPanelViewModel>();
+
+            panel.RotateCommand.Execute(null);
+            // The video screen sets the angle back when another camera opens.
+            bus.PublishAdjustmentEvent(AdjustmentEnum.SetAngle, new Dictionary<string, object> { { "id", System.Guid.Empty }, { "value", 0d } });
+            panel.RotateCommand.Execute(null);
+
+            Assert.Equal(new[] { 90d, 0d, 90d }, angles);
         }
 
         [Fact]

@@ -213,10 +213,13 @@ namespace BoothCenter.ViewModels
                     LoadParameters();
                     break;
                 case ActionEnum.Adjustment:
-                    // The screen's own zoom (wheel, fit) is shown without being sent back.
+                    // The screen's own zoom (wheel, fit) is shown without being sent back. The angle
+                    // the screen is set to, also on a camera open or change, is where a turn starts.
                     var adjustment = entity.Entity as AdjustmentEntity;
                     if (adjustment.AdjustmentAction == AdjustmentEnum.SynchronizeScaleValue)
                         SetProperty(ref zoomValue, adjustment.Value, nameof(ZoomValue));
+                    else if (adjustment.AdjustmentAction == AdjustmentEnum.SetAngle)
+                        angle = adjustment.Value;
                     break;
             }
         }

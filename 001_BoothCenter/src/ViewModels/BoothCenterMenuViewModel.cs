@@ -205,7 +205,7 @@ namespace BoothCenter.ViewModels
         {
             _event = @event;
             _containerProvider = containerProvider;
-            MoveCommand = new DelegateCommand(() => { ShowPanel(null); SelectTool(DrawTypeEnum.None); });
+            MoveCommand = new DelegateCommand(() => { ShowPanel(null); SelectTool(DrawTypeEnum.Lasso); });
             PenCommand = new DelegateCommand(() => { ShowPanel(nameof(IsPenOpen)); SelectTool(Pens[PenIndex]); });
             EraserCommand = new DelegateCommand(() => { ShowPanel(nameof(IsEraserOpen)); SelectTool(DrawTypeEnum.Eraser); });
             TextCommand = new DelegateCommand(() => { ShowPanel(null); SelectTool(DrawTypeEnum.Text); });

@@ -29,6 +29,7 @@ namespace VideoModel.Controls
         private readonly Grid stage = new Grid { HorizontalAlignment = HorizontalAlignment.Left, VerticalAlignment = VerticalAlignment.Top };
         private readonly Image bgImage = new Image { Name = "BgImage", Stretch = Stretch.Fill, RenderTransformOrigin = new Point(0.5, 0.5) };
         private readonly ScaleTransform mirror = new ScaleTransform();
+        private readonly ScaleTransform zoom = new ScaleTransform();
         private readonly RotateTransform rotate = new RotateTransform();
         private readonly TranslateTransform pan = new TranslateTransform();
         private readonly DrawControl drawControl = new DrawControl();
@@ -56,7 +57,7 @@ namespace VideoModel.Controls
             Focusable = true;
             Background = Brushes.Black;
             bgImage.RenderTransform = mirror;
-            stage.LayoutTransform = rotate;
+            stage.LayoutTransform = new TransformGroup { Children = { zoom, rotate } };
             stage.RenderTransform = pan;
             stage.Children.Add(bgImage);
             stage.Children.Add(drawControl);
@@ -167,10 +168,13 @@ namespace VideoModel.Controls
             overview.SetMirrorAndFlip(isMirror);
         }
 
-        /// <summary>Takes the keyboard focus; does not raise FocusEvent.</summary>
+        /// <summary>
+        /// Takes the keyboard focus unless it is already inside, such as in a text being typed;
+        /// does not raise FocusEvent.
+        /// </summary>
         public void FocusThis()
         {
-            Focus();
+            if (!IsKeyboardFocusWithin) Focus();
         }
 
         public void SetDrawType(DrawTypeEnum type)
@@ -224,15 +228,17 @@ namespace VideoModel.Controls
         }
 
         /// <summary>
-        /// Sizes the picture for the zoom and keeps it covering the view (centred where it is
-        /// smaller), then updates the overview.
+        /// Scales the picture and its drawing for the zoom and keeps them covering the view
+        /// (centred where smaller), then updates the overview. The stage keeps the frame's size,
+        /// so strokes stay in frame pixels and follow the picture.
         /// </summary>
         private void Apply()
         {
             if (baseWidth <= 0) return;
-            stage.Width = baseWidth * Scale;
-            stage.Height = baseHeight * Scale;
-            double shownWidth = IsTurned ? stage.Height : stage.Width, shownHeight = IsTurned ? stage.Width : stage.Height;
+            stage.Width = frameWidth;
+            stage.Height = frameHeight;
+            zoom.ScaleX = zoom.ScaleY = baseWidth * Scale / frameWidth;
+            double shownWidth = (IsTurned ? baseHeight : baseWidth) * Scale, shownHeight = (IsTurned ? baseWidth : baseHeight) * Scale;
             pan.X = Clamp(pan.X, ActualWidth, shownWidth);
             pan.Y = Clamp(pan.Y, ActualHeight, shownHeight);
             UpdateOverviewVisibility();
@@ -257,7 +263,7 @@ namespace VideoModel.Controls
             {
                 OutElement = this,
                 InElement = stage,
-                SizePoint = new Point(stage.ActualWidth, stage.ActualHeight)
+                SizePoint = new Point(baseWidth * Scale, baseHeight * Scale)
             });
         }
     }

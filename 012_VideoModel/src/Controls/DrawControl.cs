@@ -559,6 +559,7 @@ namespace VideoModel.Controls
                         Children.Add(canvas);
                         strokeVisualCanvas.DrawRect(pm.Polygon.RenderedGeometry.Bounds, rectType);
                         strokeVisualCanvas.ReDrawRect(pm.Polygon.RenderedGeometry.Bounds, rectType);
+                        Children.Remove(pm.Polygon);
                         PolygonList.Remove(id);
                     }
                     break;

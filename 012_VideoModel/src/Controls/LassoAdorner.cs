@@ -110,7 +110,9 @@ namespace VideoModel.Controls
             // This is a pure translation by the drag delta. The false argument leaves the stylus
             // tip shape untransformed.
             visual.Stroke.Transform(new Matrix(1, 0, 0, 1, offsetX, offsetY), false);
-            visual.Redraw();
+            // A rectangle's stroke is invisible, so its border is drawn again around it.
+            if (StrokeType == StrokeTypeEnum.SolidRect) visual.ReDrawRect();
+            else visual.Redraw();
 
             switch (StrokeType)
             {

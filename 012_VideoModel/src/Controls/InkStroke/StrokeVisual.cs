@@ -145,6 +145,12 @@ namespace VideoModel.Controls.InkStroke
                 Stroke.Draw(context);
             }
         }
+        /// <summary>Draws the border again around the stroke's outline, of the type its tag records.</summary>
+        public void ReDrawRect()
+        {
+            var type = Stroke.GetPropertyData(Stroke.GetPropertyDataIds()[0]).ToString();
+            ReDrawRect(new Rect(Stroke.StylusPoints[0].ToPoint(), Stroke.StylusPoints[2].ToPoint()), type == "Rect" ? RectBorderTypeEnum.Solid : RectBorderTypeEnum.Dotted);
+        }
         public void DrawText(Rect rect, string content)
         {
             using (var context = RenderOpen())
