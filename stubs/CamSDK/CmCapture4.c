@@ -2,7 +2,8 @@
  * Devices come from the environment: CMCAP_STUB_DEVICES (count, default 1), CMCAP_STUB_NAME,
  * CMCAP_STUB_VID, CMCAP_STUB_PID. Each offers MJPG and YUY2 at three resolutions. An opened device
  * delivers generated 24-bit frames through the preview callback (none when CMCAP_STUB_NO_FRAMES is
- * set), snapshots and recordings write files, UVC parameters are kept in memory. Where
+ * set), snapshots and recordings write files (a snapshot in a crop mode writes cropped pictures,
+ * see camCaptureImageFile), UVC parameters are kept in memory. Where
  * CMCAP_STUB_NO_DISCOVERY is set, camInitCameraLib reports no discovery round (devices are still listed). */
 #include <pthread.h>
 #include <stdio.h>
@@ -21,7 +22,7 @@ static const char *formats[] = {"MJPG", "YUY2"};
 static const int resolutions[][2] = {{1920, 1080}, {1280, 720}, {640, 480}};
 static int stub_devices = -1;
 static discover_cb on_discover;
-static int freq[MAXDEV], reading[MAXDEV];
+static int freq[MAXDEV], reading[MAXDEV], crop[MAXDEV];
 static int uvc[MAXDEV][2][32], uvc_set[MAXDEV][2][32], uvc_flag[MAXDEV][2][32];
 
 struct device { int open, width, height, paused; frame_cb cb; pthread_t thread; };
@@ -56,8 +57,11 @@ static unsigned char *make_frame(int w, int h, int tick) {
 
 static void write_jpg_chunk(void *ctx, void *data, int size) { fwrite(data, 1, size, (FILE *)ctx); }
 
-static int write_image(const char *path, int w, int h) {
-    unsigned char *p = make_frame(w, h, 0);
+/* Writes the part w x h at x, y of a frame of frame_w x frame_h. */
+static int write_image(const char *path, int frame_w, int frame_h, int x, int y, int w, int h) {
+    unsigned char *frame = make_frame(frame_w, frame_h, 0), *p = malloc((size_t)w * h * 3);
+    for (int row = 0; row < h; row++) memcpy(p + (size_t)row * w * 3, frame + ((size_t)(y + row) * frame_w + x) * 3, (size_t)w * 3);
+    free(frame);
     const char *ext = strrchr(path, '.');
     int ok;
     if (ext && !strcasecmp(ext, ".png")) ok = stbi_write_png(path, w, h, 3, p, w * 3);
@@ -146,11 +150,23 @@ int camCloseDev(int i) {
     return 0;
 }
 int camPauseResume(int i, int style) { if (!valid(i)) return -1; devs[i].paused = style == 1; return 0; }
+/* Without a crop mode the whole frame is written. Crop mode 1 (single) writes one picture cropped
+ * from the frame (its middle half); mode 2 (multiple) writes two (the middles of its left and
+ * right halves), the second beside path with "_2" before the extension, and puts both paths back
+ * into path separated by ';'. */
 int camCaptureImageFile(int i, char *path) {
     if (!valid(i)) return -1;
-    return write_image(path, devs[i].width > 0 ? devs[i].width : 640, devs[i].height > 0 ? devs[i].height : 480);
+    int w = devs[i].width > 0 ? devs[i].width : 640, h = devs[i].height > 0 ? devs[i].height : 480;
+    if (crop[i] == 0) return write_image(path, w, h, 0, 0, w, h);
+    if (crop[i] == 1) return write_image(path, w, h, w / 4, h / 4, w / 2, h / 2);
+    char second[1024];
+    const char *ext = strrchr(path, '.');
+    snprintf(second, sizeof second, "%.*s_2%s", (int)(ext ? ext - path : (long)strlen(path)), path, ext ? ext : "");
+    if (write_image(path, w, h, w / 16, h / 4, w * 3 / 8, h / 2) || write_image(second, w, h, w * 9 / 16, h / 4, w * 3 / 8, h / 2)) return -1;
+    strcat(strcat(path, ";"), second);
+    return 0;
 }
-int camSetImageAutoCrop(int i, int type) { return 0; }
+int camSetImageAutoCrop(int i, int type) { if (!valid(i)) return -1; crop[i] = type; return 0; }
 
 int camGetVideoParameter(int i, int p1, int p2, int *min, int *max, int *value, int *def, int *flag) {
     if (!valid(i) || p1 < 0 || p1 > 1 || p2 < 0 || p2 >= 32) return -1;

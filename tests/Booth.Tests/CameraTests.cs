@@ -46,5 +46,29 @@ namespace Booth.Tests
 
             Assert.Equal((1280, 720), Images.JpegSize(path));
         }
+
+        [Fact]
+        public void CropShotPutsTheCameraInTheCropModeForThatShotOnly()
+        {
+            var container = TestProgram.Container();
+            var videoInstance = container.Resolve<VideoInstance>();
+            var camera = container.Resolve<ICaptureService>().GetDeviceList().First();
+            TestProgram.CloseCamera();
+            Assert.True(videoInstance.OpenVideo(camera, 640, 480));
+            var folder = TestProgram.TempFolder();
+
+            // The video screen's multiple auto-crop, as CapureImage calls it.
+            var buffer = new StringBuilder(Path.Combine(folder, "crop.jpg"), 1024);
+            Assert.True(videoInstance.Capture(buffer, 2));
+            var paths = buffer.ToString().Split(';');
+            Assert.Equal(2, paths.Length);
+            Assert.All(paths, path => Assert.Equal((240, 240), Images.JpegSize(path)));
+
+            // Back out of the crop mode, a shot is one picture again.
+            var plain = Path.Combine(folder, "plain.jpg");
+            var plainBuffer = new StringBuilder(plain, 1024);
+            Assert.True(videoInstance.Capture(plainBuffer, 0));
+            Assert.Equal(plain, plainBuffer.ToString());
+        }
     }
 }

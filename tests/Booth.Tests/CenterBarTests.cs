@@ -76,6 +76,44 @@ namespace Booth.Tests
         }
 
         [Fact]
+        public void FreezeButtonAndTouchPanelKeysReachTheirActions()
+        {
+            var (container, video) = OpenCamera();
+            var bus = container.Resolve<IEventAggregator>().GetEvent<Event.BaseEvent<BaseEntity>>();
+            var sent = new List<object>();
+            bus.Subscribe(e =>
+            {
+                if (e.Entity is EventEntity { EventAction: EventEnum.SetFreeze } freeze)
+                {
+                    sent.Add(freeze.Value);
+                    video.FreezeVideo(freeze.Value); // as the video screen hands it on
+                }
+                if (e.Entity is AdjustmentEntity adjustment) sent.Add((adjustment.AdjustmentAction, adjustment.Value));
+                if (e.Entity is ShotEntity shot) sent.Add((shot.ShotAction, shot.Seconds, shot.CutType));
+            });
+            var menu = container.Resolve<BoothCenterMenuViewModel>();
+            container.Resolve<AdjustmentPanelViewModel>();
+            container.Resolve<CaptruePanelViewModel>();
+            void Key(ReceiveTypeEnum key) => bus.Publish(new BaseEntity { Action = ActionEnum.SetCH9323Data, Entity = new ReceiveEntity { ReceiveTypeEnum = key } });
+
+            menu.FreezeCommand.Execute(null);
+            Assert.False(video.GetCurrentVideo().stopRender); // frames are dropped: frozen
+            Key(ReceiveTypeEnum.Freeze);
+            Assert.True(video.GetCurrentVideo().stopRender);
+            Key(ReceiveTypeEnum.ZoomIn);
+            Key(ReceiveTypeEnum.ZoomOut);
+            Key(ReceiveTypeEnum.ZoomOut);
+            Key(ReceiveTypeEnum.Angle);
+            Key(ReceiveTypeEnum.Capture);
+
+            Assert.Equal(new object[]
+            {
+                1, 0, (AdjustmentEnum.SetZoom, 2d), (AdjustmentEnum.SetZoom, 1d), (AdjustmentEnum.SetZoom, 1d),
+                (AdjustmentEnum.SetAngle, 90d), (ShotEnum.Capture, 0, 0)
+            }, sent);
+        }
+
+        [Fact]
         public void CapturePanelAsksForTheShotsTheVideoScreenTakes()
         {
             var container = TestProgram.Container();
@@ -86,6 +124,7 @@ namespace Booth.Tests
                 if (e.Action == ActionEnum.Shot) shots.Add((ShotEntity)e.Entity);
             });
             var panel = container.Resolve<CaptruePanelViewModel>();
+            Assert.Equal(("Single auto cropping", "Multiple auto cropping"), (panel.SingleCrop, panel.MultipleCrop));
 
             panel.CaptureCommand.Execute("5");
             panel.CropCommand.Execute("2");

@@ -1,4 +1,5 @@
 using CmCaptureService.Enum.DeviceUVCEnum;
+using CommonLib.Enums;
 using CommonLib.Events.Entities;
 using CommonLib.Events.Enums;
 using CommonLib.Helpers;
@@ -21,6 +22,9 @@ namespace BoothCenter.ViewModels
     /// </summary>
     public class AdjustmentPanelViewModel : BindableBase
     {
+        /// <summary>The zoom slider's range, and the step of a touch-panel zoom key.</summary>
+        private const double MinZoom = 1, MaxZoom = 8, ZoomStep = 1;
+
         IEventAggregator _event;
         IContainerProvider _containerProvider;
         VideoInstance _videoInstance;
@@ -220,6 +224,22 @@ namespace BoothCenter.ViewModels
                         SetProperty(ref zoomValue, adjustment.Value, nameof(ZoomValue));
                     else if (adjustment.AdjustmentAction == AdjustmentEnum.SetAngle)
                         angle = adjustment.Value;
+                    break;
+                case ActionEnum.SetCH9323Data:
+                    // The touch panel's keys step the zoom within the slider's range and turn the
+                    // picture as the rotate button does.
+                    switch ((entity.Entity as ReceiveEntity).ReceiveTypeEnum)
+                    {
+                        case ReceiveTypeEnum.ZoomIn:
+                            ZoomValue = Math.Min(MaxZoom, ZoomValue + ZoomStep);
+                            break;
+                        case ReceiveTypeEnum.ZoomOut:
+                            ZoomValue = Math.Max(MinZoom, ZoomValue - ZoomStep);
+                            break;
+                        case ReceiveTypeEnum.Angle:
+                            RotateView();
+                            break;
+                    }
                     break;
             }
         }

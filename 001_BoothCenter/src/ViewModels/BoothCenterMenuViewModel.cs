@@ -238,12 +238,12 @@ namespace BoothCenter.ViewModels
         }
 
         /// <summary>
-        /// Stops the picture, or lets it run again (value 0 stops rendering).
+        /// Stops the picture, or lets it run again (value 1 freezes, 0 lets it run).
         /// </summary>
         private void ToggleFreeze()
         {
             isFrozen = !isFrozen;
-            _event.PublishEvent(EventEnum.SetFreeze, new Dictionary<string, object> { { "value", isFrozen ? 0 : 1 } });
+            _event.PublishEvent(EventEnum.SetFreeze, new Dictionary<string, object> { { "value", isFrozen ? 1 : 0 } });
         }
 
         private void ReceiveMsg(BaseEntity entity)
@@ -252,6 +252,10 @@ namespace BoothCenter.ViewModels
             {
                 case ActionEnum.Language:
                     LoadLanguage();
+                    break;
+                case ActionEnum.SetCH9323Data:
+                    // The touch panel's Freeze key toggles as the Freeze button does.
+                    if ((entity.Entity as ReceiveEntity).ReceiveTypeEnum == ReceiveTypeEnum.Freeze) ToggleFreeze();
                     break;
                 case ActionEnum.Event:
                     var eventEntity = entity.Entity as EventEntity;

@@ -1,7 +1,8 @@
-using CmCaptureService.Enum;
+using CommonLib.Enums;
 using CommonLib.Events.Entities;
 using CommonLib.Events.Enums;
 using CommonLib.Languages;
+using CommonLib.Languages.Consts;
 using Prism.Commands;
 using Prism.Events;
 using Prism.Ioc;
@@ -54,8 +55,19 @@ namespace BoothCenter.ViewModels
             set { SetProperty(ref selectArea, value); }
         }
 
-        public string SingleCrop => CropFormatEnum.Single.ToString();
-        public string MultipleCrop => CropFormatEnum.Multiple.ToString();
+        private string singleCrop;
+        public string SingleCrop
+        {
+            get { return singleCrop; }
+            set { SetProperty(ref singleCrop, value); }
+        }
+
+        private string multipleCrop;
+        public string MultipleCrop
+        {
+            get { return multipleCrop; }
+            set { SetProperty(ref multipleCrop, value); }
+        }
 
         /// <summary>Takes the countdown in seconds (0, 5 or 10).</summary>
         public ICommand CaptureCommand { get; set; }
@@ -87,6 +99,9 @@ namespace BoothCenter.ViewModels
         private void ReceiveMsg(BaseEntity entity)
         {
             if (entity.Action == ActionEnum.Language) LoadLanguage();
+            // The touch panel's Capture key takes a snapshot now, as the Snapshot button does.
+            if (entity.Action == ActionEnum.SetCH9323Data && (entity.Entity as ReceiveEntity).ReceiveTypeEnum == ReceiveTypeEnum.Capture)
+                CaptureCommand.Execute(0);
         }
 
         void LoadLanguage()
@@ -97,6 +112,8 @@ namespace BoothCenter.ViewModels
             FiveSeconds = _language.Read("CenterToolsBar_SnapshotToolsPanel_FiveSeconds");
             TenSeconds = _language.Read("CenterToolsBar_SnapshotToolsPanel_TenSeconds");
             SelectArea = _language.Read("CenterToolsBar_SnapshotToolsPanel_SelectArea");
+            SingleCrop = _language.Read(LanguageKeys.Single_Auto_Cropping);
+            MultipleCrop = _language.Read(LanguageKeys.Multiple_Auto_Cropping);
         }
     }
 }

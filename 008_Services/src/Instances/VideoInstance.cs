@@ -332,7 +332,11 @@ namespace Services.Instances
 
         public bool Capture(StringBuilder path, int type)
         {
+            // Any other type than 0 is a crop format: the camera crops in it for this shot only,
+            // and may write several paths back into path, separated by ';'.
+            if (type != 0) _service.SwitchCrop(CurrentVideo.DeviceIndex, (CropFormatEnum)type);
             bool result = _service.Shoot(CurrentVideo.DeviceIndex, path);
+            if (type != 0) _service.SwitchCrop(CurrentVideo.DeviceIndex, CropFormatEnum.None);
             // Only type 0 resizes the shot to the current resolution; other types keep the file as
             // the SDK wrote it.
             if (result && (type == 0))
@@ -394,7 +398,8 @@ namespace Services.Instances
         }
         public void FreezeVideo(int isFreeze)
         {
-            // 0 stops rendering and any other value resumes it.
+            // 0 lets the picture run and any other value freezes it (frames are drawn only while
+            // stopRender is true).
             CurrentVideo.stopRender = isFreeze == 0 ? true : false;
         }
         /// <summary>

@@ -127,7 +127,8 @@ namespace VideoModel.Controls
             overview.SetSize(width, height);
         }
 
-        private bool IsTurned => Math.Abs(Angle % 180) == 90;
+        /// <summary>Whether the picture is turned a quarter, so that its width stands upright.</summary>
+        public bool IsTurned => Math.Abs(Angle % 180) == 90;
 
         /// <summary>Fits (false) or fills (true) the frame into the view at zoom 1, centred.</summary>
         public void AdaptiveSize(bool fill)

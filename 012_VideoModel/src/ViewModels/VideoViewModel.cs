@@ -63,6 +63,8 @@ namespace VideoModel.ViewModels
 
         private bool isMirror = false;
         private bool isFlip = false;
+        /// <summary>The crop format (1 single, 2 multiple) of the crop shot under way.</summary>
+        private int cutType;
 
         private bool isShowLeftBottomButton = false;
 
@@ -422,12 +424,16 @@ namespace VideoModel.ViewModels
                     case AdjustmentEnum.Mirror:
                         // The flags follow each toggle so that CuttingImage can apply the same
                         // mirror or flip to a cropped file. The control is toggled separately, and
-                        // the two stay in step only if every toggle goes through here.
-                        this.isMirror = !this.isMirror;
+                        // the two stay in step only if every toggle goes through here. Like the
+                        // control, they hold the frame's own mirror and flip: on a picture turned a
+                        // quarter, a mirror on screen is a flip of the frame.
+                        if (_birdEyesEx.IsTurned) this.isFlip = !this.isFlip;
+                        else this.isMirror = !this.isMirror;
                         _birdEyesEx.SetMirrorOrFlip(true);
                         break;
                     case AdjustmentEnum.Flip:
-                        this.isFlip = !this.isFlip;
+                        if (_birdEyesEx.IsTurned) this.isMirror = !this.isMirror;
+                        else this.isFlip = !this.isFlip;
                         _birdEyesEx.SetMirrorOrFlip(false);
                         break;
                     case AdjustmentEnum.FullScale:
@@ -538,6 +544,7 @@ namespace VideoModel.ViewModels
                         // keeps the handler from being added twice.
                         if (entity.CutType==1||entity.CutType == 2)
                         {
+                            cutType = entity.CutType;
                             control.OnComplate -= SnapshotComplateForCut;
                             control.OnComplate += SnapshotComplateForCut;
                         }
@@ -556,6 +563,12 @@ namespace VideoModel.ViewModels
 
         private void SnapshotComplateForCut(object sender, EventArgs e)
         {
+            // The mask is cleared as after an ordinary snapshot, so that it takes no more clicks.
+            Application.Current.Dispatcher.Invoke(() =>
+            {
+                (sender as SnapshotMaskControl).OnComplate -= SnapshotComplateForCut;
+                _containerProvider.Resolve<IRegionManager>().Regions["SnapshotRegion"].RemoveAll();
+            });
             CapureImage();
         }
 
@@ -606,9 +619,9 @@ namespace VideoModel.ViewModels
 
             // The buffer is created with a capacity of 1024 because Capture can write back into
             // it. The result is read back as paths separated by ';', and each path is announced as
-            // its own image.
+            // its own image. The camera crops in the chosen format for this shot.
             StringBuilder buffer = new StringBuilder(path, 1024);
-            if (videoInstance.Capture(buffer, 1))
+            if (videoInstance.Capture(buffer, cutType))
             {
                 var paths = buffer.ToString().Split(';');
                 foreach (var item in paths)
@@ -1048,19 +1061,24 @@ namespace VideoModel.ViewModels
             Image control = _birdEyesEx.GetChildObjects<Image>("BgImage").First();
             var shape = element as System.Windows.Shapes.Rectangle;
 
-            // The rectangle's four corners are mapped into the background image's coordinates, so
-            // the crop follows the image's zoom and position.
-            Point point = shape.TranslatePoint(new Point(), control);
-            Point point2 = shape.TranslatePoint(new Point(shape.Width, 0), control);
-            Point point3 = shape.TranslatePoint(new Point(0, shape.Height), control);
-            Point point4 = shape.TranslatePoint(new Point(shape.Width, shape.Height), control);
+            // The rectangle's corners are mapped into the background image's coordinates, so the
+            // crop follows the image's zoom and position. The mapping undoes the view's mirror and
+            // rotation too, so the corners are put in frame order; the file is mirrored and turned
+            // like the view afterwards.
+            Point corner = shape.TranslatePoint(new Point(), control);
+            Point opposite = shape.TranslatePoint(new Point(shape.Width, shape.Height), control);
+            double left = Math.Min(corner.X, opposite.X), right = Math.Max(corner.X, opposite.X);
+            double top = Math.Min(corner.Y, opposite.Y), bottom = Math.Max(corner.Y, opposite.Y);
+            Point point = new Point(left, top);
+            Point point2 = new Point(right, top);
+            Point point3 = new Point(left, bottom);
+            Point point4 = new Point(right, bottom);
 
-            // num is the ratio of displayed width to frame width. For example, a 960-wide display
-            // of a 1920 frame gives 0.5, so a display x of 100 maps to pixel 200.
+            // num is the ratio of the image's width to frame width. The image keeps the frame's size
+            // (the view scales it), so num is 1 and the points are frame pixels.
             double num = control.ActualWidth / Width;
 
-            // Corners are clamped to the image. The upper bounds use Source size, which is in a
-            // different unit from the displayed points unless num is 1.
+            // Corners are clamped to the image.
             if (point.X < 0) point.X = 0;
             if (point.Y < 0) point.Y = 0;
 
