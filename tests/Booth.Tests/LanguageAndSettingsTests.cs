@@ -1,12 +1,10 @@
 using System.Collections.Generic;
-using System.IO;
 using CommonLib.Events.Entities;
 using CommonLib.Events.Enums;
 using CommonLib.Helpers;
 using CommonLib.Languages;
 using Prism.Events;
 using Prism.Ioc;
-using Services.Instances;
 using Xunit;
 
 namespace Booth.Tests
@@ -33,28 +31,6 @@ namespace Booth.Tests
             language.ChangeCurrentLanguage("fr-fr");
             language.ChangeCurrentLanguage("xx-xx");
             Assert.Equal(2, changes.Count);
-        }
-
-        [Fact]
-        public void LastSettingsSavedOnExitAreLoadedAtTheNextStart()
-        {
-            var saved = new LastSettingInstance();
-            var setting = saved.GetLastSetting();
-            setting.Language = "fr-fr";
-            setting.AutoHideBar = true;
-            setting.Resolution = "1280x720";
-            saved.SaveLastSetting(setting);
-            try
-            {
-                var loaded = new LastSettingInstance().GetLastSetting();
-                Assert.Equal("fr-fr", loaded.Language);
-                Assert.True(loaded.AutoHideBar);
-                Assert.Equal("1280x720", loaded.Resolution);
-            }
-            finally
-            {
-                File.Delete(System.AppDomain.CurrentDomain.BaseDirectory + @"\Configuration\lastsetting.xml");
-            }
         }
 
         [Fact]

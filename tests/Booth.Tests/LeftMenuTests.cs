@@ -1,11 +1,13 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using BoothLeft;
 using BoothLeft.ViewModels;
 using CmCaptureService;
 using CmCaptureService.Model;
 using CommonLib.Events.Entities;
 using CommonLib.Events.Enums;
+using CommonLib.Helpers;
 using CommonLib.Languages;
 using Prism.Events;
 using Prism.Ioc;
@@ -51,6 +53,62 @@ namespace Booth.Tests
             Assert.Equal("Lesson", last.CustomPrefix);
             Assert.True(last.AutoHideBar);
             Assert.Equal(new[] { 1 }, hideBar);
+        }
+
+        [Fact]
+        public void SettingsSavedOnExitApplyAtTheNextStart()
+        {
+            var saved = new LastSettingInstance();
+            var setting = saved.GetLastSetting();
+            setting.Language = "fr-fr";
+            setting.AutoHideBar = true;
+            setting.Resolution = "1280x720";
+            setting.FormatType = false;
+            setting.CustomPrefix = "Lesson";
+            setting.CompressionType = 2;
+            saved.SaveLastSetting(setting);
+            try
+            {
+                var loaded = new LastSettingInstance().GetLastSetting();
+                Assert.Equal("fr-fr", loaded.Language);
+                Assert.True(loaded.AutoHideBar);
+                Assert.Equal("1280x720", loaded.Resolution);
+
+                // The program starts the left menu's module (its registrations name WPF views, so
+                // they are left out here); no settings window is opened.
+                var container = Program();
+                new BoothLeftModule().OnInitialized(container);
+
+                var service = container.Resolve<SettingInstance>();
+                Assert.Equal(SettingSavePrefixTypeEnum.UserSet, service.GetSavePrefix());
+                Assert.Equal("Lesson", service.GetCurrentSavePrefix());
+                Assert.Equal(CompressionTypeEnum.High_Compression_Rate, service.GetCompression());
+                Assert.Equal("Stub Microphone", container.Resolve<VideoInstance>().GetCurrentAudio()?.Name);
+            }
+            finally
+            {
+                File.Delete(System.AppDomain.CurrentDomain.BaseDirectory + @"\Configuration\lastsetting.xml");
+            }
+        }
+
+        [Fact]
+        public void VideoTabShowsAndSetsTheCameraTheVideoScreenOpened()
+        {
+            var container = Program();
+            var bus = container.Resolve<IEventAggregator>();
+            var tab = container.Resolve<VideoSettingViewModel>();
+            var camera = container.Resolve<ICaptureService>().GetDeviceList().First();
+            bus.PublishVideoEvent(VideoEnum.DiscoveredDevice, new CameraDeviceModel(false) { DeviceIndex = 5, DeviceName = "Other" });
+            bus.PublishVideoEvent(VideoEnum.DiscoveredDevice, camera);
+            tab.IsOpenVideo = false; // as after a pick in the tab
+
+            // As VideoViewModel.SetVideoSucess announces it after an open or change.
+            bus.PublishEvent(EventEnum.DeviceModel, new Dictionary<string, object> { { "eventmodel", camera } });
+
+            Assert.Same(camera, tab.CurrentDevice);
+            Assert.Equal(1, tab.CurrentDeviceIndex);
+            Assert.Equal(camera.CurrentResolution, tab.CurrentResolution);
+            Assert.True(tab.IsOpenVideo);
         }
 
         [Fact]

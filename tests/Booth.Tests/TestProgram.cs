@@ -6,6 +6,7 @@ using CommonLib.Languages;
 using HIDToolkit;
 using Prism.Events;
 using Prism.Ioc;
+using Prism.Services.Dialogs;
 using Services.Instances;
 
 namespace Booth.Tests
@@ -41,6 +42,7 @@ namespace Booth.Tests
             var container = new UnityContainerExtension();
             container.RegisterInstance(typeof(IContainerProvider), container);
             container.RegisterInstance(typeof(IEventAggregator), new EventAggregator());
+            container.RegisterSingleton<IDialogService, DialogService>();
             container.RegisterSingleton<ICaptureService, CaptureService>();
             container.RegisterSingleton<ImageProcService.ICmImageService, ImageProcService.CmImageService>();
             container.RegisterSingleton<IHidService, HidService>();

@@ -329,10 +329,18 @@ namespace BoothLeft.ViewModels
             set { SetProperty(ref deviceInfos, value); }
         }
 
+        /// <summary>
+        /// The camera box binds both the device and its index, so the index follows the device;
+        /// otherwise the box would drop the device it was given.
+        /// </summary>
         public CameraDeviceModel CurrentDevice
         {
             get { return currentDevice; }
-            set { SetProperty(ref currentDevice, value); }
+            set
+            {
+                SetProperty(ref currentDevice, value);
+                CurrentDeviceIndex = DeviceInfos?.IndexOf(value) ?? -1;
+            }
         }
 
         public ObservableCollection<AudioModel> Audios
@@ -761,6 +769,11 @@ namespace BoothLeft.ViewModels
                 case EventEnum.EnterMainPage:
                     IsOpenVideo = true;
                     break;
+                // The video screen has opened a camera, picked here or elsewhere: it is the one
+                // the tab now shows and sets.
+                case EventEnum.DeviceModel:
+                    TakeDevice(entity.EventModel as CameraDeviceModel);
+                    break;
                 default:
                     break;
             }
@@ -778,28 +791,7 @@ namespace BoothLeft.ViewModels
             {
 
                 case VideoEnum.HotDeviceChange:
-                    if (para != null)
-                    {
-                        //清空当前设备
-                        CurrentDevice = null;
-                        CurrentDevice = para as CameraDeviceModel;
-                        FormatInfos = new ObservableCollection<CameraForamtModel>(para.Formats);
-                        ResolutionInfos = new ObservableCollection<string>(para.DeviceResolution);
-                        CurrentResolution = para.CurrentResolution;
-                        CurrentFormat = para.CurrentFormat;
-                        GetFrequency();
-                        // AF is reported as available only when the device flag is 0x01 or 0x03.
-                        // Each assignment publishes EnableAfPtz, so this can publish twice.
-                        IsCanAF = false;
-                        VideoParameterEntity param = _videoInstance.GetVideoParameter(para.DeviceIndex, 0x01, 0x06);
-                        if (param.Flag == 0x01 || param.Flag == 0x03)
-                        {
-                            IsCanAF = true;
-                        }
-                        IsEnableQuality = para.Formats.Count > 1 ? true : false;
-                    }
-                    // Video is re-enabled even when no device model came with the message.
-                    IsOpenVideo = true;
+                    TakeDevice(para);
                     break;
                 //添加设备回退
                 case VideoEnum.RebackAddDevice:
@@ -818,6 +810,35 @@ namespace BoothLeft.ViewModels
                     }
                     break;
             }
+        }
+
+        /// <summary>
+        /// Shows and sets the given camera, and enables the boxes again.
+        /// </summary>
+        private void TakeDevice(CameraDeviceModel para)
+        {
+            if (para != null)
+            {
+                //清空当前设备
+                CurrentDevice = null;
+                CurrentDevice = para as CameraDeviceModel;
+                FormatInfos = new ObservableCollection<CameraForamtModel>(para.Formats);
+                ResolutionInfos = new ObservableCollection<string>(para.DeviceResolution);
+                CurrentResolution = para.CurrentResolution;
+                CurrentFormat = para.CurrentFormat;
+                GetFrequency();
+                // AF is reported as available only when the device flag is 0x01 or 0x03.
+                // Each assignment publishes EnableAfPtz, so this can publish twice.
+                IsCanAF = false;
+                VideoParameterEntity param = _videoInstance.GetVideoParameter(para.DeviceIndex, 0x01, 0x06);
+                if (param.Flag == 0x01 || param.Flag == 0x03)
+                {
+                    IsCanAF = true;
+                }
+                IsEnableQuality = para.Formats.Count > 1 ? true : false;
+            }
+            // Video is re-enabled even when no device model came with the message.
+            IsOpenVideo = true;
         }
         #endregion
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Windows.Media.Animation;
 
 namespace Shell.Views
 {
@@ -7,6 +8,9 @@ namespace Shell.Views
     public MainWindow()
     {
       InitializeComponent();
+      // The view model begins the centre bar's storyboards without a target: they move the bar.
+      Storyboard.SetTarget(((Storyboard)Resources["HideCenterBarAnimation"]).Children[0], CenterBar);
+      Storyboard.SetTarget(((Storyboard)Resources["ShowCenterBarAnimation"]).Children[0], CenterBar);
     }
     protected override void OnActivated(EventArgs e)
     {
