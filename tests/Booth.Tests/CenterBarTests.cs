@@ -100,6 +100,13 @@ namespace Booth.Tests
             Assert.False(video.GetCurrentVideo().stopRender); // frames are dropped: frozen
             Key(ReceiveTypeEnum.Freeze);
             Assert.True(video.GetCurrentVideo().stopRender);
+            menu.FreezeCommand.Execute(null);
+            // Another camera opens and runs, as the video screen then tells.
+            TestProgram.CloseCamera();
+            Assert.True(video.OpenVideo(video.GetCurrentVideo(), 1920, 1080));
+            container.Resolve<IEventAggregator>().PublishEvent(EventEnum.DeviceModel, new Dictionary<string, object> { { "eventmodel", video.GetCurrentVideo() } });
+            menu.FreezeCommand.Execute(null);
+            Assert.False(video.GetCurrentVideo().stopRender);
             Key(ReceiveTypeEnum.ZoomIn);
             Key(ReceiveTypeEnum.ZoomOut);
             Key(ReceiveTypeEnum.ZoomOut);
@@ -108,7 +115,7 @@ namespace Booth.Tests
 
             Assert.Equal(new object[]
             {
-                1, 0, (AdjustmentEnum.SetZoom, 2d), (AdjustmentEnum.SetZoom, 1d), (AdjustmentEnum.SetZoom, 1d),
+                1, 0, 1, 1, (AdjustmentEnum.SetZoom, 2d), (AdjustmentEnum.SetZoom, 1d), (AdjustmentEnum.SetZoom, 1d),
                 (AdjustmentEnum.SetAngle, 90d), (ShotEnum.Capture, 0, 0)
             }, sent);
         }

@@ -267,6 +267,10 @@ namespace BoothCenter.ViewModels
                         case EventEnum.IsCanAutoFocus:
                             IsCanAutoFocus = eventEntity.Value == 1;
                             break;
+                        case EventEnum.DeviceModel:
+                            // Opening a camera lets its picture run.
+                            isFrozen = false;
+                            break;
                     }
                     break;
             }
