@@ -310,8 +310,9 @@ namespace CmCaptureService
                 cameraFormatList.Add(cameraformat);
             }
 
-            // Assumes at least one format and one resolution were parsed; an empty format list
-            // throws here, and the caller's catch drops the device.
+            // A device with no parsed format, or whose first format has no resolution, is skipped
+            // like a virtual one.
+            if (cameraFormatList.Count == 0 || cameraFormatList[0].Resolutions.Count == 0) return null;
             var device = new Model.CameraDeviceModel(isDrawYUV)
             {
                 DeviceName = devName,
@@ -379,9 +380,8 @@ namespace CmCaptureService
             lock (camLock)
             {
                 if (deviceList.Count == 0) return true;
-                // deviceIndex is used here as a list position, not matched against DeviceIndex, so
-                // the two must line up.
-                deviceList[deviceIndex].Dispose(true);
+                // Skipped devices leave gaps, so the model is found by its DeviceIndex.
+                deviceList.FirstOrDefault(x => x.DeviceIndex == deviceIndex)?.Dispose(true);
                 var result = -1;
 
                 try

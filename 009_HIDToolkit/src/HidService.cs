@@ -25,13 +25,15 @@ namespace HIDToolkit
 
        
         /// <summary>
-        /// Re-enumerates and replaces both lists, so earlier HidDevice objects are dropped without
-        /// being closed or disposed.
+        /// Re-enumerates and replaces both lists; a device already open keeps its HidDevice object,
+        /// and an open one that is gone is disposed.
         /// </summary>
         List<string> IHidService.InitHidDevices()
         {
             _devices = new List<string>();
-            _hidDevices = HidDevices.Enumerate().ToList();
+            var opened = _hidDevices?.Where(x => x.IsOpen).ToList() ?? new List<HidDevice>();
+            _hidDevices = HidDevices.Enumerate().Select(x => opened.FirstOrDefault(o => o.DevicePath == x.DevicePath) ?? x).ToList();
+            opened.Except(_hidDevices).ToList().ForEach(x => x.Dispose());
             foreach(var device in _hidDevices)
             {
                 _devices.Add(device.DevicePath);

@@ -28,11 +28,13 @@ namespace StartupSvc
         /// EU服务接口
         /// </summary>
         static EUService _emuService;
+        static readonly object logLock = new object();
         static void Main(string[] args)
         {
-            // "hh" is the 12-hour clock with no AM/PM, so morning and evening entries in one daily
-            // file show the same times.
-            WriteLog($"{DateTime.Now.ToString("hh:mm:ss")}\t Start StartupSvc");
+            // "HH" is the 24-hour clock, so morning and evening entries in one daily file differ.
+            WriteLog($"{DateTime.Now.ToString("HH:mm:ss")}\t Start StartupSvc");
+            //receive data definition, before a panel can arrive and start a read thread with it
+            _receiveData = ReceiveHidData;
             //hidtoolkit初始化
             _hidService = new HidService();
             _hidService.OnHidDeviceChanged += _hidService_OnHidDeviceChanged;
@@ -40,8 +42,6 @@ namespace StartupSvc
             // The change handler is registered before the initial scan, so a panel plugged in
             // during startup is still reported.
             _hidService.InitHidDevices();
-            //receive data definition
-            _receiveData = ReceiveHidData;
             //emulationservice init
             _emuService = new EUService();
             //register OnKeyEvent
@@ -75,13 +75,13 @@ namespace StartupSvc
                     //DBT_DEVICEARRIVAL
                     if (CheckIsTouchPanel(dbccName))
                     {
-                        WriteLog($"{DateTime.Now.ToString("hh:mm:ss")}\t Event - Device Connected device Path: {dbccName}");
+                        WriteLog($"{DateTime.Now.ToString("HH:mm:ss")}\t Event - Device Connected device Path: {dbccName}");
                         // The device list is read again, so a panel plugged in after start is found.
                         _hidService.InitHidDevices();
                         if (_hidService.OpenHidDevice(dbccName))
                         {
                             _hidService.StartReadThread(dbccName, _receiveData);
-                            WriteLog($"{DateTime.Now.ToString("hh:mm:ss")}\t Open HID Sucess device Path: {dbccName}");
+                            WriteLog($"{DateTime.Now.ToString("HH:mm:ss")}\t Open HID Sucess device Path: {dbccName}");
                         }
                     }
                     break;
@@ -89,10 +89,10 @@ namespace StartupSvc
                     //DBT_DEVICEREMOVEALL
                     if (CheckIsTouchPanel(dbccName))
                     {
-                        WriteLog($"{DateTime.Now.ToString("hh:mm:ss")}\t Event - Device Disconnected device Path: {dbccName}");
+                        WriteLog($"{DateTime.Now.ToString("HH:mm:ss")}\t Event - Device Disconnected device Path: {dbccName}");
                         if (_hidService.CloseHidDevice(dbccName))
                         {
-                            WriteLog($"{DateTime.Now.ToString("hh:mm:ss")}\t Close HID Sucess device Path: {dbccName}");
+                            WriteLog($"{DateTime.Now.ToString("HH:mm:ss")}\t Close HID Sucess device Path: {dbccName}");
                         }
                     }
                     break;
@@ -117,10 +117,10 @@ namespace StartupSvc
 
         static void USBDevice_Connected(object sender, EventArrivedEventArgs e)
         {
-            WriteLog($"{DateTime.Now.ToString("hh:mm:ss")}\t Event Connected Device");
+            WriteLog($"{DateTime.Now.ToString("HH:mm:ss")}\t Event Connected Device");
             if (CheckDeviceStatus(e))
             {
-                WriteLog($"{DateTime.Now.ToString("hh:mm:ss")}\t Connected Touch Panel Device");
+                WriteLog($"{DateTime.Now.ToString("HH:mm:ss")}\t Connected Touch Panel Device");
                 // Disposing and reopening rescans every attached panel, so all read threads are
                 // restarted, not only the one for the changed device.
                 CloseTouchPanel();
@@ -129,10 +129,10 @@ namespace StartupSvc
         }
         static void USBDevice_Disconnected(object sender, EventArrivedEventArgs e)
         {
-            WriteLog($"{DateTime.Now.ToString("hh:mm:ss")}\t Event Disconnected Device");
+            WriteLog($"{DateTime.Now.ToString("HH:mm:ss")}\t Event Disconnected Device");
             if (CheckDeviceStatus(e))
             {
-                WriteLog($"{DateTime.Now.ToString("hh:mm:ss")}\t Disconnected Touch Panel Device");
+                WriteLog($"{DateTime.Now.ToString("HH:mm:ss")}\t Disconnected Touch Panel Device");
                 CloseTouchPanel();
                 OpenTouchPanel();
             }
@@ -175,7 +175,7 @@ namespace StartupSvc
                     if (_hidService.OpenHidDevice(item))
                     {
                         _hidService.StartReadThread(item, _receiveData);
-                        WriteLog($"{DateTime.Now.ToString("hh:mm:ss")}\t Open HID Sucess device Path: {item}");
+                        WriteLog($"{DateTime.Now.ToString("HH:mm:ss")}\t Open HID Sucess device Path: {item}");
                     }
                 }
             }
@@ -210,16 +210,17 @@ namespace StartupSvc
             // ignored rather than parsed.
             if (!string.IsNullOrWhiteSpace(_value) && _value != "\0")
             {
-                // Enum.Parse throws on any character that is neither a ReceiveTypeEnum name nor a
-                // number, so an unexpected code raises inside the read callback.
-                var _sendType = (ReceiveTypeEnum)Enum.Parse(typeof(ReceiveTypeEnum), _value);
-                //根据type进行执行程序相应的操作，发送HID数据到板卡
-                SendHidData(_sendType);
+                // A character that is neither a ReceiveTypeEnum name nor a number is ignored.
+                if (Enum.TryParse(_value, out ReceiveTypeEnum _sendType))
+                {
+                    //根据type进行执行程序相应的操作，发送HID数据到板卡
+                    SendHidData(_sendType);
+                }
             }
         }
         static void SendHidData(ReceiveTypeEnum type)
         {
-            WriteLog($"{DateTime.Now.ToString("hh:mm:ss")}\t ReceiveValue:{type.ToString()}!");
+            WriteLog($"{DateTime.Now.ToString("HH:mm:ss")}\t ReceiveValue:{type.ToString()}!");
             switch (type)
             {
                 case ReceiveTypeEnum.StartApp:
@@ -233,7 +234,7 @@ namespace StartupSvc
                         Process[] ps = Process.GetProcessesByName(Path.GetFileNameWithoutExtension(exePath));
                         if (ps.Length == 0)
                         {
-                            WriteLog($"{DateTime.Now.ToString("hh:mm:ss")}\t run app:{exePath}!");
+                            WriteLog($"{DateTime.Now.ToString("HH:mm:ss")}\t run app:{exePath}!");
                             Process.Start(exePath);
                         }
                         break;
@@ -259,10 +260,14 @@ namespace StartupSvc
                 Directory.CreateDirectory(logFileDir);
             }
             var logFilePath = Path.Combine(logFileDir, logFileName);
-            using (var file = new FileStream(logFilePath, FileMode.Append))
-            using (var writer = new StreamWriter(file))
+            // The HID, device change and key callbacks log from their own threads, one at a time.
+            lock (logLock)
             {
-                writer.WriteLine(msg);
+                using (var file = new FileStream(logFilePath, FileMode.Append))
+                using (var writer = new StreamWriter(file))
+                {
+                    writer.WriteLine(msg);
+                }
             }
         }
 

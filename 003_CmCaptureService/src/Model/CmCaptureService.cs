@@ -360,11 +360,15 @@ namespace CmCaptureService.Model
             stopRender = false;
             tempWidth = 0;
             temHeight = 0;
-            foreach (var item in frames)
+            // Locked like the SDK thread's enqueue and the dispatched render's dequeue.
+            lock (frames)
             {
-                Marshal.FreeHGlobal(item);
+                foreach (var item in frames)
+                {
+                    Marshal.FreeHGlobal(item);
+                }
+                frames.Clear();
             }
-            frames.Clear();
             if (writeable != null)
             {
                 writeable = null;

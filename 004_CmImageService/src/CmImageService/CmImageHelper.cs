@@ -140,6 +140,8 @@ namespace CmImageService
                 ret = result;
             }
 
+            Marshal.FreeHGlobal(arrayPointer);
+            Marshal.FreeHGlobal(imgRectInPtr);
             return ret;
         }
     }

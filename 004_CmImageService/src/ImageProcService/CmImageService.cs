@@ -52,7 +52,7 @@ namespace ImageProcService
             List<CmImageModel.MRectR> points =null;
             IntPtr imgSrc = CmImageSDKHelper.mcvLoadImage(srcPath);
             // The Bitmap is opened only to read the pixel size passed to detection.
-            Bitmap bit= new Bitmap(srcPath);
+            using Bitmap bit= new Bitmap(srcPath);
             points = CmImageHelper.DetectRectByIntPtr(imgSrc, isSingleCut, bit.Size, mode);
             for (int i = 0; i < points.Count; i++)
             {
@@ -67,14 +67,15 @@ namespace ImageProcService
                 // as a pointer rather than as a managed value.
                 System.Runtime.InteropServices.Marshal.StructureToPtr(points[i], imgRectC, true);
                 IntPtr ptrResult = CmImageSDKHelper.mcvCutR2(imgSrc, imgRectC);
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(imgRectC);
                 string strGuid = System.Guid.NewGuid().ToString();
                 // Each cut is written next to the source file under a new GUID name with the
-                // source's extension, so repeated runs never overwrite earlier cuts or the
-                // original.
-                string strDesUrl = Path.GetDirectoryName(srcPath) + "\\" + strGuid + Path.GetExtension(srcPath);
-                CmImageSDKHelper.mcvSaveImage(strDesUrl, ptrResult, -1, -1, 75, false);
+                // extension of formatEnum, so repeated runs never overwrite earlier cuts or the
+                // original; a cut that fails to save gives an empty path.
+                string strDesUrl = Path.GetDirectoryName(srcPath) + "\\" + strGuid + "." + formatEnum.ToString().ToLower();
+                bool saved = CmImageSDKHelper.mcvSaveImage(strDesUrl, ptrResult, -1, -1, 75, false);
                 CmImageSDKHelper.mcvReleaseImage(ptrResult);
-                procPath.Add(strDesUrl);
+                procPath.Add(saved ? strDesUrl : string.Empty);
             }
             CmImageSDKHelper.mcvReleaseImage(imgSrc);
 

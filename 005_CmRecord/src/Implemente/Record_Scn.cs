@@ -42,6 +42,7 @@ namespace CmRecord.Implemente
             List<Model.MicroPhone> temlst = new List<Model.MicroPhone>();
 
             InitializeRecord();
+            if (!isInit) return temlst;
             //麦克风
             int devCount = RecordScnHelper.ScnLib_GetAudioSourceDeviceCount(false);
             for (int i = 0; i < devCount; i++)
@@ -68,8 +69,8 @@ namespace CmRecord.Implemente
         //设置帧率
         bool IRecordService.SetFrameRate(int rate)
         {
-            // Unlike the start methods, this does not update recordRate, so a later start call
-            // sets the frame rate back to recordRate.
+            // recordRate keeps the rate, because the start methods set the frame rate again.
+            recordRate = rate;
             RecordScnHelper.ScnLib_SetVideoFrameRate(rate);
             return true;
         }
@@ -147,6 +148,7 @@ namespace CmRecord.Implemente
             bool istrue = false;
 
             InitializeRecord();
+            if (!isInit) return istrue;
             RecordScnHelper.ScnLib_SetVideoPathW(savePath);
             RecordScnHelper.ScnLib_SetVideoResolution(width, height);
             RecordScnHelper.ScnLib_SetVideoQuality(quality);    //0-51 值越小，质量越好
@@ -169,6 +171,7 @@ namespace CmRecord.Implemente
             bool istrue = false;
 
             InitializeRecord();
+            if (!isInit) return istrue;
             RecordScnHelper.ScnLib_SetVideoPathW(savePath);
             RecordScnHelper.ScnLib_SetVideoQuality(quality);  //0-51 值越小，质量越好
             RecordScnHelper.ScnLib_SetVideoFrameRate(recordRate);
@@ -220,8 +223,9 @@ namespace CmRecord.Implemente
                         {
                             bool bl = false;
                             // The engine is configured and initialized only if the component check
-                            // and the license call both succeed; otherwise isInit stays false and
-                            // every later start call retries the whole sequence.
+                            // and the license call both succeed; otherwise isInit stays false,
+                            // the calling method gives up, and every later call retries the whole
+                            // sequence.
                             bl = RecordScnHelper.ScnLib_SetLicenseW("ExampleCompany", "rd@example.example", "YOUR-LICENSE-KEY");
                             if (bl)
                             {

@@ -575,19 +575,19 @@ namespace Services.Instances
             bool result = false;
             if (CurrentVideo != null)
             {
-                // Bit rate for the recording: Low 10240, Middle 5120, High 20480; any other value
-                // keeps 10240.
+                // Bit rate for the recording: low compression 20480, standard 10240, high
+                // compression 5120; any other value keeps 10240.
                 int compression = 10240;
                 switch (_containerProvider.Resolve<SettingInstance>().GetCompression())
                 {
                     case CompressionTypeEnum.Low_Compression_Rate:
-                        compression = 10240;
-                        break;
-                    case CompressionTypeEnum.High_Compression_Rate:
                         compression = 20480;
                         break;
-                    case CompressionTypeEnum.Standard_Compression:
+                    case CompressionTypeEnum.High_Compression_Rate:
                         compression = 5120;
+                        break;
+                    case CompressionTypeEnum.Standard_Compression:
+                        compression = 10240;
                         break;
                     default:
                         break;
