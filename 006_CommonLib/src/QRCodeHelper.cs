@@ -32,12 +32,12 @@ namespace CommonLib
             // matrix that is (21+4)*9 = 225 pixels.
             DrawingSize dSize = renderer.SizeCalculator.GetSize(qrCode.Matrix.Width);
             // The image is square, so CodeWidth is used for both width and height.
-            Bitmap img = new Bitmap(dSize.CodeWidth, dSize.CodeWidth);
-            var drawArea = System.Drawing.Graphics.FromImage(img);
+            using Bitmap img = new Bitmap(dSize.CodeWidth, dSize.CodeWidth);
+            using var drawArea = System.Drawing.Graphics.FromImage(img);
 
             renderer.Draw(drawArea, qrCode.Matrix);
-            // Save without a format argument picks the encoder from the file name.
-            img.Save(path);
+            // Saved as JPEG, as the file name says.
+            img.Save(path, System.Drawing.Imaging.ImageFormat.Jpeg);
             return path;
         }
 
@@ -53,15 +53,15 @@ namespace CommonLib
             QrCode qrCode = enocoder.Encode(content);
             GraphicsRenderer renderer = new GraphicsRenderer(new FixedModuleSize(moduleSize, QuietZoneModules.Two), Brushes.Black, Brushes.White);
             DrawingSize dSize = renderer.SizeCalculator.GetSize(qrCode.Matrix.Width);
-            Bitmap img = new Bitmap(dSize.CodeWidth, dSize.CodeWidth);
-            var drawArea = System.Drawing.Graphics.FromImage(img);
+            using Bitmap img = new Bitmap(dSize.CodeWidth, dSize.CodeWidth);
+            using var drawArea = System.Drawing.Graphics.FromImage(img);
             renderer.Draw(drawArea, qrCode.Matrix);
-            Image logo = Image.FromFile(logoPath);
+            using Image logo = Image.FromFile(logoPath);
             // Centres the logo; a logo larger than the code gives negative offsets and is clipped
             // at the edges.
             Point localtion = new Point((img.Width - logo.Width) / 2, (img.Height - logo.Height) / 2);
             drawArea.DrawImage(logo, localtion.X, localtion.Y, logo.Width, logo.Height);
-            img.Save(path);
+            img.Save(path, System.Drawing.Imaging.ImageFormat.Jpeg);
             return path;
         }
 

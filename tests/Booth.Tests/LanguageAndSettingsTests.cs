@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using CommonLib.Events.Entities;
 using CommonLib.Events.Enums;
 using CommonLib.Helpers;
@@ -27,10 +28,25 @@ namespace Booth.Tests
             Assert.Equal("D'accord", language.Read("Common_Ok"));
             Assert.Equal(new[] { ActionEnum.Language, ActionEnum.Language }, changes.ConvertAll(c => c.Action));
 
-            // The same language again, or an unknown one, publishes nothing.
+            // The same language again, or an unknown one, publishes nothing; the same one stays
+            // even where the system's language is another.
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
             language.ChangeCurrentLanguage("fr-fr");
+            Assert.Equal("D'accord", language.Read("Common_Ok"));
             language.ChangeCurrentLanguage("xx-xx");
             Assert.Equal(2, changes.Count);
+        }
+
+        [Fact]
+        public void LastSettingsReadBackNumbersAndDefaultsAfterAClear()
+        {
+            LastSettingHelper.WriteValue("test:zoom", 3);
+            Assert.Equal(3, LastSettingHelper.ReadValue<int>("test"));
+
+            LastSettingHelper.LastSettingsByXmlName["testview.xml"] = new List<string>();
+            Assert.Equal(2, LastSettingHelper.ReadValue<int>("testview", "Scale:2"));
+            LastSettingHelper.ClearLastSetting();
+            Assert.Equal(5, LastSettingHelper.ReadValue<int>("testview", "Scale:5"));
         }
 
         [Fact]

@@ -14,7 +14,7 @@ namespace Booth.Tests
     /// <summary>
     /// The program's container as App.RegisterTypes fills it, on the Prism stand-in. The
     /// working directory holds the shipped Languages folder, where LanguageInstance looks for it,
-    /// and a small second language (fr-fr) made here.
+    /// a small second language (fr-fr) made here and one with no texts yet (de-de).
     /// </summary>
     internal static class TestProgram
     {
@@ -35,6 +35,7 @@ namespace Booth.Tests
                     File.WriteAllText(Path.Combine(languages, "fr-fr.xml"),
                         "<BookList Key=\"fr-fr\" Name=\"Français\"><Display Key=\"Common_Ok\" Value=\"D'accord\" />" +
                         "<Display Key=\"Key_VideoFilter_Normal\" Value=\"Normale\" /></BookList>");
+                    File.WriteAllText(Path.Combine(languages, "de-de.xml"), "<BookList Key=\"de-de\" Name=\"Deutsch\" />");
                     Environment.CurrentDirectory = dir;
                     ready = true;
                 }

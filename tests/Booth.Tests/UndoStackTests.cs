@@ -21,6 +21,11 @@ namespace Booth.Tests
             Assert.Equal("rectangle", list.Head.Key);
             Assert.Equal(2, list.Count());
 
+            // A node further down goes alone.
+            list.Add("circle");
+            list.Delete(list.Head.Next);
+            Assert.Equal(new[] { "circle", "line" }, new[] { list.Head.Key, list.Head.Next.Key });
+
             list.Clear();
             Assert.Null(list.Head);
             Assert.Equal(0, list.Count());

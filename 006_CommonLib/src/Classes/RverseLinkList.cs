@@ -57,9 +57,17 @@ namespace CommonLib.Classes
         /// <param name="node">Specify the node</param>
         public void Delete(LinkNode<T> node)
         {
-            // node.Next becomes the new head, whatever node is passed. Clear passes Head, so each
-            // call drops the first node.
-            head = node.Next;
+            // Only the given node is unlinked. Clear passes Head, so each call drops the first node.
+            if (head == node)
+            {
+                head = node.Next;
+                return;
+            }
+            var previous = head;
+            while (previous != null && previous.Next != node)
+                previous = previous.Next;
+            if (previous != null)
+                previous.Next = node.Next;
         }
 
         /// <summary>

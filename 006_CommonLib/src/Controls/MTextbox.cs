@@ -66,16 +66,15 @@ namespace CommonLib.Controls
             get { return MTextbox.clearCommand; }
         }
 
-        public MTextbox()
+        static MTextbox()
         {
-            // Runs in every instance constructor, so each new MTextbox replaces the static command
-            // and registers another class binding.
+            // Runs once for the class, so one command and one class binding serve every MTextbox.
             clearCommand = new RoutedCommand("ClearCommand", typeof(MTextbox));
 
             CommandManager.RegisterClassCommandBinding(typeof(MTextbox), new CommandBinding(clearCommand, new ExecutedRoutedEventHandler(clear)));
         }
 
-        private void clear(object sender, ExecutedRoutedEventArgs args)
+        private static void clear(object sender, ExecutedRoutedEventArgs args)
         {
             MTextbox p = sender as MTextbox;
             // Clearing goes through the sender, so the command acts on whichever MTextbox it was
@@ -93,6 +92,10 @@ namespace CommonLib.Controls
                 DataObject.RemovePastingHandler(this, DataObjectPastingEvent);
                 InputMethod.SetIsInputMethodEnabled(this, true);
             }
+            else if (MaxInputLength > 0)
+            {
+                DataObject.RemovePastingHandler(this, DataObjectPastingEvent);
+            }
 
             // Leaves the caret at the end of the text when focus returns.
             this.SelectionStart = this.Text.Length;
@@ -107,6 +110,11 @@ namespace CommonLib.Controls
                 // Turning off the IME makes keystrokes arrive as raw characters, so the character
                 // filters below can see them.
                 InputMethod.SetIsInputMethodEnabled(this, false);
+            }
+            else if (MaxInputLength > 0)
+            {
+                // The length limit alone keeps the IME, and checks pasted text.
+                DataObject.AddPastingHandler(this, DataObjectPastingEvent);
             }
         }
 
@@ -126,6 +134,11 @@ namespace CommonLib.Controls
                     args.CancelCommand();
 
                 }
+                // Text that would take the box past MaxInputLength bytes is refused too.
+                else if (MaxInputLength > 0 && System.Text.Encoding.Default.GetByteCount(Text.Remove(SelectionStart, SelectionLength) + text) > MaxInputLength)
+                {
+                    args.CancelCommand();
+                }
             }
             else
             {
@@ -137,7 +150,7 @@ namespace CommonLib.Controls
         {
             base.OnPreviewKeyDown(e);
 
-            if (IsDigtalTextBox)
+            if (IsDigtalTextBox || IsAllowInputLetterNumber)
             {
                 // Space is blocked here because it may not reach PreviewTextInput as text.
                 if (e.Key == Key.Space)

@@ -391,12 +391,11 @@ namespace CommonLib.Controls
             // EllipseThumb, FigureSVGButtonStyle, Remove_Normal and Remove_Pressed must all be
             // defined.
             var res = Application.Current.FindResource("EllipseThumb") as Style;
-            // Both dimensions start from the element's Width. SetMoveThumbSize corrects the height
-            // on the first resize.
+            // The thumb starts at the element's size; SetMoveThumbSize follows each resize.
             MoveThumb = new Thumb()
             {
                 Background = Brushes.Transparent,
-                Height = (AdornedElement as FrameworkElement).Width,
+                Height = (AdornedElement as FrameworkElement).Height,
                 Width = (AdornedElement as FrameworkElement).Width,
                 Cursor = Cursors.ScrollAll
             };

@@ -58,8 +58,11 @@ namespace CommonLib.Helpers
         /// </summary>
         public static void ClearLastSetting()
         {
-            // Only LastSettings is cleared; the name lists in LastSettingsByXmlName remain.
+            // The name lists in LastSettingsByXmlName are emptied too, so each file registers its
+            // names and defaults again.
             LastSettings.Clear();
+            foreach (var names in LastSettingsByXmlName.Values)
+                names.Clear();
         }
 
         /// <summary>
@@ -92,7 +95,7 @@ namespace CommonLib.Helpers
                         }
                         // Any failure in parsing or converting is caught below, and default(T) is
                         // returned instead of throwing.
-                        T v = (T)c.ConvertTo(attValue, type);
+                        T v = (T)c.ConvertFromString(attValue);
                         return v;
                     }
                 }
@@ -185,7 +188,7 @@ namespace CommonLib.Helpers
                             {
                                 return (T)(object)bool.Parse(attValue);
                             }
-                            T v = (T)c.ConvertTo(attValue, type);
+                            T v = (T)c.ConvertFromString(attValue);
                             return v;
                         }
                     }

@@ -48,7 +48,8 @@ namespace CommonLib.Languages
                     BookList list = XmlHelper.ReadXML<BookList>(fileInfo.FullName);
                     var hashTable = new Dictionary<string, string>();
 
-                    foreach (var item in list.Display)
+                    // A file with no Display elements gives a language with no texts.
+                    foreach (var item in list.Display ?? new BookListDisplay[0])
                     {
                         // Add throws on a duplicate key inside one file, which stops the whole
                         // load.
@@ -78,10 +79,10 @@ namespace CommonLib.Languages
                     Message = "Change Language"
                 });
             }
-            else
+            else if (language == null)
             {
-                // Fallback for an unknown or unchanged key: match the lowercased system culture,
-                // such as "en-us".
+                // Fallback for an unknown key: match the lowercased system culture, such as
+                // "en-us".
                 var culture = CultureInfo.CurrentCulture.Name.ToLower();
 
                 foreach (var item in Languages)

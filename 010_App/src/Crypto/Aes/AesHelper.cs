@@ -69,7 +69,8 @@ namespace App.Crypto.Aes
 
             var decryptor = rijndael.CreateDecryptor();
             var plainBytes = decryptor.TransformFinalBlock(cipherBytes, 0, cipherBytes.Length);
-            return Encoding.UTF8.GetString(plainBytes);
+            // The zero padding added on encryption is trimmed off.
+            return Encoding.UTF8.GetString(plainBytes).TrimEnd('\0');
         }
     }
 }
