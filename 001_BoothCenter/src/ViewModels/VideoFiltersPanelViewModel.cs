@@ -132,10 +132,14 @@ namespace BoothCenter.ViewModels
             };
 
             // The first entry, Normal, is chosen only when nothing is selected yet; a rebuild
-            // keeps the earlier selection.
+            // selects the new entry of the earlier filter.
             if (CurrentFilter == null)
             {
                 CurrentFilter = FiltersCollection[0];
+            }
+            else
+            {
+                CurrentFilter = FiltersCollection.First(x => x.VideoFilterType == CurrentFilter.VideoFilterType);
             }
         }
 

@@ -613,21 +613,23 @@ namespace BoothLeft.ViewModels
                 //关闭视频流数据保存
                 CurrentDevice.stopRender = false;
                 // SetResolution runs off the UI thread, so the UI stays responsive while the
-                // device reconfigures.
+                // device reconfigures; it works on the device and resolution chosen now.
+                var device = CurrentDevice;
+                var resolution = CurrentResolution;
                 var task = Task.Factory.StartNew(() =>
                 {
-                    if (_videoInstance.SetResolution(CurrentDevice, CurrentResolution))
+                    if (_videoInstance.SetResolution(device, resolution))
                     {
-                        CurrentDevice.CurrentResolution = CurrentResolution;
+                        device.CurrentResolution = resolution;
                     }
                     else
                     {
                         // On failure the selection is reverted to the resolution the device still
                         // has.
-                        CurrentResolution = CurrentDevice.CurrentResolution;
+                        CurrentResolution = device.CurrentResolution;
                     }
                     //开启视频流数据保存
-                    CurrentDevice.stopRender = true;
+                    device.stopRender = true;
                     IsOpenVideo = true;
                 });
             }

@@ -322,6 +322,13 @@ namespace VideoModel.Controls
                         break;
                     //画框
                     case DrawTypeEnum.Rectangle:
+                        // A press and release without a move drew no outline, so no rectangle is
+                        // committed.
+                        if (_polygon?.Polygon == null)
+                        {
+                            _polygon = null;
+                            break;
+                        }
                         //鼠标释放之前为空心边框
                         Children.Remove(_polygon.Polygon);
                         StrokeVisual rectVisual = new StrokeVisual(GetCurrentTypeDrawingAttributes());
@@ -480,6 +487,12 @@ namespace VideoModel.Controls
             if (string.IsNullOrWhiteSpace(content.TextValue))
             {
                 Children.Remove(textInput);
+                // A box edited again and emptied takes its drawn text with it.
+                if (textInput.Tag is VisualCanvas drawn)
+                {
+                    Children.Remove(drawn);
+                    TextStrokes.Remove(drawn);
+                }
             }
             else
             {
@@ -553,6 +566,12 @@ namespace VideoModel.Controls
                     // list entry stays in place.
                     if (!(pm.StartPoint.X == -1 || pm.StartPoint.Y == -1))
                     {
+                        // A tap without a move drew no outline, so no rectangle is committed.
+                        if (pm.Polygon == null)
+                        {
+                            PolygonList.Remove(id);
+                            break;
+                        }
                         //画矩形
                         StrokeVisual strokeVisualCanvas = new StrokeVisual(GetCurrentTypeDrawingAttributes());
                         VisualCanvas canvas = new VisualCanvas(strokeVisualCanvas);
@@ -564,7 +583,8 @@ namespace VideoModel.Controls
                     }
                     break;
                 case DrawTypeEnum.Eraser:
-                    if (eraserType == EraserTypeEnum.LassoEraser)
+                    // Only the stylus that drew the lasso ends a lasso erase.
+                    if (eraserType == EraserTypeEnum.LassoEraser && singleId == e.StylusDevice.Id)
                     {
                         Elements.ForEach(item =>
                         {
@@ -1072,8 +1092,16 @@ namespace VideoModel.Controls
         /// <param name="e"></param>
         private void IncrementalLassoHitTester_SelectionChanged(object sender, LassoSelectionChangedEventArgs e)
         {
+            // Strokes the lasso lets go again are no longer erased.
+            foreach (Stroke unselected in e.DeselectedStrokes)
+            {
+                var canvas = Children.OfType<VisualCanvas>().FirstOrDefault(x => (x.Visual as StrokeVisual)?.Stroke == unselected);
+                Elements.Remove(canvas);
+                if (canvas != null && TextStrokes.TryGetValue(canvas, out TextInput text))
+                    Elements.Remove(text);
+            }
             //当选定笔迹/图像集合
-            if (e.SelectedStrokes.Count > 0)
+            foreach (Stroke selected in e.SelectedStrokes)
             {
                 VisualCanvas lassoStroke = null;
                 //获取被击中的笔迹
@@ -1082,9 +1110,8 @@ namespace VideoModel.Controls
                     if (item is VisualCanvas)
                     {
                         StrokeVisual visual = (item as VisualCanvas).Visual as StrokeVisual;
-                        // Only the first selected stroke gets an adorner and is added to the erase
-                        // list in each SelectionChanged event.
-                        if (visual.Stroke == e.SelectedStrokes.FirstOrDefault())
+                        // Each selected stroke gets an adorner and is added to the erase list.
+                        if (visual.Stroke == selected)
                         {
                             lassoStroke = item as VisualCanvas;
                         }
@@ -1094,7 +1121,7 @@ namespace VideoModel.Controls
                 //获取层数  
                 AdornerLayer adornerLayer = AdornerLayer.GetAdornerLayer(lassoStroke);
                 //获取图层
-                Stroke stroke = e.SelectedStrokes.FirstOrDefault();
+                Stroke stroke = selected;
                 if (stroke.GetPropertyDataIds() != null
                      && stroke.GetPropertyDataIds().Count() > 0)
                 {
@@ -1121,7 +1148,7 @@ namespace VideoModel.Controls
                         //将图层添加到可擦除集合
                         if (eraserType == EraserTypeEnum.LassoEraser)
                             Elements.Add(lassoStroke);
-                        return;
+                        continue;
                     }
                 }
                 adornerLayer.Add(new LassoAdorner(lassoStroke, StrokeTypeEnum.Pen, null));
@@ -1282,8 +1309,7 @@ namespace VideoModel.Controls
         public void SetPenColor(Color color)
         {
             // The colour and size setters change the attribute object for the current tool.
-            // Because strokes are created with that same shared instance, changes can also reach
-            // existing strokes of that tool.
+            // StrokeVisual clones it, so strokes already drawn keep their colour and size.
             GetCurrentTypeDrawingAttributes().Color = color;
         }
 

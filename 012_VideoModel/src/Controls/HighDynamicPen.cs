@@ -49,17 +49,19 @@ namespace VideoModel.Controls
         protected override void OnStylusMove(RawStylusInput rawStylusInput)
         {
             // Input with device id 0 is never forwarded to the canvas.
+            // Read once, as SetDrawStatus may clear the field on the UI thread meanwhile.
+            var stylus = this._stylus;
             if (rawStylusInput.StylusDeviceId != 0)
             {
-                if (this._stylus != null)
+                if (stylus != null)
                 {
                     // A move is passed on only after a down or move from the same device with an
                     // older timestamp. Stale or repeated samples and other devices are ignored.
-                    if ((this._stylus.Status == StylusStatus.Down || this._stylus.Status == StylusStatus.Move) &&
-                        this._stylus.Timestamp < rawStylusInput.Timestamp && this._stylus.StylusId == rawStylusInput.StylusDeviceId)
+                    if ((stylus.Status == StylusStatus.Down || stylus.Status == StylusStatus.Move) &&
+                        stylus.Timestamp < rawStylusInput.Timestamp && stylus.StylusId == rawStylusInput.StylusDeviceId)
                     {
-                        this._stylus.Status = StylusStatus.Move;
-                        this._stylus.Timestamp = rawStylusInput.Timestamp;
+                        stylus.Status = StylusStatus.Move;
+                        stylus.Timestamp = rawStylusInput.Timestamp;
                         this._drawCnavas.OnMove(rawStylusInput);
                     }
                 }
@@ -100,17 +102,23 @@ namespace VideoModel.Controls
         /// <param name="rawStylusInput"></param>
         protected override void OnStylusUp(RawStylusInput rawStylusInput)
         {
+            var stylus = this._stylus;
             if (rawStylusInput.StylusDeviceId != 0)
             {
-                if (this._stylus != null && this._stylus.StylusId == rawStylusInput.StylusDeviceId)
+                if (stylus != null && stylus.StylusId == rawStylusInput.StylusDeviceId)
                 {
                     // Up is reported only after at least one move has been forwarded.
-                    if (this._stylus.Status == StylusStatus.Move)
+                    if (stylus.Status == StylusStatus.Move)
                     {
-                        this._stylus.Status = StylusStatus.Up;
+                        stylus.Status = StylusStatus.Up;
                         // The tracked pen is cleared before OnUp runs.
                         this._stylus = null;
                         this._drawCnavas.OnUp(rawStylusInput);
+                    }
+                    else
+                    {
+                        // A tap without a move is not reported, but frees the pen for the next down.
+                        this._stylus = null;
                     }
                 }
             }

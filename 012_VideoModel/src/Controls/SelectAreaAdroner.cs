@@ -504,7 +504,7 @@ namespace VideoModel.Controls
 
             MoveThumb = new Thumb()
             {
-                Height = (AdornedElement as FrameworkElement).Width,
+                Height = (AdornedElement as FrameworkElement).Height,
                 Width = (AdornedElement as FrameworkElement).Width,
                 Background = Brushes.Transparent,
                 Cursor = Cursors.ScrollAll

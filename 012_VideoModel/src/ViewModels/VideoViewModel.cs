@@ -236,9 +236,8 @@ namespace VideoModel.ViewModels
 
             Frame = onRenderEventArgs.Image;
 
-            // A new size is applied only when both width and height differ from the stored size. A
-            // frame that changes just one dimension keeps the old size.
-            if (width != Width && height != Height)
+            // A new size is applied when the width or the height differs from the stored size.
+            if (width != Width || height != Height)
             {
                 // The size is stored only once the control has been laid out (RenderSize.Width >
                 // 0). Until then, every frame keeps retrying, because Width and Height are left
@@ -637,10 +636,9 @@ namespace VideoModel.ViewModels
 
                     EventAggregatorExtendHelper.PublishFileEvent(_event, FileActionEnum.Add, FileTypeEnum.Photo, fileEntity);
                 }
-
-                // CutScreenFinish is published only when the capture succeeds.
-                EventAggregatorExtendHelper.PublishEvent(_event, EventEnum.IsCanShot);
             }
+            // IsCanShot ends the shot whether or not the capture succeeded.
+            EventAggregatorExtendHelper.PublishEvent(_event, EventEnum.IsCanShot);
         }
 
         /// <summary>
@@ -846,8 +844,7 @@ namespace VideoModel.ViewModels
                     // The record timer is stopped when a camera closes; it is kept for the next
                     // recording.
                     timer.Change(-1, -1);
-                    // deviceModel is dereferenced here, before the null check that follows.
-                    LogHelper.LogInfo($"VideoVM Close Video Index:{deviceModel.DeviceIndex} Name:{deviceModel.DeviceName} {deviceModel.CurrentResolution}");
+                    LogHelper.LogInfo($"VideoVM Close Video Index:{deviceModel?.DeviceIndex} Name:{deviceModel?.DeviceName} {deviceModel?.CurrentResolution}");
                     if (deviceModel != null)
                     {                      
                         videoInstance.CloseVideo(deviceModel);
@@ -1052,6 +1049,7 @@ namespace VideoModel.ViewModels
                 {
                     LogHelper.LogError("Shot Error");
                     LogHelper.LogError(ex);
+                    EventAggregatorExtendHelper.PublishEvent(_event, EventEnum.IsCanShot);
                 }
             });
         }
@@ -1078,18 +1076,18 @@ namespace VideoModel.ViewModels
             // (the view scales it), so num is 1 and the points are frame pixels.
             double num = control.ActualWidth / Width;
 
-            // Corners are clamped to the image.
+            // Corners are clamped to the image as laid out, the unit they are in.
             if (point.X < 0) point.X = 0;
             if (point.Y < 0) point.Y = 0;
 
-            if (point2.X > control.Source.Width) point2.X = control.Source.Width;
+            if (point2.X > control.ActualWidth) point2.X = control.ActualWidth;
             if (point2.Y < 0) point2.Y = 0;
 
-            if (point4.X > control.Source.Width) point4.X = control.Source.Width;
-            if (point4.Y > control.Source.Height) point4.Y = control.Source.Height;
+            if (point4.X > control.ActualWidth) point4.X = control.ActualWidth;
+            if (point4.Y > control.ActualHeight) point4.Y = control.ActualHeight;
 
             if (point3.X < 0) point3.X = 0;
-            if (point3.Y > control.Source.Height) point3.Y = control.Source.Height;
+            if (point3.Y > control.ActualHeight) point3.Y = control.ActualHeight;
 
             VideoInstance videoStance = _containerProvider.Resolve<VideoInstance>();
             string tempPath = PathHelper.CreateNewCurrentTempFilePath();

@@ -72,7 +72,7 @@ namespace Shell.ViewModels
     /// <summary>
     /// title
     /// </summary>
-    public string Title { get => title; set => title = value; }
+    public string Title { get => title; set => SetProperty(ref title, value); }
     /// <summary>
     /// 设备名称
     /// </summary>

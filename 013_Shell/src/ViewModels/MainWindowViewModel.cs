@@ -590,11 +590,10 @@ namespace Shell.ViewModels
             {
                 curMessage = Convert.ToString(Encoding.ASCII.GetChars(data)[3]);
             }
-            if (!string.IsNullOrWhiteSpace(curMessage))
+            // A character that is neither a member name nor a number, such as a key release, is
+            // ignored; a digit converts to that numeric value even if no member has it.
+            if (!string.IsNullOrWhiteSpace(curMessage) && Enum.TryParse(curMessage, out ReceiveTypeEnum sendType))
             {
-                // Enum.Parse throws if the character is neither a member name nor a number; a
-                // digit converts to that numeric value even if no member has it.
-                ReceiveTypeEnum sendType = (ReceiveTypeEnum)Enum.Parse(typeof(ReceiveTypeEnum), curMessage);
                 SendHidData(sendType);
             }
         }

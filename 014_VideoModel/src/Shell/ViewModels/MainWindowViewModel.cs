@@ -785,9 +785,9 @@ namespace Shell.ViewModels
             {
                 dataStr = Convert.ToString(Encoding.ASCII.GetChars(data)[3]);
             }
-            if (!string.IsNullOrWhiteSpace(dataStr))
+            // A code that is no ReceiveTypeEnum name or number, such as a key release, is ignored.
+            if (!string.IsNullOrWhiteSpace(dataStr) && Enum.TryParse(dataStr, out ReceiveTypeEnum type))
             {
-                var type = (ReceiveTypeEnum)Enum.Parse(typeof(ReceiveTypeEnum), dataStr);
 
                 //如果当前类型与上一次类型相同，并且与上一次点击时间小于10毫秒，则不做反应
                 if (type == _lastType && (DateTime.Now - _lastCallTime).TotalMilliseconds < 10)
