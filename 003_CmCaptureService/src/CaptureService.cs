@@ -153,8 +153,8 @@ namespace CmCaptureService
         }
 
         /// <summary>
-        /// A negative index is reported to subscribers as a null device; a device filtered out by
-        /// GetDevice is also reported as null.
+        /// A negative index, the end of a discovery round, is reported to subscribers as a null
+        /// device; a device filtered out by GetDevice is not reported.
         /// </summary>
         private void onDeviceDeisconvered(int deviceIndex, IntPtr deviceName)
         {
@@ -170,8 +170,8 @@ namespace CmCaptureService
                     if (device != null)
                     {
                         deviceList.Add(device);
+                        OnDeviceDiscovered?.Invoke(device);
                     }
-                    OnDeviceDiscovered?.Invoke(device);
                 }
                 else
                 {

@@ -28,7 +28,7 @@ namespace StartupSvc
         /// EU服务接口
         /// </summary>
         static EUService _emuService;
-        static readonly object logLock = new object();
+        static readonly object _logLock = new object();
         static void Main(string[] args)
         {
             // "HH" is the 24-hour clock, so morning and evening entries in one daily file differ.
@@ -261,7 +261,7 @@ namespace StartupSvc
             }
             var logFilePath = Path.Combine(logFileDir, logFileName);
             // The HID, device change and key callbacks log from their own threads, one at a time.
-            lock (logLock)
+            lock (_logLock)
             {
                 using (var file = new FileStream(logFilePath, FileMode.Append))
                 using (var writer = new StreamWriter(file))
