@@ -48,9 +48,9 @@ namespace VideoModel.Controls
         /// <param name="rawStylusInput"></param>
         protected override void OnStylusMove(RawStylusInput rawStylusInput)
         {
-            // Input with device id 0 is never forwarded to the canvas.
             // Read once, as SetDrawStatus may clear the field on the UI thread meanwhile.
             var stylus = this._stylus;
+            // Input with device id 0 is never forwarded to the canvas.
             if (rawStylusInput.StylusDeviceId != 0)
             {
                 if (stylus != null)
