@@ -86,47 +86,46 @@ namespace BoothCenter.ViewModels
         //初始化视频滤镜
         void InitFiltersCollection()
         {
-            var _language = _languageInstance;
             FiltersCollection = new ObservableCollection<VideoFilterModel>()
             {
                 new VideoFilterModel()
                 {
-                    Name=_language.Read("Key_VideoFilter_Normal"),
+                    Name=_languageInstance.Read("Key_VideoFilter_Normal"),
                     VideoFilterType=VideoFilterTypeEnum.Normal
                 },
                 new VideoFilterModel()
                 {
-                    Name=_language.Read("Key_VideoFilter_Grayscale"),
+                    Name=_languageInstance.Read("Key_VideoFilter_Grayscale"),
                     VideoFilterType=VideoFilterTypeEnum.Grayscale
                 },
                 new VideoFilterModel()
                 {
-                    Name=_language.Read("Key_VideoFilter_Invert"),
+                    Name=_languageInstance.Read("Key_VideoFilter_Invert"),
                     VideoFilterType=VideoFilterTypeEnum.Invel
                 },
                 new VideoFilterModel()
                 {
-                    Name=_language.Read("Key_VideoFilter_BW"),
+                    Name=_languageInstance.Read("Key_VideoFilter_BW"),
                     VideoFilterType=VideoFilterTypeEnum.BW
                 },
                 new VideoFilterModel()
                 {
-                    Name=_language.Read("Key_VideoFilter_InvertBW"),
+                    Name=_languageInstance.Read("Key_VideoFilter_InvertBW"),
                     VideoFilterType=VideoFilterTypeEnum.InvelBW
                 },
                 new VideoFilterModel()
                 {
-                    Name=_language.Read("Key_VideoFilter_YellowOnBlue"),
+                    Name=_languageInstance.Read("Key_VideoFilter_YellowOnBlue"),
                     VideoFilterType=VideoFilterTypeEnum.YellowOnBlue
                 },
                 new VideoFilterModel()
                 {
-                    Name=_language.Read("Key_VideoFilter_GreenOnBlack"),
+                    Name=_languageInstance.Read("Key_VideoFilter_GreenOnBlack"),
                     VideoFilterType=VideoFilterTypeEnum.GreenOnBlack
                 },
                 new VideoFilterModel()
                 {
-                    Name=_language.Read("Key_VideoFilter_YellowOnBlack"),
+                    Name=_languageInstance.Read("Key_VideoFilter_YellowOnBlack"),
                     VideoFilterType=VideoFilterTypeEnum.YellowOnBlack
                 },
             };

@@ -39,37 +39,37 @@ namespace BoothCenter.Views
             {
                 if (arg.NewValue != null)
                 {
-                    Brush b = arg.NewValue as Brush;
-                    ColorsPanel menu = sender as ColorsPanel;
+                    Brush brush = arg.NewValue as Brush;
+                    ColorsPanel panel = sender as ColorsPanel;
                     // While the custom slot is checked, changes from outside leave the selection
                     // alone.
-                    if (menu.ExternColor.IsChecked != true)
+                    if (panel.ExternColor.IsChecked != true)
                     {
-                        switch (b.ToString())
+                        switch (brush.ToString())
                         {
                             case "#FF000000":
-                                menu.blackRb.IsChecked = true;
+                                panel.blackRb.IsChecked = true;
                                 break;
                             case "#FFFFFFFF":
-                                menu.whiteRb.IsChecked = true;
+                                panel.whiteRb.IsChecked = true;
                                 break;
                             case "#FFFF0000":
-                                menu.redRb.IsChecked = true;
+                                panel.redRb.IsChecked = true;
                                 break;
                             case "#FFFFFF00":
-                                menu.yellowRb.IsChecked = true;
+                                panel.yellowRb.IsChecked = true;
                                 break;
                             case "#FF008000":
-                                menu.greenRb.IsChecked = true;
+                                panel.greenRb.IsChecked = true;
                                 break;
                             case "#FF0000FF":
-                                menu.blueRb.IsChecked = true;
+                                panel.blueRb.IsChecked = true;
                                 break;
                             case "#FFFF00FF":
-                                menu.magentaRb.IsChecked = true;
+                                panel.magentaRb.IsChecked = true;
                                 break;
                             default:
-                                menu.ExternColor.IsChecked = true;
+                                panel.ExternColor.IsChecked = true;
                                 break;
                         }
                     }
@@ -83,11 +83,11 @@ namespace BoothCenter.Views
         }
         private void RadioButton_Click(object sender, RoutedEventArgs e)
         {
-            RadioButton sd = sender as RadioButton;
+            RadioButton button = sender as RadioButton;
             // ExternColor stays collapsed until a colour is picked, so its unset Background is
             // never read here.
-            SelectedBrush = sd.Background;
-            CurrentBrush = sd.Background;
+            SelectedBrush = button.Background;
+            CurrentBrush = button.Background;
         }
         private void PickColors_Click(object sender, RoutedEventArgs e)
         {
