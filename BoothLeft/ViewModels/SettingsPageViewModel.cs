@@ -104,7 +104,7 @@ namespace BoothLeft.ViewModels
         {
             // Publishes with no payload; whoever handles the defaults event does the actual reset,
             // this view model changes nothing itself.
-            EventAggregatorExtendHelper.PublishEvent(_event, EventEnum.DefaultSettings, (Dictionary<string, object>)null);
+            EventAggregatorExtendHelper.PublishEvent(_event, EventEnum.DefaultSettings, null);
         }
 
         private void Drag(Window window)
@@ -122,13 +122,12 @@ namespace BoothLeft.ViewModels
 
         private void LoadLanguage()
         {
-            var instance = _languageInstance;
-            Title = instance.Read("SettingsPage_Title");
-            DefaultTxt = instance.Read("SettingsPage_Default");
-            CloseTxt = instance.Read("SettingsPage_Close");
-            General = instance.Read("SettingsPage_General");
-            VideoTxt = instance.Read("SettingsPage_Video");
-            WhiteboardTxt = instance.Read("SettingsPage_Whiteboard");
+            Title = _languageInstance.Read("SettingsPage_Title");
+            DefaultTxt = _languageInstance.Read("SettingsPage_Default");
+            CloseTxt = _languageInstance.Read("SettingsPage_Close");
+            General = _languageInstance.Read("SettingsPage_General");
+            VideoTxt = _languageInstance.Read("SettingsPage_Video");
+            WhiteboardTxt = _languageInstance.Read("SettingsPage_Whiteboard");
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using CmCaptureService.Enum;
+using CmCaptureService.Enum.DeviceUVCEnum;
 using CmCaptureService.Model;
 using CommonLib.Events;
 using CommonLib.Events.Entities;
@@ -39,7 +40,7 @@ namespace BoothLeft.ViewModels
         #endregion
 
         #region 语言
-        private string deviiceTxt;
+        private string deviceTxt;
         private string resolutionTxt;
         private string videoFormatTxt;
         private string videoQualityTxt;
@@ -74,8 +75,8 @@ namespace BoothLeft.ViewModels
         #region 语言字段
         public string DeviceTxt
         {
-            get { return deviiceTxt; }
-            set { SetProperty(ref deviiceTxt, value); }
+            get { return deviceTxt; }
+            set { SetProperty(ref deviceTxt, value); }
         }
         public string ResolutionTxt
         {
@@ -265,26 +266,25 @@ namespace BoothLeft.ViewModels
         }
         private void LoadLanguage()
         {
-            LanguageInstance instance = _languageInstance;
-            DeviceTxt = instance.Read("SettingsPage_Video_Device");
-            ResolutionTxt = instance.Read("SettingsPage_Video_Resolution");
-            VideoFormatTxt = instance.Read("SettingsPage_Video_VideoFormat");
-            VideoQualityTxt = instance.Read("SettingsPage_Video_VideoQuality");
-            FrequencyTxt = instance.Read("SettingsPage_Video_Frequency");
-            AFTxt = instance.Read("SettingsPage_Video_AF");
-            MicrophoneTxt = instance.Read("SettingsPage_Video_Microphone");
-            PIPViewTxt = instance.Read("SettingsPage_Video_Enable_PIP_View");
-            QualityGoodTxt = instance.Read("SettingsPage_Video_Quality_Good");
-            QualityExcellenTxt = instance.Read("SettingsPage_Video_Quality_Excellent");
-            ONTxt = instance.Read("SettingsPage_Video_ON");
-            OFFTxt = instance.Read("SettingsPage_Video_OFF");
-            AF_SText = instance.Read("SettingPage_Video_AF-S");
-            AF_CText = instance.Read("SettingPage_Video_AF-C");
-            VideoCompressionText = instance.Read("SettingsPage_Video_Compression");
-            EnableMicText = instance.Read("SettingsPage_Video_EnableMic");
-            StandardCompressionText = instance.Read("SettingsPage_Video_StandardCompression");
-            LowCompressionText = instance.Read("SettingsPage_Video_LowCompression");
-            HighCompressionText = instance.Read("SettingsPage_Video_HighCompression");
+            DeviceTxt = _languageInstance.Read("SettingsPage_Video_Device");
+            ResolutionTxt = _languageInstance.Read("SettingsPage_Video_Resolution");
+            VideoFormatTxt = _languageInstance.Read("SettingsPage_Video_VideoFormat");
+            VideoQualityTxt = _languageInstance.Read("SettingsPage_Video_VideoQuality");
+            FrequencyTxt = _languageInstance.Read("SettingsPage_Video_Frequency");
+            AFTxt = _languageInstance.Read("SettingsPage_Video_AF");
+            MicrophoneTxt = _languageInstance.Read("SettingsPage_Video_Microphone");
+            PIPViewTxt = _languageInstance.Read("SettingsPage_Video_Enable_PIP_View");
+            QualityGoodTxt = _languageInstance.Read("SettingsPage_Video_Quality_Good");
+            QualityExcellenTxt = _languageInstance.Read("SettingsPage_Video_Quality_Excellent");
+            ONTxt = _languageInstance.Read("SettingsPage_Video_ON");
+            OFFTxt = _languageInstance.Read("SettingsPage_Video_OFF");
+            AF_SText = _languageInstance.Read("SettingPage_Video_AF-S");
+            AF_CText = _languageInstance.Read("SettingPage_Video_AF-C");
+            VideoCompressionText = _languageInstance.Read("SettingsPage_Video_Compression");
+            EnableMicText = _languageInstance.Read("SettingsPage_Video_EnableMic");
+            StandardCompressionText = _languageInstance.Read("SettingsPage_Video_StandardCompression");
+            LowCompressionText = _languageInstance.Read("SettingsPage_Video_LowCompression");
+            HighCompressionText = _languageInstance.Read("SettingsPage_Video_HighCompression");
 
         }
 
@@ -515,9 +515,9 @@ namespace BoothLeft.ViewModels
                 if (isChange)
                 {
                     CameraDeviceModel model = DeviceInfos[CurrentDeviceIndex];
-                    // USB cameras and type value 0 open directly. Other types must pass the
+                    // USB cameras and unknown types open directly. Other types must pass the
                     // network login check first.
-                    if (model.CameraType != CameraTypeEnum.USB && (int)model.CameraType != 0)
+                    if (model.CameraType != CameraTypeEnum.USB && model.CameraType != CameraTypeEnum.Unknown)
                     {
                         if (!_videoInstance.CheckNetDevAuthentication(model.DeviceIndex, model.Account, model.Password))
                         {
@@ -605,7 +605,6 @@ namespace BoothLeft.ViewModels
         /// </summary>
         private void SelectionResolutionChanged(object obj)
         {
-            int threadId = Thread.CurrentThread.ManagedThreadId;
             SelectionChangedEventArgs eventArgs = obj as SelectionChangedEventArgs;
             if (CurrentResolution != null && eventArgs.AddedItems.Count > 0 && eventArgs.RemovedItems.Count > 0 && CurrentDevice.CurrentResolution != CurrentResolution)
             {
@@ -685,13 +684,13 @@ namespace BoothLeft.ViewModels
         {
             if (CurrentDevice != null)
             {
-                // Uses the same 0x01/0x06 parameter pair that DeviceChanged reads to decide
+                // Uses the same camera-control focus parameter that TakeDevice reads to decide
                 // IsCanAF.
                 _videoInstance.SetVideoParameter(new VideoParameterEntity()
                 {
                     DeviceIndex = CurrentDevice.DeviceIndex,
-                    Para1 = 0x01,
-                    Para2 = 0x06,
+                    Para1 = (int)UVCParameterTypeEnum.CameraControl_Property,
+                    Para2 = (int)UVCParameterEnum.Focus,
                     Flag = IsCanAF ? 0 : 1
                 });
 
@@ -823,17 +822,17 @@ namespace BoothLeft.ViewModels
             {
                 //清空当前设备
                 CurrentDevice = null;
-                CurrentDevice = para as CameraDeviceModel;
+                CurrentDevice = para;
                 FormatInfos = new ObservableCollection<CameraForamtModel>(para.Formats);
                 ResolutionInfos = new ObservableCollection<string>(para.DeviceResolution);
                 CurrentResolution = para.CurrentResolution;
                 CurrentFormat = para.CurrentFormat;
                 GetFrequency();
-                // AF is reported as available only when the device flag is 0x01 or 0x03.
-                // Each assignment publishes EnableAfPtz, so this can publish twice.
+                // AF is reported as available only when the device flag is Auto or AutoAndManual.
+                // Each assignment publishes SetAF, so this can publish twice.
                 IsCanAF = false;
-                VideoParameterEntity param = _videoInstance.GetVideoParameter(para.DeviceIndex, 0x01, 0x06);
-                if (param.Flag == 0x01 || param.Flag == 0x03)
+                VideoParameterEntity param = _videoInstance.GetVideoParameter(para.DeviceIndex, (int)UVCParameterTypeEnum.CameraControl_Property, (int)UVCParameterEnum.Focus);
+                if (param.Flag == (int)UVCFlagTypeEnum.Auto || param.Flag == (int)UVCFlagTypeEnum.AutoAndManual)
                 {
                     IsCanAF = true;
                 }

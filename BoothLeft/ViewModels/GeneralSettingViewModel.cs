@@ -44,13 +44,13 @@ namespace BoothLeft.ViewModels
             _lastSettingInstance = containerProvider.Resolve<LastSettingInstance>();
 
             //Register commands
-            OpenFileDiagleCommand = new DelegateCommand<object>(OpenFileDiagle);
+            OpenFolderDialogCommand = new DelegateCommand<object>(OpenFolderDialog);
             AutoHideBarCommand = new DelegateCommand(AutoHideBarAction);
             // Labels load before settings, and the device list is filled before the subscription.
             // So the first event can find the collection already populated.
             LoadLanguage();
             LoadSettings();
-            SetDeivecInfo();
+            SetDeviceInfo();
             // Language, device and default-layout changes all arrive through this single
             // subscription and are routed by ReceiveMsg.
             _event.GetEvent<BaseEvent<CommonLib.Events.Entities.BaseEntity>>().Subscribe(ReceiveMsg);
@@ -68,7 +68,7 @@ namespace BoothLeft.ViewModels
         }
         #region Command
 
-        public ICommand OpenFileDiagleCommand { get; set; }
+        public ICommand OpenFolderDialogCommand { get; set; }
         public ICommand AutoHideBarCommand { get; set; }
         #endregion
         #region Binding
@@ -242,21 +242,20 @@ namespace BoothLeft.ViewModels
         #region private
         private void LoadLanguage()
         {
-            var instance = _languageInstance;
-            FileSaveLocation = instance.Read("SettingsPage_General_FilePath");
-            FileNameFormat = instance.Read("SettingsPage_General_FileNameFormat");
-            AlwaysAsk = instance.Read("SettingsPage_General_AlwaysAsk");
-            Browser = instance.Read("SettingsPage_General_Browser");
-            DatePrefix = instance.Read("SettingsPage_General_DateFormat");
-            Prefix = instance.Read("SettingsPage_General_PrefixFormat");
-            PrefixEx = instance.Read("SettingsPage_General_PrefixFormatRestrict");
-            DeviceManager = instance.Read("SettingsPage_General_DeviceManager");
-            No = instance.Read("SettingsPage_General_DateTable_No");
-            DeviceNameTxt = instance.Read("SettingsPage_General_DateTable_DeviceName");
-            ConnectType = instance.Read("SettingsPage_General_DateTable_ConnectType");
-            MacAddress = instance.Read("SettingsPage_General_DateTable_MacAddress");
-            Status = instance.Read("SettingsPage_General_DateTable_Status");
-            AutohideToolBar = instance.Read("Auto_Hide_Toolbar_When_Not_in_Use");
+            FileSaveLocation = _languageInstance.Read("SettingsPage_General_FilePath");
+            FileNameFormat = _languageInstance.Read("SettingsPage_General_FileNameFormat");
+            AlwaysAsk = _languageInstance.Read("SettingsPage_General_AlwaysAsk");
+            Browser = _languageInstance.Read("SettingsPage_General_Browser");
+            DatePrefix = _languageInstance.Read("SettingsPage_General_DateFormat");
+            Prefix = _languageInstance.Read("SettingsPage_General_PrefixFormat");
+            PrefixEx = _languageInstance.Read("SettingsPage_General_PrefixFormatRestrict");
+            DeviceManager = _languageInstance.Read("SettingsPage_General_DeviceManager");
+            No = _languageInstance.Read("SettingsPage_General_DateTable_No");
+            DeviceNameTxt = _languageInstance.Read("SettingsPage_General_DateTable_DeviceName");
+            ConnectType = _languageInstance.Read("SettingsPage_General_DateTable_ConnectType");
+            MacAddress = _languageInstance.Read("SettingsPage_General_DateTable_MacAddress");
+            Status = _languageInstance.Read("SettingsPage_General_DateTable_Status");
+            AutohideToolBar = _languageInstance.Read("Auto_Hide_Toolbar_When_Not_in_Use");
 
         }
 
@@ -280,9 +279,9 @@ namespace BoothLeft.ViewModels
 
 
             /// <summary>
-            /// Open file diagle to choose folder path
+            /// Open folder dialog to choose the save path
             /// </summary>
-        private void OpenFileDiagle(object obj)
+        private void OpenFolderDialog(object obj)
         {
             using(var dialog = new FolderBrowserDialog())
             {
@@ -317,7 +316,7 @@ namespace BoothLeft.ViewModels
         /// <summary>
         /// Set Device Info
         /// </summary>
-        private void SetDeivecInfo()
+        private void SetDeviceInfo()
         {
             LogHelper.LogInfo("SettingView Get Devices list");
             // Rebuilds the list from scratch, so a changed device set never leaves stale rows.
@@ -408,19 +407,19 @@ namespace BoothLeft.ViewModels
             {
                 case VideoEnum.HotDeviceChange:
                     // A general device change triggers a full rebuild of the list.
-                    SetDeivecInfo();
+                    SetDeviceInfo();
                     break;
                 case VideoEnum.DiscoveredDevice:
                     {
                         // A new device is appended without checking for duplicates. A later
-                        // DevcieChanged rebuild removes any repeats.
-                        var devcie = entity.DeviceModel as CameraDeviceModel;
+                        // HotDeviceChange rebuild removes any repeats.
+                        var device = entity.DeviceModel as CameraDeviceModel;
                         DeviceInfos.Add(new DeviceInfoEntity()
                         {
-                            Index = devcie.DeviceIndex + 1,
-                            Name = devcie.DeviceName,
-                            ConnectType = ConvertCameraType(devcie.CameraType),
-                            MacAddress = string.IsNullOrEmpty(devcie.IP) ? "None" : devcie.IP,
+                            Index = device.DeviceIndex + 1,
+                            Name = device.DeviceName,
+                            ConnectType = ConvertCameraType(device.CameraType),
+                            MacAddress = string.IsNullOrEmpty(device.IP) ? "None" : device.IP,
                             Status = "Connected"
                         });
                     }
