@@ -610,7 +610,7 @@ namespace BoothLeft.ViewModels
             {
                 IsOpenVideo = false;
                 //关闭视频流数据保存
-                CurrentDevice.stopRender = false;
+                CurrentDevice.isRendering = false;
                 // SetResolution runs off the UI thread, so the UI stays responsive while the
                 // device reconfigures; it works on the device and resolution chosen now.
                 var device = CurrentDevice;
@@ -628,7 +628,7 @@ namespace BoothLeft.ViewModels
                         CurrentResolution = device.CurrentResolution;
                     }
                     //开启视频流数据保存
-                    device.stopRender = true;
+                    device.isRendering = true;
                     IsOpenVideo = true;
                 });
             }

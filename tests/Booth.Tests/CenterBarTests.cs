@@ -97,16 +97,16 @@ namespace Booth.Tests
             void Key(ReceiveTypeEnum key) => bus.Publish(new BaseEntity { Action = ActionEnum.SetCH9323Data, Entity = new ReceiveEntity { ReceiveTypeEnum = key } });
 
             menu.FreezeCommand.Execute(null);
-            Assert.False(video.GetCurrentVideo().stopRender); // frames are dropped: frozen
+            Assert.False(video.GetCurrentVideo().isRendering); // frames are dropped: frozen
             Key(ReceiveTypeEnum.Freeze);
-            Assert.True(video.GetCurrentVideo().stopRender);
+            Assert.True(video.GetCurrentVideo().isRendering);
             menu.FreezeCommand.Execute(null);
             // Another camera opens and runs, as the video screen then tells.
             TestProgram.CloseCamera();
             Assert.True(video.OpenVideo(video.GetCurrentVideo(), 1920, 1080));
             container.Resolve<IEventAggregator>().PublishEvent(EventEnum.DeviceModel, new Dictionary<string, object> { { "eventmodel", video.GetCurrentVideo() } });
             menu.FreezeCommand.Execute(null);
-            Assert.False(video.GetCurrentVideo().stopRender);
+            Assert.False(video.GetCurrentVideo().isRendering);
             Key(ReceiveTypeEnum.ZoomIn);
             Key(ReceiveTypeEnum.ZoomOut);
             Key(ReceiveTypeEnum.ZoomOut);

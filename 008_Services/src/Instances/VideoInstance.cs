@@ -399,8 +399,8 @@ namespace Services.Instances
         public void FreezeVideo(int isFreeze)
         {
             // 0 lets the picture run and any other value freezes it (frames are drawn only while
-            // stopRender is true).
-            CurrentVideo.stopRender = isFreeze == 0 ? true : false;
+            // isRendering is true).
+            CurrentVideo.isRendering = isFreeze == 0 ? true : false;
         }
         /// <summary>
         /// 获取UVC模式下的视频参数

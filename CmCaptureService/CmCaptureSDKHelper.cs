@@ -321,9 +321,9 @@ namespace CmCaptureService
                 throw new InvalidOperationException();
             }
 
-            var mangedString = managedObj as string;
+            var managedString = managedObj as string;
 
-            var utf8Bytes = Encoding.UTF8.GetBytes(mangedString);
+            var utf8Bytes = Encoding.UTF8.GetBytes(managedString);
             // One extra byte for the terminating zero. For example, "é" becomes 2 bytes plus the
             // terminator, so 3 bytes are allocated.
             var nativeData = Marshal.AllocHGlobal(utf8Bytes.Length + 1);

@@ -31,7 +31,7 @@ namespace CmCaptureService
 
         private volatile object camLock = new object();
 
-        private volatile object obj = new object();
+        private volatile object deviceListLock = new object();
 
         private List<Model.AudioModel> audioList = new List<Model.AudioModel>();
 
@@ -51,7 +51,7 @@ namespace CmCaptureService
 
         public CaptureService()
         {
-            deviceChangeTimer = new Timer(DeviceChange, null, -1, -1);
+            deviceChangeTimer = new Timer(DeviceChange, null, Timeout.Infinite, Timeout.Infinite);
         }
 
         #endregion Constructor
@@ -75,7 +75,7 @@ namespace CmCaptureService
             if (deviceChangedHandle == null)
             {
                 deviceChangedHandle = new CallBackDevChange(onDeviceChanged);
-                deviceDiscoveredHandle = new BackDeviceDiscovered(onDeviceDeisconvered);
+                deviceDiscoveredHandle = new BackDeviceDiscovered(onDeviceDiscovered);
                 camRegCallBackDeviceChange(deviceChangedHandle);
                 camRegCallBackDiscoverDevice(deviceDiscoveredHandle);
             }
@@ -138,7 +138,7 @@ namespace CmCaptureService
             LogHelper.LogInfo("Get Device Change");
             // Each native change notification pushes the one-shot timer back to 500 ms, so a burst
             // of plug events collapses into a single reinitialisation.
-            deviceChangeTimer.Change(500, -1);
+            deviceChangeTimer.Change(500, Timeout.Infinite);
             return true;
         }
 
@@ -156,13 +156,13 @@ namespace CmCaptureService
         /// A negative index, the end of a discovery round, is reported to subscribers as a null
         /// device; a device filtered out by GetDevice is not reported.
         /// </summary>
-        private void onDeviceDeisconvered(int deviceIndex, IntPtr deviceName)
+        private void onDeviceDiscovered(int deviceIndex, IntPtr deviceName)
         {
             var name = Marshal.PtrToStringAnsi(deviceName);
             LogHelper.LogInfo($"Device Deisvonvered Index:{deviceIndex} Name:{name}");
             // Shares a lock with GetDeviceList so discovery callbacks cannot add to deviceList
             // while it is being rebuilt.
-            lock (obj)
+            lock (deviceListLock)
             {
                 if (deviceIndex >= 0)
                 {
@@ -186,7 +186,7 @@ namespace CmCaptureService
 
         List<Model.CameraDeviceModel> ICaptureService.GetDeviceList()
         {
-            lock (obj)
+            lock (deviceListLock)
             {
                 // The list is rebuilt from scratch, and the same instance is returned, so callers
                 // see later changes made by discovery callbacks.
@@ -225,12 +225,12 @@ namespace CmCaptureService
             {
                 audioList.Clear();
                 var devCount = 0;
-                var result = CmCaptureSDKHelper.camGetAudioDevCount(ref devCount);
+                CmCaptureSDKHelper.camGetAudioDevCount(ref devCount);
                 for (var i = 0; i < devCount; ++i)
                 {
                     // Each name gets a 1024-character buffer for the native call to write into.
                     StringBuilder name = new StringBuilder(1024);
-                    result = CmCaptureSDKHelper.camGetAudioDevName(i, name);
+                    CmCaptureSDKHelper.camGetAudioDevName(i, name);
                     var devName = name.ToString();
                     Model.AudioModel audioModel = new Model.AudioModel { Name = devName, Index = i };
                     audioList.Add(audioModel);
@@ -262,19 +262,19 @@ namespace CmCaptureService
             // Devices whose name contains "virtual", in any case, are skipped and yield null.
             if (devName.ToLower().Contains("virtual")) return null;
 
-            var pidResult = CmCaptureSDKHelper.camGetDevPid(deviceIndex, pid);
-            var vidResult = CmCaptureSDKHelper.camGetDevVid(deviceIndex, vid);
-            var dimensionResult = CmCaptureSDKHelper.camGetDevDimension(deviceIndex, dimensionRaw);
+            CmCaptureSDKHelper.camGetDevPid(deviceIndex, pid);
+            CmCaptureSDKHelper.camGetDevVid(deviceIndex, vid);
+            CmCaptureSDKHelper.camGetDevDimension(deviceIndex, dimensionRaw);
             var sNResult = Marshal.PtrToStringAnsi(camGetDevSN(deviceIndex));
 
 
             var camModelResult = CT_CAMERA_TYPE.CT_CAMERA_WEBCAM;
-            var sNExResult = CmCaptureSDKHelper.camGetDevSNEx(deviceIndex, sN);
+            CmCaptureSDKHelper.camGetDevSNEx(deviceIndex, sN);
 
-            var camTypeResult = CmCaptureSDKHelper.camGetCamMode(deviceIndex, ref camModelResult);
-            var fwResult = CmCaptureSDKHelper.camGetFwVersion(deviceIndex, fw);
+            CmCaptureSDKHelper.camGetCamMode(deviceIndex, ref camModelResult);
+            CmCaptureSDKHelper.camGetFwVersion(deviceIndex, fw);
 
-            var devTypeResult = CmCaptureSDKHelper.camGetDevType(deviceIndex, ref devType);
+            CmCaptureSDKHelper.camGetDevType(deviceIndex, ref devType);
 
 
 
@@ -286,7 +286,7 @@ namespace CmCaptureService
 
             LogHelper.LogInfo(String.Format("DeviceName:{0}\tPID:{1}\tVID:{2}\tDimension:{3}\tSN:{4}\tSNex:{5}\tType:{6}\tFW:{7}", devName, pid, vid, dimensionRaw, sNResult, sN, camModelResult, fw));
 
-            var mediaCountResult = CmCaptureSDKHelper.camGetMediaTypeCount(deviceIndex, ref formatCount);
+            CmCaptureSDKHelper.camGetMediaTypeCount(deviceIndex, ref formatCount);
             for (var j = 0; j < formatCount; ++j)
             {
                 var camFormat = CmCaptureSDKHelper.camGetMediaTypeName(deviceIndex, j);
@@ -301,10 +301,10 @@ namespace CmCaptureService
                 cameraformat.Resolutions = new List<string>();
                 cameraformat.Index = j;
                 cameraformat.Format = format;
-                var resResult = CmCaptureSDKHelper.camGetResolutionCount(deviceIndex, j, ref resCount);
+                CmCaptureSDKHelper.camGetResolutionCount(deviceIndex, j, ref resCount);
                 for (var k = 0; k < resCount; ++k)
                 {
-                    var resFRResult = CmCaptureSDKHelper.camGetResolution(deviceIndex, j, k, ref width, ref height);
+                    CmCaptureSDKHelper.camGetResolution(deviceIndex, j, k, ref width, ref height);
                     cameraformat.Resolutions.Add(String.Format("{0}x{1}", width, height));
                 }
                 cameraFormatList.Add(cameraformat);
@@ -369,7 +369,7 @@ namespace CmCaptureService
                     // model's handle field keeps that delegate alive.
                     CmCaptureSDKHelper.camRegCallBackPreviewImage(deviceIndex, model.frameRecvHandle);
                 }
-                model.stopRender = true;
+                model.isRendering = true;
                 return result == 0;
             }
         }
@@ -413,9 +413,9 @@ namespace CmCaptureService
 
         bool ICaptureService.UnInit()
         {
-            // stopRender is cleared on every listed device before the library shuts down.
+            // isRendering is cleared on every listed device before the library shuts down.
             foreach (var device in deviceList)
-                device.stopRender = false;
+                device.isRendering = false;
 
             return CmCaptureSDKHelper.camUnInitCameraLib() == 0;
         }
@@ -526,7 +526,7 @@ namespace CmCaptureService
 
         #region 录制
 
-        bool ICaptureService.StartRecordScreen(int devIndex, Rect devRect, int subIndex, Rect subRect, int micIndex, bool switchMainVideoCb, int fps, int rotate, int width, int height, System.String output, System.String audioPath, int kbps)
+        bool ICaptureService.StartRecordScreen(int devIndex, Rect devRect, int subIndex, Rect subRect, int micIndex, bool switchMainVideoCb, int fps, int rotate, int width, int height, string output, string audioPath, int kbps)
         {
             CmCaptureSDKHelper.RecordParam param = new CmCaptureSDKHelper.RecordParam();
             param.MainCamIndex = devIndex;

@@ -100,10 +100,9 @@ namespace CmCaptureService.Model
         internal CmCaptureSDKHelper.FrameReceivedHandle frameRecvHandle { get; set; }
 
         /// <summary>
-        /// Despite the name, frames are queued and drawn only while this is true. Dispose sets it
-        /// back to false.
+        /// Frames are queued and drawn only while this is true. Dispose sets it back to false.
         /// </summary>
-        public bool stopRender = false;
+        public bool isRendering = false;
 
         /// <summary>
         /// Last width and height the render target was built for. Zero forces it to be rebuilt on
@@ -111,7 +110,7 @@ namespace CmCaptureService.Model
         /// </summary>
         internal int tempWidth = 0;
 
-        internal int temHeight = 0;
+        internal int tempHeight = 0;
 
         /// <summary>
         /// Unmanaged copies of frames waiting for the UI thread. Each entry is owned by the queue
@@ -155,7 +154,7 @@ namespace CmCaptureService.Model
                 }
                 else
                 {
-                    if (!stopRender)
+                    if (!isRendering)
                     {
                         return;
                     }
@@ -208,11 +207,11 @@ namespace CmCaptureService.Model
 
                             // The bitmap is rebuilt only when the frame size changes, so consumers
                             // keep the same ImageSource across same-size frames.
-                            if (temHeight != height || tempWidth != width)
+                            if (tempHeight != height || tempWidth != width)
                             {
                                 this.writeable = new WriteableBitmap(width, height, 96, 96, System.Windows.Media.PixelFormats.Bgr24, null);
                                 tempWidth = width;
-                                temHeight = height;
+                                tempHeight = height;
                             }
 
                             if (writeable == null)
@@ -259,7 +258,7 @@ namespace CmCaptureService.Model
         {
             Application.Current.Dispatcher.InvokeAsync(new Action(() =>
             {
-                if (stopRender)
+                if (isRendering)
                 {
                     try
                     {
@@ -277,7 +276,7 @@ namespace CmCaptureService.Model
                                 {
                                     imageSource = new Renderer.Core.D3DImageSource();
                                 }
-                                if (temHeight != height || tempWidth != width)
+                                if (tempHeight != height || tempWidth != width)
                                 {
                                     // Any other format leaves r false, which is treated as a setup
                                     // failure.
@@ -300,7 +299,7 @@ namespace CmCaptureService.Model
                                         throw new Exception("无法渲染YUV");
                                     }
                                     tempWidth = width;
-                                    temHeight = height;
+                                    tempHeight = height;
                                 }
                                 imageSource.Render(data);
                                 OnRenderEvent?.Invoke(this, new OnRenderEventArgs()
@@ -314,7 +313,7 @@ namespace CmCaptureService.Model
                     {
                         // Clearing the cached size forces the surface setup to be tried again on
                         // the next frame.
-                        tempWidth = temHeight = 0;
+                        tempWidth = tempHeight = 0;
                         LogHelper.LogError(ex);
                     }
                     finally
@@ -355,11 +354,11 @@ namespace CmCaptureService.Model
         /// Stops queuing and frees every pending frame buffer. Clearing the size makes the next
         /// open rebuild its render target.
         /// </summary>
-        public void Dispose(bool status)
+        public void Dispose(bool releaseImageSource)
         {
-            stopRender = false;
+            isRendering = false;
             tempWidth = 0;
-            temHeight = 0;
+            tempHeight = 0;
             // Locked like the SDK thread's enqueue and the dispatched render's dequeue.
             lock (frames)
             {
@@ -373,7 +372,7 @@ namespace CmCaptureService.Model
             {
                 writeable = null;
             }
-            if (imageSource != null && status)
+            if (imageSource != null && releaseImageSource)
             {
                 // The D3D source is released on the dispatcher that owns its ImageSource, because
                 // WPF objects are tied to their thread.
