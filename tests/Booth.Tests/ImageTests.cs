@@ -62,7 +62,7 @@ namespace Booth.Tests
         {
             var (service, path) = Picture();
             var cropped = Path.Combine(Path.GetDirectoryName(path), "crop.bmp");
-            Assert.True(service.CroppingMutil(path, cropped, new[] { 21, 2, 31, 2, 21, 12, 31, 12 }));
+            Assert.True(service.CroppingMulti(path, cropped, new[] { 21, 2, 31, 2, 21, 12, 31, 12 }));
             var (width, height, pixel) = Images.ReadBmp(cropped);
             Assert.Equal((10, 10), (width, height));
             Assert.Equal((0, 0, 255), pixel(0, 0));

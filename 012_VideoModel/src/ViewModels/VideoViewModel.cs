@@ -1154,7 +1154,7 @@ namespace VideoModel.ViewModels
                 position[6] = (int)(point4.X / num);
                 position[7] = (int)(point4.Y / num);
 
-                if (imageService.CroppingMutil(tempPath, path, position))
+                if (imageService.CroppingMulti(tempPath, path, position))
                 {
                     // The cropped file is taken from the raw frame, so the view's mirror, flip and
                     // angle are applied to the file afterwards. The flip code is 1 for mirror

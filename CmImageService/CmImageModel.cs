@@ -57,18 +57,15 @@ namespace CmImageService
             public int m_nTop;
             [MarshalAs(UnmanagedType.I4)]
             public int m_nRight;
-            /// <summary>
-            /// The field name is used as it stands; it holds the bottom edge.
-            /// </summary>
             [MarshalAs(UnmanagedType.I4)]
-            public int m_nBotton;
+            public int m_nBottom;
 
             public MRect(int left, int top, int right, int bottom)
             {
                 m_nLeft = left;
                 m_nTop = top;
                 m_nRight = right;
-                m_nBotton = bottom;
+                m_nBottom = bottom;
             }
         }
 

@@ -47,7 +47,7 @@ namespace CmImageService
             // bytes.
             IntPtr buffer = Marshal.AllocHGlobal(bytes.Length + 1);
             Marshal.Copy(bytes, 0, buffer, bytes.Length);
-            Marshal.WriteByte(buffer, bytes.Length, (byte)0);
+            Marshal.WriteByte(buffer, bytes.Length, 0);
             return buffer;
         }
 

@@ -18,7 +18,7 @@ namespace ImageProcService
         /// <param name="desPath">目标图片路径</param>
         /// <param name="points">多边形点集合</param>
         /// <returns>成功返回true，失败返回false</returns>
-        bool ICmImageService.CroppingMutil(string srcPath, string desPath, int[] points)
+        bool ICmImageService.CroppingMulti(string srcPath, string desPath, int[] points)
         {
             IntPtr imgSrc = CmImageSDKHelper.mcvLoadImage(srcPath);
             CmImageModel.MRectR rectR = new CmImageModel.MRectR();
@@ -49,11 +49,10 @@ namespace ImageProcService
         void ICmImageService.ImageCutting(string srcPath, out List<string> procPath, bool isSingleCut, int mode, ImageFormatEnum formatEnum = ImageFormatEnum.JPG)
         {
             procPath = new List<string>();
-            List<CmImageModel.MRectR> points =null;
             IntPtr imgSrc = CmImageSDKHelper.mcvLoadImage(srcPath);
             // The Bitmap is opened only to read the pixel size passed to detection.
             using Bitmap bit= new Bitmap(srcPath);
-            points = CmImageHelper.DetectRectByIntPtr(imgSrc, isSingleCut, bit.Size, mode);
+            List<CmImageModel.MRectR> points = CmImageHelper.DetectRectByIntPtr(imgSrc, isSingleCut, bit.Size, mode);
             for (int i = 0; i < points.Count; i++)
             {
                 if (points[i].Points==null)
@@ -139,16 +138,16 @@ namespace ImageProcService
         /// 将图像水平镜像和(或)垂直镜像
         /// </summary>
         /// <param name="path">图片路径</param>
-        /// <param name="filpMode">
+        /// <param name="flipMode">
         /// 0(src,x=0)  水平切换黑白图 MI_DirXTo
         /// 1(src,x=1)  垂直切换黑白图 MI_DirYTo
         /// 2(src,x=2)  图像镜像   MI_DirXYTo
         /// </param>
         /// <returns></returns>
-        bool ICmImageService.FlipImage(string path, int filpMode)
+        bool ICmImageService.FlipImage(string path, int flipMode)
         {
             IntPtr imgSrc = CmImageSDKHelper.mcvLoadImage(path);
-            bool bResult = CmImageSDKHelper.mcvFlip(imgSrc, filpMode);
+            bool bResult = CmImageSDKHelper.mcvFlip(imgSrc, flipMode);
             // On a failed flip the image is released and nothing is written, so the file on disk
             // is left unchanged.
             if (!bResult)

@@ -42,7 +42,7 @@ namespace ImageProcService
         /// <param name="desPath">目标路径</param>
         /// <param name="points">裁剪位置</param>
         /// <returns></returns>
-        bool CroppingMutil(string srcPath, string desPath, int[] points);
+        bool CroppingMulti(string srcPath, string desPath, int[] points);
 
         /// <summary>
         /// 图像压缩
@@ -62,8 +62,8 @@ namespace ImageProcService
         /// 图像么翻转
         /// </summary>
         /// <param name="image"></param>
-        /// <param name="filpMode"></param>
+        /// <param name="flipMode"></param>
         /// <returns></returns>
-        bool FlipImage(string image, int filpMode);
+        bool FlipImage(string image, int flipMode);
     }
 }

@@ -73,7 +73,6 @@ namespace CmImageService
         internal static List<CmImageModel.MRectR> DetectRectByIntPtr(IntPtr imageSrc, bool isSingleCut, System.Drawing.Size picSize,int mode)
         {
             List<CmImageModel.MRectR> result = new List<CmImageModel.MRectR>();
-            List<CmImageModel.MRectR> ret = new List<CmImageModel.MRectR>();
             // A failed load gives an empty list, so callers loop zero times and produce no files.
             if (imageSrc == IntPtr.Zero)
             {
@@ -99,7 +98,6 @@ namespace CmImageService
                 // detection.
                 CmImageModel.MRectR tempResult = ConvertMPointArray2MRectR(array, anglexOut);
                 result.Add(tempResult);
-                ret = result;
             }
             else
             {
@@ -137,12 +135,11 @@ namespace CmImageService
                     });
                     index = index + 4;
                 }
-                ret = result;
             }
 
             Marshal.FreeHGlobal(arrayPointer);
             Marshal.FreeHGlobal(imgRectInPtr);
-            return ret;
+            return result;
         }
     }
 }
