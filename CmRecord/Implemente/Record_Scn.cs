@@ -39,20 +39,20 @@ namespace CmRecord.Implemente
         /// </summary>
         List<Model.MicroPhone> IRecordService.GetMicroPhone()
         {
-            List<Model.MicroPhone> temlst = new List<Model.MicroPhone>();
+            List<Model.MicroPhone> microphones = new List<Model.MicroPhone>();
 
             InitializeRecord();
-            if (!isInit) return temlst;
+            if (!isInit) return microphones;
             //麦克风
             int devCount = RecordScnHelper.ScnLib_GetAudioSourceDeviceCount(false);
             for (int i = 0; i < devCount; i++)
             {
                 StringBuilder micDevN = new StringBuilder(300);
                 RecordScnHelper.ScnLib_GetAudioSourceDeviceW(false, i, micDevN);
-                temlst.Add(new Model.MicroPhone() { IndexKey = i, Name = micDevN.ToString() });
+                microphones.Add(new Model.MicroPhone() { IndexKey = i, Name = micDevN.ToString() });
             }
 
-            return temlst;
+            return microphones;
         }
 
         //输入摄像头数据源
@@ -145,10 +145,8 @@ namespace CmRecord.Implemente
 
         bool IRecordService.StartRecording(string savePath, int width, int height, int quality = 26)
         {
-            bool istrue = false;
-
             InitializeRecord();
-            if (!isInit) return istrue;
+            if (!isInit) return false;
             RecordScnHelper.ScnLib_SetVideoPathW(savePath);
             RecordScnHelper.ScnLib_SetVideoResolution(width, height);
             RecordScnHelper.ScnLib_SetVideoQuality(quality);    //0-51 值越小，质量越好
@@ -157,8 +155,7 @@ namespace CmRecord.Implemente
             RecordScnHelper.ScnLib_SetWebcamDirection(false, true);
             // Path, resolution, quality and frame rate are all pushed to the engine before
             // starting; the resolution comes from the arguments, not from SetResolution.
-            istrue = RecordScnHelper.ScnLib_StartRecording();
-            return istrue;
+            return RecordScnHelper.ScnLib_StartRecording();
         }
 
         bool IRecordService.StartRecordingScreen()
@@ -168,17 +165,15 @@ namespace CmRecord.Implemente
 
         bool IRecordService.StartRecordingScreen(string savePath, int left, int top, int right, int bottom, int quality = 28)
         {
-            bool istrue = false;
-
             InitializeRecord();
-            if (!isInit) return istrue;
+            if (!isInit) return false;
             RecordScnHelper.ScnLib_SetVideoPathW(savePath);
             RecordScnHelper.ScnLib_SetVideoQuality(quality);  //0-51 值越小，质量越好
             RecordScnHelper.ScnLib_SetVideoFrameRate(recordRate);
             RecordScnHelper.ScnLib_SetCaptureRegion(left, top, right, bottom);
-            istrue = RecordScnHelper.ScnLib_StartRecording();
+            bool started = RecordScnHelper.ScnLib_StartRecording();
             //更新音量
-            if (istrue)
+            if (started)
             {
                 // RunWorkerAsync throws if the worker is already running, so it is only started
                 // when idle.
@@ -187,7 +182,7 @@ namespace CmRecord.Implemente
                     getMicrophoneVolume.RunWorkerAsync();
                 }
             }
-            return istrue;
+            return started;
         }
 
         bool IRecordService.StopRecording()
