@@ -101,7 +101,7 @@ namespace BoothCenter.ViewModels
                 new VideoFilterModel()
                 {
                     Name=_languageInstance.Read("Key_VideoFilter_Invert"),
-                    VideoFilterType=VideoFilterTypeEnum.Invel
+                    VideoFilterType=VideoFilterTypeEnum.Invert
                 },
                 new VideoFilterModel()
                 {
@@ -111,7 +111,7 @@ namespace BoothCenter.ViewModels
                 new VideoFilterModel()
                 {
                     Name=_languageInstance.Read("Key_VideoFilter_InvertBW"),
-                    VideoFilterType=VideoFilterTypeEnum.InvelBW
+                    VideoFilterType=VideoFilterTypeEnum.InvertBW
                 },
                 new VideoFilterModel()
                 {

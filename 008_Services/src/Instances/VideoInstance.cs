@@ -357,7 +357,7 @@ namespace Services.Instances
         /// <param name="path"></param>
         public bool Capture(FrameworkElement element, string path)
         {
-            return CaptrueScreenHelper.CaptrueScreen(element, path);
+            return CaptrueScreenHelper.CaptureScreen(element, path);
 
 
         }

@@ -26,7 +26,7 @@ namespace VideoModel.Controls
 
         private Thumb BottomLeftThumb;
         private Thumb BottomCenterThumb;
-        private Thumb BottomRighthumb;
+        private Thumb BottomRightThumb;
 
         private const double THUMBSIZE = 40;
 
@@ -79,14 +79,14 @@ namespace VideoModel.Controls
 
             BottomLeftThumb.DragDelta += BottomLeftThumb_DragDelta;
             BottomCenterThumb.DragDelta += BottomCenterThumb_DragDelta;
-            BottomRighthumb.DragDelta += BottomRighthumb_DragDelta;
+            BottomRightThumb.DragDelta += BottomRightThumb_DragDelta;
         }
 
         /// <summary>
         /// Dragging the bottom-right corner only grows or shrinks the size. The top-left stays
         /// where it is, so the transform offset is left alone.
         /// </summary>
-        private void BottomRighthumb_DragDelta(object sender, DragDeltaEventArgs e)
+        private void BottomRightThumb_DragDelta(object sender, DragDeltaEventArgs e)
         {
             double horizontalChange = e.HorizontalChange;
             double verticalChange = e.VerticalChange;
@@ -437,7 +437,7 @@ namespace VideoModel.Controls
 
             Visuals.Add(BottomLeftThumb);
             Visuals.Add(BottomCenterThumb);
-            Visuals.Add(BottomRighthumb);
+            Visuals.Add(BottomRightThumb);
 
             // The move thumb covers the whole inflated frame, so a drag anywhere inside it moves
             // the area.
@@ -449,7 +449,7 @@ namespace VideoModel.Controls
             CenterRightThumb.Arrange(CenterRightRect);
             BottomLeftThumb.Arrange(BottomLeftRect);
             BottomCenterThumb.Arrange(BottomCenterRect);
-            BottomRighthumb.Arrange(BottomRightRect);
+            BottomRightThumb.Arrange(BottomRightRect);
 
             drawingContext.DrawRectangle(null, pen, rect);
 
@@ -560,7 +560,7 @@ namespace VideoModel.Controls
                 Cursor = Cursors.ScrollS,
                 Style = style
             };
-            BottomRighthumb = new Thumb()
+            BottomRightThumb = new Thumb()
             {
                 Height = THUMBSIZE,
                 Width = THUMBSIZE,

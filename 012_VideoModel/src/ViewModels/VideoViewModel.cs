@@ -539,33 +539,33 @@ namespace VideoModel.ViewModels
 
                         region.Regions["SnapshotRegion"].Add(control, "SnapshotView");
                         // Cut types 1 and 2 take a raw capture through CapureImage. Any other type
-                        // renders the control through SnapshotComplate. Detaching before attaching
+                        // renders the control through SnapshotComplete. Detaching before attaching
                         // keeps the handler from being added twice.
                         if (entity.CutType==1||entity.CutType == 2)
                         {
                             cutType = entity.CutType;
-                            control.OnComplate -= SnapshotComplateForCut;
-                            control.OnComplate += SnapshotComplateForCut;
+                            control.OnComplete -= SnapshotCompleteForCut;
+                            control.OnComplete += SnapshotCompleteForCut;
                         }
                         else
                         {
-                            control.OnComplate -= SnapshotComplate;
-                            control.OnComplate += SnapshotComplate;
+                            control.OnComplete -= SnapshotComplete;
+                            control.OnComplete += SnapshotComplete;
                         }
                         break;
-                    case ShotEnum.AreaCaptrue:
+                    case ShotEnum.AreaCapture:
                         CuttingImage(entity.Element);
                         break;
                 }
             }
         }
 
-        private void SnapshotComplateForCut(object sender, EventArgs e)
+        private void SnapshotCompleteForCut(object sender, EventArgs e)
         {
             // The mask is cleared as after an ordinary snapshot, so that it takes no more clicks.
             Application.Current.Dispatcher.Invoke(() =>
             {
-                (sender as SnapshotMaskControl).OnComplate -= SnapshotComplateForCut;
+                (sender as SnapshotMaskControl).OnComplete -= SnapshotCompleteForCut;
                 _containerProvider.Resolve<IRegionManager>().Regions["SnapshotRegion"].RemoveAll();
             });
             CapureImage();
@@ -970,7 +970,7 @@ namespace VideoModel.ViewModels
         /// <summary>
         /// 截屏
         /// </summary>
-        private void SnapshotComplate(object sender, EventArgs e)
+        private void SnapshotComplete(object sender, EventArgs e)
         {
             // The mask control can raise completion off the UI thread, so all region and dialog
             // work is done on the dispatcher.
@@ -981,7 +981,7 @@ namespace VideoModel.ViewModels
                     var control = sender as SnapshotMaskControl;
                     // The handler is detached at once, so a control raising its event again saves
                     // no second file.
-                    control.OnComplate -= SnapshotComplate;
+                    control.OnComplete -= SnapshotComplete;
 
                     IRegionManager region = _containerProvider.Resolve<IRegionManager>();
                     region.Regions["SnapshotRegion"].RemoveAll();

@@ -72,8 +72,8 @@ namespace VideoModel.Views
             _event.GetEvent<Event.BaseEvent<BaseEntity>>().Publish(new BaseEntity
             {
                 Action = ActionEnum.Shot,
-                Message = ShotEnum.AreaCaptrue.ToString(),
-                Entity = new ShotEntity { ShotAction = ShotEnum.AreaCaptrue, Element = rect }
+                Message = ShotEnum.AreaCapture.ToString(),
+                Entity = new ShotEntity { ShotAction = ShotEnum.AreaCapture, Element = rect }
             });
         }
 

@@ -28,7 +28,7 @@ namespace CommonLib.Controls
         Thumb CenterRightThumb;
         Thumb BottomLeftThumb;
         Thumb BottomCenterThumb;
-        Thumb BottomRighthumb;
+        Thumb BottomRightThumb;
         SVGButtonControl CloseBtn;
 
         private const double THUMBSIZE = 40;
@@ -60,7 +60,7 @@ namespace CommonLib.Controls
             CenterRightThumb.DragDelta += CenterRightThumb_DragDelta;
             BottomLeftThumb.DragDelta += BottomLeftThumb_DragDelta;
             BottomCenterThumb.DragDelta += BottomCenterThumb_DragDelta;
-            BottomRighthumb.DragDelta += BottomRighthumb_DragDelta;
+            BottomRightThumb.DragDelta += BottomRightThumb_DragDelta;
         }
 
         private void SetIsShow(object sender, RoutedEventArgs e)
@@ -79,7 +79,7 @@ namespace CommonLib.Controls
         /// example, dragging 20 units right adds 20 to Width and shifts OffsetX by 10, so the left
         /// edge stays in place.
         /// </summary>
-        private void BottomRighthumb_DragDelta(object sender, DragDeltaEventArgs e)
+        private void BottomRightThumb_DragDelta(object sender, DragDeltaEventArgs e)
         {
             double offsetX = e.HorizontalChange;
             double offsetY = e.VerticalChange;
@@ -155,11 +155,11 @@ namespace CommonLib.Controls
 
             var element = AdornedElement as FrameworkElement;
             //控件当前坐标
-            var poin = element.TranslatePoint(new Point(), Helpers.VSTreeHelper.GetLogicalParent<Grid>(element));
+            var point = element.TranslatePoint(new Point(), Helpers.VSTreeHelper.GetLogicalParent<Grid>(element));
 
             // May zero either offset, so the move is clamped to the Grid before the translation is
             // applied.
-            CanMove(poin, element, ref offsetX, ref offsetY);
+            CanMove(point, element, ref offsetX, ref offsetY);
             var matrix = (element.RenderTransform as MatrixTransform).Matrix;
             matrix.Translate(offsetX, offsetY);
 
@@ -353,7 +353,7 @@ namespace CommonLib.Controls
             Visuals.Add(CenterRightThumb);
             Visuals.Add(BottomLeftThumb);
             Visuals.Add(BottomCenterThumb);
-            Visuals.Add(BottomRighthumb);
+            Visuals.Add(BottomRightThumb);
             Visuals.Add(CloseBtn);
 
             MoveThumb.Arrange(rect);
@@ -364,7 +364,7 @@ namespace CommonLib.Controls
             CenterRightThumb.Arrange(rectCR);
             BottomLeftThumb.Arrange(rectBL);
             BottomCenterThumb.Arrange(rectBC);
-            BottomRighthumb.Arrange(rectBR);
+            BottomRightThumb.Arrange(rectBR);
             //关闭按钮
             rectBR.Offset(60, 0);
             // The close button sits 60 units right of the bottom-right handle. Inflating by
@@ -449,7 +449,7 @@ namespace CommonLib.Controls
                 Cursor = Cursors.ScrollS,
                 Style = res
             };
-            BottomRighthumb = new Thumb()
+            BottomRightThumb = new Thumb()
             {
                 Height = THUMBSIZE,
                 Width = THUMBSIZE,

@@ -24,8 +24,7 @@ namespace CommonLib.Helpers {
                 ICryptoTransform cryptoTransform = rijndaelManaged.CreateEncryptor();
                 byte[] toEncryptArray = Encoding.UTF8.GetBytes(content);
                 byte[] resultArray = cryptoTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
-                string retVal = Convert.ToBase64String(resultArray, 0, resultArray.Length);
-                return retVal;
+                return Convert.ToBase64String(resultArray, 0, resultArray.Length);
             } catch (Exception ex) {
                 LogHelper.LogError(ex);
                 return string.Empty;
@@ -46,8 +45,8 @@ namespace CommonLib.Helpers {
                 rijndaelManaged.Mode = CipherMode.ECB;
                 rijndaelManaged.Padding = PaddingMode.PKCS7;
                 ICryptoTransform cryptoTransform = rijndaelManaged.CreateDecryptor();
-                byte[] toEncryptArray = Convert.FromBase64String(content);
-                byte[] resultArray = cryptoTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
+                byte[] toDecryptArray = Convert.FromBase64String(content);
+                byte[] resultArray = cryptoTransform.TransformFinalBlock(toDecryptArray, 0, toDecryptArray.Length);
                 return Encoding.UTF8.GetString(resultArray);
             } catch (Exception ex) {
                 LogHelper.LogError(ex);

@@ -12,7 +12,7 @@ namespace CommonLib.Enums
         /// <summary>
         /// 倒反
         /// </summary>
-        Invel,
+        Invert,
         /// <summary>
         /// 黑底綠字
         /// </summary>
@@ -32,7 +32,7 @@ namespace CommonLib.Enums
         /// <summary>
         /// 顏色倒反(機顯)
         /// </summary>
-        InvelBW,
+        InvertBW,
         /// <summary>
         /// 機顯
         /// </summary>

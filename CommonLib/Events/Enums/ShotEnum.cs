@@ -28,6 +28,6 @@ namespace CommonLib.Events.Enums
         /// <summary>
         /// 区域截图
         /// </summary>
-        AreaCaptrue
+        AreaCapture
     }
 }

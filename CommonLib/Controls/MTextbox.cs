@@ -24,16 +24,16 @@ namespace CommonLib.Controls
             set { SetValue(CornerRadiusProperty, value); }
         }
 
-        public static readonly DependencyProperty IsDigtalTextBoxProperty =
-            DependencyProperty.Register("IsDigtalTextBox", typeof(bool), typeof(MTextbox), new PropertyMetadata(false));
+        public static readonly DependencyProperty IsDigitalTextBoxProperty =
+            DependencyProperty.Register("IsDigitalTextBox", typeof(bool), typeof(MTextbox), new PropertyMetadata(false));
 
         /// <summary>
         /// 数字文本框
         /// </summary>
-        public bool IsDigtalTextBox
+        public bool IsDigitalTextBox
         {
-            get { return (bool)GetValue(IsDigtalTextBoxProperty); }
-            set { SetValue(IsDigtalTextBoxProperty, value); }
+            get { return (bool)GetValue(IsDigitalTextBoxProperty); }
+            set { SetValue(IsDigitalTextBoxProperty, value); }
         }
 
         public static readonly DependencyProperty IsAllowInputLetterNumberProperty =
@@ -87,7 +87,7 @@ namespace CommonLib.Controls
             base.OnLostFocus(e);
             // The paste filter and the IME switch-off apply only while focused and only when a
             // restriction is set. Both are undone on blur.
-            if (IsDigtalTextBox || IsAllowInputLetterNumber)
+            if (IsDigitalTextBox || IsAllowInputLetterNumber)
             {
                 DataObject.RemovePastingHandler(this, DataObjectPastingEvent);
                 InputMethod.SetIsInputMethodEnabled(this, true);
@@ -104,7 +104,7 @@ namespace CommonLib.Controls
         protected override void OnGotFocus(RoutedEventArgs e)
         {
             base.OnGotFocus(e);
-            if (IsDigtalTextBox || IsAllowInputLetterNumber)
+            if (IsDigitalTextBox || IsAllowInputLetterNumber)
             {
                 DataObject.AddPastingHandler(this, DataObjectPastingEvent);
                 // Turning off the IME makes keystrokes arrive as raw characters, so the character
@@ -125,7 +125,7 @@ namespace CommonLib.Controls
             if (args.DataObject.GetDataPresent(typeof(String)))
             {
                 String text = (String)args.DataObject.GetData(typeof(String));
-                if (IsDigtalTextBox && !isNumeric(text))
+                if (IsDigitalTextBox && !isNumeric(text))
                 {
                     args.CancelCommand();
                 }
@@ -150,7 +150,7 @@ namespace CommonLib.Controls
         {
             base.OnPreviewKeyDown(e);
 
-            if (IsDigtalTextBox || IsAllowInputLetterNumber)
+            if (IsDigitalTextBox || IsAllowInputLetterNumber)
             {
                 // Space is blocked here because it may not reach PreviewTextInput as text.
                 if (e.Key == Key.Space)
@@ -164,7 +164,7 @@ namespace CommonLib.Controls
         {
             base.OnPreviewTextInput(e);
 
-            if (IsDigtalTextBox)
+            if (IsDigitalTextBox)
             {
                 if (!isNumeric(e.Text))
                 {
@@ -213,10 +213,9 @@ namespace CommonLib.Controls
         {
             if (string.IsNullOrEmpty(str))
             { return false; }
-            string strChar = str;
-            for (int i = 0; i < strChar.Length; ++i)
+            for (int i = 0; i < str.Length; ++i)
             {
-                char chr = strChar[i];
+                char chr = str[i];
                 // char.IsDigit also accepts Unicode decimal digits from other scripts, not just
                 // 0-9.
                 if (!char.IsDigit(chr))

@@ -14,7 +14,7 @@ namespace CommonLib.Controls
         private Timer Timer;
         private int Seconds = 0;
         /// <summary>
-        /// Plays the Snapshot storyboard at once with the countdown grid hidden. OnComplate fires
+        /// Plays the Snapshot storyboard at once with the countdown grid hidden. OnComplete fires
         /// when the storyboard ends.
         /// </summary>
         public SnapshotMaskControl()
@@ -73,10 +73,10 @@ namespace CommonLib.Controls
 
         private void Storyboard_Completed(object sender, EventArgs e)
         {
-            OnComplate?.Invoke(this, null);
+            OnComplete?.Invoke(this, null);
         }
 
-        public event EventHandler OnComplate;
+        public event EventHandler OnComplete;
 
     }
 }

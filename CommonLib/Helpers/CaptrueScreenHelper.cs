@@ -11,7 +11,7 @@ namespace CommonLib.Helpers
         /// <summary>
         /// Renders the element at its size and saves it to path (PNG for .png, else JPEG).
         /// </summary>
-        public static bool CaptrueScreen(FrameworkElement element, string path)
+        public static bool CaptureScreen(FrameworkElement element, string path)
         {
             try
             {

@@ -25,8 +25,8 @@ namespace CommonLib
             int moduleSize = 9;
             // Error correction level H tolerates the most damage, which leaves room for a logo
             // drawn over the centre.
-            QrEncoder enocoder = new QrEncoder(ErrorCorrectionLevel.H);
-            QrCode qrCode = enocoder.Encode(content);
+            QrEncoder encoder = new QrEncoder(ErrorCorrectionLevel.H);
+            QrCode qrCode = encoder.Encode(content);
             GraphicsRenderer renderer = new GraphicsRenderer(new FixedModuleSize(moduleSize, QuietZoneModules.Two), Brushes.Black, Brushes.White);
             // Size covers the matrix plus a two-module quiet zone on each side; for a 21-module
             // matrix that is (21+4)*9 = 225 pixels.
@@ -49,8 +49,8 @@ namespace CommonLib
             int moduleSize = 9;
             string fileName = Guid.NewGuid().ToString().Replace("-", "") + "." + System.Drawing.Imaging.ImageFormat.Jpeg;
             string path = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory) + "\\" + fileName;
-            QrEncoder enocoder = new QrEncoder(ErrorCorrectionLevel.H);
-            QrCode qrCode = enocoder.Encode(content);
+            QrEncoder encoder = new QrEncoder(ErrorCorrectionLevel.H);
+            QrCode qrCode = encoder.Encode(content);
             GraphicsRenderer renderer = new GraphicsRenderer(new FixedModuleSize(moduleSize, QuietZoneModules.Two), Brushes.Black, Brushes.White);
             DrawingSize dSize = renderer.SizeCalculator.GetSize(qrCode.Matrix.Width);
             using Bitmap img = new Bitmap(dSize.CodeWidth, dSize.CodeWidth);
@@ -59,8 +59,8 @@ namespace CommonLib
             using Image logo = Image.FromFile(logoPath);
             // Centres the logo; a logo larger than the code gives negative offsets and is clipped
             // at the edges.
-            Point localtion = new Point((img.Width - logo.Width) / 2, (img.Height - logo.Height) / 2);
-            drawArea.DrawImage(logo, localtion.X, localtion.Y, logo.Width, logo.Height);
+            Point location = new Point((img.Width - logo.Width) / 2, (img.Height - logo.Height) / 2);
+            drawArea.DrawImage(logo, location.X, location.Y, logo.Width, logo.Height);
             img.Save(path, System.Drawing.Imaging.ImageFormat.Jpeg);
             return path;
         }
@@ -72,8 +72,8 @@ namespace CommonLib
         public static BitmapImage CreateQRCodeByBitmapImage(string content)
         {
             int moduleSize = 9;
-            QrEncoder enocoder = new QrEncoder(ErrorCorrectionLevel.H);
-            QrCode qrCode = enocoder.Encode(content);
+            QrEncoder encoder = new QrEncoder(ErrorCorrectionLevel.H);
+            QrCode qrCode = encoder.Encode(content);
             GraphicsRenderer renderer = new GraphicsRenderer(new FixedModuleSize(moduleSize, QuietZoneModules.Two), Brushes.Black, Brushes.White);
             BitmapImage _image = new BitmapImage();
             using (Stream _stream = new MemoryStream())

@@ -88,14 +88,14 @@ namespace CommonLib.Classes
         /// </summary>
         /// <param name="head">Header</param>
         /// <returns>Head node after reversing</returns>
-        public LinkNode<T> Rverse(LinkNode<T> head)
+        public LinkNode<T> Reverse(LinkNode<T> head)
         {
             // Recursion depth equals the list length. Head is not updated, so the caller must
             // store the result. Example: 1→2→3 becomes 3→2→1, and node 1 ends with Next null.
             if (head == null || head.Next == null)
                 return head;
             var next = head.Next;
-            var rehead = Rverse(next);
+            var rehead = Reverse(next);
             next.Next = head;
             head.Next = null;
             return rehead;

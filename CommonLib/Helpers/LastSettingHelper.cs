@@ -95,8 +95,7 @@ namespace CommonLib.Helpers
                         }
                         // Any failure in parsing or converting is caught below, and default(T) is
                         // returned instead of throwing.
-                        T v = (T)c.ConvertFromString(attValue);
-                        return v;
+                        return (T)c.ConvertFromString(attValue);
                     }
                 }
             }
@@ -138,9 +137,9 @@ namespace CommonLib.Helpers
         /// </summary>
         /// <typeparam name="T">回傳的型態</typeparam>
         /// <param name="xmlName">要讀取xml的檔名</param>
-        /// <param name="atrributeName">Attribute名稱</param>
+        /// <param name="attributeName">Attribute名稱</param>
         /// <returns>記錄之參數值，若無記錄則回傳T型態的null值</returns>
-        public static T ReadValue<T>(string xmlName, string atrributeName)
+        public static T ReadValue<T>(string xmlName, string attributeName)
         {
             try
             {
@@ -150,12 +149,12 @@ namespace CommonLib.Helpers
                     // also matches "mainview.xml".
                     if (Path.GetFileName(fileattvalue.Key).Contains(xmlName))
                     {
-                        List<string> attVaues = fileattvalue.Value;
+                        List<string> attValues = fileattvalue.Value;
                         // Text after a single colon is the default value, so "Zoom:1" reads "Zoom"
                         // with default "1"; with no colon or with two or more colons, the whole
                         // string is the name and the default is empty.
-                        string[] pathattname = atrributeName.Split(':');   //檢查有沒有:，有的話分出Attribute名稱及預設值
-                        string attName = atrributeName, attValue = "";
+                        string[] pathattname = attributeName.Split(':');   //檢查有沒有:，有的話分出Attribute名稱及預設值
+                        string attName = attributeName, attValue = "";
                         if (pathattname.Length == 2)
                         {
                             attName = pathattname[0];
@@ -164,13 +163,13 @@ namespace CommonLib.Helpers
                         // A name already listed for this file is read from LastSettings and the
                         // default is ignored; this throws, and default(T) is returned, if
                         // LastSettings no longer has that key.
-                        if(attVaues.Contains(attName))   //檢查是否有重複的Attribute
+                        if(attValues.Contains(attName))   //檢查是否有重複的Attribute
                         {
                             attValue = LastSettings[attName];
                         }
                         else   //如果沒有重複的key，加到attribute集合及暫存記錄中
                         {
-                            attVaues.Add(attName);
+                            attValues.Add(attName);
                             // Add throws if LastSettings already holds this name, which happens
                             // when another file registered it first; the catch then returns
                             // default(T).
@@ -188,8 +187,7 @@ namespace CommonLib.Helpers
                             {
                                 return (T)(object)bool.Parse(attValue);
                             }
-                            T v = (T)c.ConvertFromString(attValue);
-                            return v;
+                            return (T)c.ConvertFromString(attValue);
                         }
                     }
                 }
