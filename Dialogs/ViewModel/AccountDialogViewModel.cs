@@ -101,13 +101,12 @@ namespace Dialogs.ViewModel
 
         public void LoadLanguage()
         {
-            LanguageInstance instance = _languageInstance;
-            Title = instance.Read("NetworkDevice_Login_Title");
-            ErrorContent = instance.Read("NetworkDevice_Login_Error");
-            UserText = instance.Read("NetworkDevice_Login_User");
-            PasswordText = instance.Read("NetworkDevice_Login_Pwd");
-            CancelText = instance.Read("Common_Cancel");
-            LoginText = instance.Read("NetworkDevice_Login_Login");
+            Title = _languageInstance.Read("NetworkDevice_Login_Title");
+            ErrorContent = _languageInstance.Read("NetworkDevice_Login_Error");
+            UserText = _languageInstance.Read("NetworkDevice_Login_User");
+            PasswordText = _languageInstance.Read("NetworkDevice_Login_Pwd");
+            CancelText = _languageInstance.Read("Common_Cancel");
+            LoginText = _languageInstance.Read("NetworkDevice_Login_Login");
         }
 
         public bool CanCloseDialog()
