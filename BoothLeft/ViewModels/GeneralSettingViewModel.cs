@@ -301,7 +301,7 @@ namespace BoothLeft.ViewModels
         /// </summary>
         private void Default()
         {
-            var lst = _lastSettingInstance.GetDefulatLastSetting();
+            var lst = _lastSettingInstance.GetDefaultLastSetting();
             FileSaveType = lst.SaveType;
             FilePrefixType = lst.FormatType;
             // Unlike LoadSettings, the default path is used without checking Directory.Exists.

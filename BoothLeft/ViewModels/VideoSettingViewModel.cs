@@ -453,7 +453,7 @@ namespace BoothLeft.ViewModels
                 // The index is parsed as the enum's numeric value, so combo box order must match
                 // the enum. For example, index 2 becomes the member whose value is 2.
                 SetProperty(ref outPutFormatIndex, value);
-                _containerProvider.Resolve<SettingInstance>().SetOutputForamtType((OutputForamtTypeEnum)Enum.Parse(typeof(OutputForamtTypeEnum), value.ToString()));
+                _containerProvider.Resolve<SettingInstance>().SetOutputFormatType((OutputForamtTypeEnum)Enum.Parse(typeof(OutputForamtTypeEnum), value.ToString()));
                 _containerProvider.Resolve<LastSettingInstance>().GetLastSetting().OutPutFormat = value;
             }
         }
@@ -757,7 +757,7 @@ namespace BoothLeft.ViewModels
                 // the services. The frequency is not written to the device here.
                 case EventEnum.DefaultSettings:
                     LastSettingInstance lastSetting = _containerProvider.Resolve<LastSettingInstance>();
-                    LastSettingEntity last = lastSetting.GetDefulatLastSetting();
+                    LastSettingEntity last = lastSetting.GetDefaultLastSetting();
                     FrequencyValue = last.FrequencyType;
                     IsCanPTZ = last.EnablePTZ;
                     OutPutFormatIndex = last.OutPutFormat;

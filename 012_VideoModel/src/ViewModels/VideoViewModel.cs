@@ -1284,7 +1284,7 @@ namespace VideoModel.ViewModels
                 prefix += $"_{DateTime.Now:yyyy-MM-dd}";
             }
 
-            string saveName = PathHelper.GetNewVideoName(path, prefix, _settingInstance.GetOutputForamt().ToString());
+            string saveName = PathHelper.GetNewVideoName(path, prefix, _settingInstance.GetOutputFormat().ToString());
 
             double dpi = DpiHelper.GetDPI();
             

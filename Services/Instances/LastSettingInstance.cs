@@ -14,11 +14,11 @@ namespace Services.Instances
         private readonly string LastSettingPath = AppDomain.CurrentDomain.BaseDirectory + $@"\Configuration\lastsetting.xml";
 
         private LastSettingEntity lastSetting;
-        private LastSettingEntity defalutLaseSetting;
+        private LastSettingEntity defaultLastSetting;
 
         public LastSettingInstance()
         {
-            this.defalutLaseSetting = new LastSettingEntity();
+            this.defaultLastSetting = new LastSettingEntity();
             this.lastSetting = new LastSettingEntity();
             LoadLastSetting();
         }
@@ -52,9 +52,9 @@ namespace Services.Instances
         /// <summary>
         /// Always returns the entity built in the constructor, whatever the file holds.
         /// </summary>
-        public LastSettingEntity GetDefulatLastSetting()
+        public LastSettingEntity GetDefaultLastSetting()
         {
-            return this.defalutLaseSetting;
+            return this.defaultLastSetting;
         }
 
     }

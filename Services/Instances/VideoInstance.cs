@@ -37,7 +37,7 @@ namespace Services.Instances
         /// Replaced by a new list on every discovery and device change, so a reference taken
         /// earlier from GetVideoCollection can go stale.
         /// </summary>
-        private List<CameraDeviceModel> List = new();
+        private List<CameraDeviceModel> Videos = new();
 
         private List<AudioModel> audios = new();
 
@@ -90,10 +90,10 @@ namespace Services.Instances
         {
             if (cameraDevice != null)
             {
-                List.Add(cameraDevice);
+                Videos.Add(cameraDevice);
                 // Re-sorted after each add so the list stays ordered by DeviceIndex, e.g. indexes
                 // arriving as 2, 0, 1 end up as 0, 1, 2.
-                List = List.OrderBy(x => x.DeviceIndex).ToList();
+                Videos = Videos.OrderBy(x => x.DeviceIndex).ToList();
                 // Invoke blocks the discovery thread until the UI thread has published the event.
                 Application.Current.Dispatcher.Invoke(() =>
                 {
@@ -124,25 +124,25 @@ namespace Services.Instances
         private void HotDeviceChangedEvent()
         {
             isHotDeviceChanged = false;
-            List = _service.GetDeviceList();
+            Videos = _service.GetDeviceList();
             CameraDeviceModel cameraDevice = null;
-            if (List.Count > 0)
+            if (Videos.Count > 0)
             {
 
                 if (CurrentVideo != null)
                 {
-                    if (List.Any(x => x.DevicePID == CurrentVideo.DevicePID && x.DeviceVID == CurrentVideo.DeviceVID))
+                    if (Videos.Any(x => x.DevicePID == CurrentVideo.DevicePID && x.DeviceVID == CurrentVideo.DeviceVID))
                     {
-                        cameraDevice = List.First(x => x.DevicePID == CurrentVideo.DevicePID && x.DeviceVID == CurrentVideo.DeviceVID);
+                        cameraDevice = Videos.First(x => x.DevicePID == CurrentVideo.DevicePID && x.DeviceVID == CurrentVideo.DeviceVID);
                     }
                     else
                     {
-                        cameraDevice = GetOrderList(List).First();
+                        cameraDevice = GetOrderList(Videos).First();
                     }
                 }
                 else
                 {
-                    cameraDevice = GetOrderList(List).First();
+                    cameraDevice = GetOrderList(Videos).First();
                 }
 
                 // Prefers 1920x1080 when the camera lists it; otherwise CurrentResolution stays as
@@ -167,11 +167,11 @@ namespace Services.Instances
 
         public CameraDeviceModel GetCurrentVideo()
         {
-            return CurrentVideo != null ? CurrentVideo : null;
+            return CurrentVideo;
         }
         public AudioModel GetCurrentAudio()
         {
-            return CurrentAudio != null ? CurrentAudio : null;
+            return CurrentAudio;
         }
         public DeviceEntity GetCurrentInfo()
         {
@@ -188,7 +188,7 @@ namespace Services.Instances
             };
         }
         /// <summary>
-        /// WIFI_UVC and HDMI are reported as "WIFI"; any type not listed gives "Unknow".
+        /// RTSP, RTMP and HTTP are reported as "WIFI"; any type not listed gives "Unknow".
         /// </summary>
         private string ConvertCameraType(CameraTypeEnum type)
         {
@@ -211,7 +211,7 @@ namespace Services.Instances
 
         public List<CameraDeviceModel> GetVideoCollection()
         {
-            return List;
+            return Videos;
         }
 
         public List<AudioModel> GetAudioCollection()
@@ -548,7 +548,7 @@ namespace Services.Instances
         {
             LogHelper.LogInfo("HotDevice Change;");
             LogHelper.LogInfo("Dispose all Devices start;");
-            List.ForEach(item =>
+            Videos.ForEach(item =>
             {
                 item.Dispose(true);
             });
@@ -606,7 +606,7 @@ namespace Services.Instances
                 Marshal.WriteByte(ipstr, strIn.Length, 0);
                 path = Marshal.PtrToStringAnsi(ipstr);
                 Marshal.FreeHGlobal(ipstr);
-                Rect scoll = default(Rect);
+                Rect subRect = default(Rect);
                 // -2 is passed when there is no chosen audio device or the microphone is turned
                 // off in settings.
                 int audioDeviceIndex = -2;
@@ -618,16 +618,16 @@ namespace Services.Instances
                 result = _service.StartRecordScreen(
                     255,              
                     rect,
-                    -1,                                  // scrollX
-                    scoll,   
+                    -1,                                  // subIndex
+                    subRect,   
                     audioDeviceIndex,
-                    false,                              // includeCursor
+                    false,                              // switchMainVideoCb
                     30,
                     -1,
                     Width,                    // width
                     Height,                   // height
                     path,                               // path
-                    string.Empty,                       // _path2
+                    string.Empty,                       // audioPath
                     compression                        // bitRate
                 );
                 LogHelper.LogInfo($"Start Record result :{result}");
@@ -655,9 +655,7 @@ namespace Services.Instances
 
         public bool SetAssistedReading(int key, VideoFilterTypeEnum filterType)
         {
-            bool result = _service.SetAssistedReading(key, (int)filterType);
-
-            return result;
+            return _service.SetAssistedReading(key, (int)filterType);
 
 
 

@@ -21,7 +21,7 @@ namespace Services.Instances
         /// StartRecord maps this choice to a bit rate: Low 10240, Middle 5120, High 20480.
         /// </summary>
         private CompressionTypeEnum _compressionType = CompressionTypeEnum.Low_Compression_Rate;
-        private OutputForamtTypeEnum _outputForamtType = OutputForamtTypeEnum.MP4;
+        private OutputForamtTypeEnum _outputFormatType = OutputForamtTypeEnum.MP4;
         /// <summary>
         /// Only takes effect in StartRecord when an audio device has also been chosen; otherwise
         /// recording has no sound.
@@ -60,9 +60,9 @@ namespace Services.Instances
             this._compressionType = type;
         }
 
-        public void SetOutputForamtType(OutputForamtTypeEnum type)
+        public void SetOutputFormatType(OutputForamtTypeEnum type)
         {
-            this._outputForamtType = type;
+            this._outputFormatType = type;
         }
 
         public void SetIsEnableMic(bool result)
@@ -94,9 +94,9 @@ namespace Services.Instances
             return this._compressionType;
         }
 
-        public OutputForamtTypeEnum GetOutputForamt()
+        public OutputForamtTypeEnum GetOutputFormat()
         {
-            return this._outputForamtType;
+            return this._outputFormatType;
         }
 
         public bool GetIsEnableMic()
