@@ -104,12 +104,12 @@ namespace HIDToolkit
             {
                 try
                 {
-                    var d = await device.ReadAsync();
+                    var data = await device.ReadAsync();
                     // IsOpen is checked again because the device may have been closed while the
                     // read was pending.
-                    if (d.Status == HidDeviceData.ReadStatus.Success && device.IsOpen)
+                    if (data.Status == HidDeviceData.ReadStatus.Success && device.IsOpen)
                     {
-                        ReceiveData?.Invoke(device.DevicePath, d.Data);
+                        ReceiveData?.Invoke(device.DevicePath, data.Data);
                     }
                 }
                 catch (Exception)
@@ -130,9 +130,9 @@ namespace HIDToolkit
 
         void IHidService.Dispose()
         {
-            foreach (var p in _hidDevices)
+            foreach (var device in _hidDevices)
             {
-                p.Dispose();
+                device.Dispose();
             }
         }
         bool IHidService.RegisterHIDDeviceChanged()
