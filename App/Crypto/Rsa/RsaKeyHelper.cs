@@ -57,14 +57,14 @@ namespace App.Crypto.Rsa
                 {
                     while (true)
                     {
-                        int readLine = inputStream.Read(buffer, 0, blockSize);
+                        int readsize = inputStream.Read(buffer, 0, blockSize);
 
-                        if (readLine <= 0)
+                        if (readsize <= 0)
                         {
                             break;
                         }
-                        byte[] temp = new byte[readLine];
-                        System.Array.Copy(buffer, 0, temp, 0, readLine);
+                        byte[] temp = new byte[readsize];
+                        System.Array.Copy(buffer, 0, temp, 0, readsize);
                         byte[] encrypt = cipher.DoFinal(temp);
                         outputStream.Write(encrypt, 0, encrypt.Length);
                     }
@@ -72,8 +72,7 @@ namespace App.Crypto.Rsa
                 }
             }
 
-            string enword = Convert.ToBase64String(finaldata);//把字节转化成字符串
-            return enword;//返回已加密字符串  
+            return Convert.ToBase64String(finaldata);//把字节转化成字符串，返回已加密字符串
         }
 
         [System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.NoInlining)]
@@ -101,14 +100,14 @@ namespace App.Crypto.Rsa
                 {
                     while (true)
                     {
-                        int readLine = inputStream.Read(buffer, 0, blockSize);
+                        int readsize = inputStream.Read(buffer, 0, blockSize);
 
-                        if (readLine <= 0)
+                        if (readsize <= 0)
                         {
                             break;
                         }
-                        byte[] temp = new byte[readLine];
-                        System.Array.Copy(buffer, 0, temp, 0, readLine);
+                        byte[] temp = new byte[readsize];
+                        System.Array.Copy(buffer, 0, temp, 0, readsize);
                         byte[] encrypt = cipher.DoFinal(temp);
                         outputStream.Write(encrypt, 0, encrypt.Length);
                     }
@@ -116,8 +115,7 @@ namespace App.Crypto.Rsa
                 }
             }
 
-            string deword = System.Text.Encoding.UTF8.GetString(finaldata);
-            return deword;
+            return System.Text.Encoding.UTF8.GetString(finaldata);
         }
 
         //加密字符串
@@ -261,14 +259,14 @@ namespace App.Crypto.Rsa
                 "<P>{2}</P><Q>{3}</Q><DP>{4}</DP> <DQ>{5}</DQ>" +
                 "<InverseQ>{6}</InverseQ><D>{7}</D></RSAKeyValue>";
             string result = string.Format(xmlStr,
-                Convert.ToBase64String(((Org.BouncyCastle.Crypto.Parameters.RsaKeyParameters)rsaParams).Modulus.ToByteArrayUnsigned()),
+                Convert.ToBase64String(rsaParams.Modulus.ToByteArrayUnsigned()),
                 Convert.ToBase64String(rsaParams.PublicExponent.ToByteArrayUnsigned()),
                 Convert.ToBase64String(rsaParams.P.ToByteArrayUnsigned()),
                 Convert.ToBase64String(rsaParams.Q.ToByteArrayUnsigned()),
                 Convert.ToBase64String(rsaParams.DP.ToByteArrayUnsigned()),
                 Convert.ToBase64String(rsaParams.DQ.ToByteArrayUnsigned()),
                 Convert.ToBase64String(rsaParams.QInv.ToByteArrayUnsigned()),
-                Convert.ToBase64String(((Org.BouncyCastle.Crypto.Parameters.RsaKeyParameters)rsaParams).Exponent.ToByteArrayUnsigned()));
+                Convert.ToBase64String(rsaParams.Exponent.ToByteArrayUnsigned()));
             return result;
         }
 
