@@ -16,7 +16,7 @@ namespace Booth.Tests
 
         private static bool MainProgramStarts(params (string name, string value)[] environment)
         {
-            var build = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../011_StartupSvc/bin",
+            var build = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../StartupSvc/bin",
                 new DirectoryInfo(AppContext.BaseDirectory).Parent.Name, "net10.0-windows"));
             var folder = TestProgram.TempFolder();
             foreach (var file in Directory.GetFiles(build))

@@ -13,9 +13,9 @@ namespace StartupSvc
 {
     class Program
     {
-        static string _e429 = $"vid_1a86&pid_e429";
-        static string _0d0f = $"vid_2e5a&pid_0d0f";
-        static string _100f = $"vid_2e5a&pid_100f";
+        static string _e429 = "vid_1a86&pid_e429";
+        static string _0d0f = "vid_2e5a&pid_0d0f";
+        static string _100f = "vid_2e5a&pid_100f";
         /// <summary>
         /// 接收HID数据方法
         /// </summary>
@@ -27,7 +27,7 @@ namespace StartupSvc
         /// <summary>
         /// EU服务接口
         /// </summary>
-        static EUService _emuService;
+        static EUService _euService;
         static readonly object _logLock = new object();
         static void Main(string[] args)
         {
@@ -42,15 +42,15 @@ namespace StartupSvc
             // The change handler is registered before the initial scan, so a panel plugged in
             // during startup is still reported.
             _hidService.InitHidDevices();
-            //emulationservice init
-            _emuService = new EUService();
+            //EU service init
+            _euService = new EUService();
             //register OnKeyEvent
-            _emuService.OnKeyEvent += _emuService_OnKeyEvent;
-            _emuService.RegisterEvent();
+            _euService.OnKeyEvent += _euService_OnKeyEvent;
+            _euService.RegisterEvent();
             //open touch panel
             OpenTouchPanel();
             // The main thread only has to stay alive, because all work runs in the HID and
-            // emulation event callbacks.
+            // EU event callbacks.
             while (true)
             {
                 Thread.Sleep(TimeSpan.FromSeconds(3600));
@@ -58,7 +58,7 @@ namespace StartupSvc
  
         }
 
-        private static void _emuService_OnKeyEvent(int lState, nint dwVidPid, nint dwCS)
+        private static void _euService_OnKeyEvent(int lState, nint dwVidPid, nint dwCS)
         {
             // Only a key event whose state is 1 is treated as the start code.
             if (lState == 1)
@@ -193,28 +193,28 @@ namespace StartupSvc
         /// <param name="data">接收的数据</param>
         static void ReceiveHidData(string path, byte[] data)
         {
-            string _value = string.Empty;
+            string value = string.Empty;
             if (path.Contains(_e429))
             {
                 // Only the character at index 4 of this panel's report is read; a report shorter
                 // than five bytes throws IndexOutOfRangeException here.
-                _value = Convert.ToString(System.Text.Encoding.ASCII.GetChars(data)[4]);
+                value = Convert.ToString(System.Text.Encoding.ASCII.GetChars(data)[4]);
             }
             else if (path.Contains(_0d0f) || path.Contains(_100f))
             {
                 // These two panels put their button code at index 3, so a report needs at least
                 // four bytes.
-                _value = Convert.ToString(System.Text.Encoding.ASCII.GetChars(data)[3]);
+                value = Convert.ToString(System.Text.Encoding.ASCII.GetChars(data)[3]);
             }
             // A zero byte at the code position decodes to "\0" and means no button, so it is
             // ignored rather than parsed.
-            if (!string.IsNullOrWhiteSpace(_value) && _value != "\0")
+            if (!string.IsNullOrWhiteSpace(value) && value != "\0")
             {
                 // A character that is neither a ReceiveTypeEnum name nor a number is ignored.
-                if (Enum.TryParse(_value, out ReceiveTypeEnum _sendType))
+                if (Enum.TryParse(value, out ReceiveTypeEnum sendType))
                 {
                     //根据type进行执行程序相应的操作，发送HID数据到板卡
-                    SendHidData(_sendType);
+                    SendHidData(sendType);
                 }
             }
         }
