@@ -9,7 +9,7 @@ namespace CommonLib.Helpers
         /// <summary>
         /// Opens the Windows touch keyboard where it is installed; never throws.
         /// </summary>
-        public static void OpenTapTip()
+        public static void OpenTabTip()
         {
             try
             {

@@ -57,7 +57,7 @@ namespace Booth.Tests
             Assert.True(videoInstance.OpenVideo(camera, 640, 480));
             var folder = TestProgram.TempFolder();
 
-            // The video screen's multiple auto-crop, as CapureImage calls it.
+            // The video screen's multiple auto-crop, as CaptureImage calls it.
             var buffer = new StringBuilder(Path.Combine(folder, "crop.jpg"), 1024);
             Assert.True(videoInstance.Capture(buffer, 2));
             var paths = buffer.ToString().Split(';');

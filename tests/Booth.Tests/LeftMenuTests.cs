@@ -102,7 +102,7 @@ namespace Booth.Tests
             bus.PublishVideoEvent(VideoEnum.DiscoveredDevice, camera);
             tab.IsOpenVideo = false; // as after a pick in the tab
 
-            // As VideoViewModel.SetVideoSucess announces it after an open or change.
+            // As VideoViewModel.SetVideoSuccess announces it after an open or change.
             bus.PublishEvent(EventEnum.DeviceModel, new Dictionary<string, object> { { "eventmodel", camera } });
 
             Assert.Same(camera, tab.CurrentDevice);

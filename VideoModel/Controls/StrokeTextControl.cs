@@ -53,7 +53,7 @@ namespace VideoModel.Controls
                 Foreground = new BrushConverter().ConvertFromString("#FFFF0000") as SolidColorBrush,
                 Text = "TEXT",
                 RenderTransform = new MatrixTransform(),
-                Style = FindResource("StokeTextBoxStyle") as Style
+                Style = FindResource("StrokeTextBoxStyle") as Style
             };
 
             InputBox.GotFocus += InputBox_GotFocus;
@@ -72,7 +72,7 @@ namespace VideoModel.Controls
         /// </summary>
         private void InputBox_GotFocus(object sender, RoutedEventArgs e)
         {
-            TabTipHelper.OpenTapTip();
+            TabTipHelper.OpenTabTip();
             InputGotFocus?.Invoke(this);
         }
         /// <summary>
@@ -98,11 +98,11 @@ namespace VideoModel.Controls
             // mirrors the last value set through this setter, not typed edits.
             set { InputBox.Text=value;SetValue(TextProperty,value); }
         }
-        public static readonly DependencyProperty StrokeViusalProperty = DependencyProperty.Register("StrokeViusal", typeof(object), typeof(StrokeTextControl));
-        public object StrokeViusal
+        public static readonly DependencyProperty StrokeVisualProperty = DependencyProperty.Register("StrokeVisual", typeof(object), typeof(StrokeTextControl));
+        public object StrokeVisual
         {
-            get { return GetValue(StrokeViusalProperty); }
-            set { SetValue(StrokeViusalProperty, value); }
+            get { return GetValue(StrokeVisualProperty); }
+            set { SetValue(StrokeVisualProperty, value); }
         }
 
         /// <summary>

@@ -107,7 +107,7 @@ namespace VideoModel.Controls
         /// <summary>
         /// 画笔属性-荧光笔
         /// </summary>
-        private DrawingAttributes drawingHighlgtherAttributes = new DrawingAttributes()
+        private DrawingAttributes drawingHighlighterAttributes = new DrawingAttributes()
         {
             Color = Colors.Yellow,
             Width = 15,
@@ -266,12 +266,12 @@ namespace VideoModel.Controls
                         //按笔画擦除
                         if (eraserType == EraserTypeEnum.PointEraser)
                         {
-                            TranslateTransform eraserTranform = eraserControl.RenderTransform as TranslateTransform;
+                            TranslateTransform eraserTransform = eraserControl.RenderTransform as TranslateTransform;
                             // The same centring is used on every move so the icon follows the
                             // pointer at the eraser size set when it was created.
-                            eraserTranform.X = point.X - eraserSize / 2;
-                            eraserTranform.Y = point.Y - eraserSize / 2;
-                            eraserControl.RenderTransform = eraserTranform;
+                            eraserTransform.X = point.X - eraserSize / 2;
+                            eraserTransform.Y = point.Y - eraserSize / 2;
+                            eraserControl.RenderTransform = eraserTransform;
                             StrokeHit(point);
                         }
                         else   //按像素擦除
@@ -311,7 +311,7 @@ namespace VideoModel.Controls
                         VisualCanvas visual = _visualCanvas;
                         // The fade time is read at release, so changing disTime affects only
                         // strokes finished afterwards.
-                        int time = (int)disTime;
+                        int time = disTime;
                         StrokeVisual strokeVisual = visual.Visual as StrokeVisual;
                         if (strokeVisual.Stroke != null)
                         {
@@ -464,7 +464,6 @@ namespace VideoModel.Controls
         private void Text_GotFocus(object sender, RoutedEventArgs e)
         {
             TextInput textInput = sender as TextInput;
-            var content = textInput.DataContext as ViewModels.TextInputViewModel;
             textInput.border.BorderThickness = new Thickness(1);
             //选中文本
             textInput.TB.SelectAll();
@@ -497,9 +496,9 @@ namespace VideoModel.Controls
             else
             {
                 //计算控件在画布上的位置
-                Point lc = textInput.border.TranslatePoint(new Point(), this);
+                Point location = textInput.border.TranslatePoint(new Point(), this);
                 //绘制文字-最外层元素宽高+挤压尺寸
-                Rect rect = new Rect(lc, textInput.border.RenderSize);
+                Rect rect = new Rect(location, textInput.border.RenderSize);
                 // The border is shrunk by 10 on each side so the drawn text lines up with the text
                 // inside the box, not with its frame.
                 rect.Inflate(-10, -10);
@@ -546,7 +545,7 @@ namespace VideoModel.Controls
                     //处理消失殆尽问题
                     if (type == DrawTypeEnum.DisappearPen)
                     {
-                        int time = (int)disTime;
+                        int time = disTime;
                         if (VisualCanvasList.TryGetValue(id, out VisualCanvas visual))
                         {
                             StrokeVisual strokeVisual = visual.Visual as StrokeVisual;
@@ -759,10 +758,10 @@ namespace VideoModel.Controls
                         }
                         if (eraserType == EraserTypeEnum.PointEraser)
                         {
-                            TranslateTransform eraserTranform = eraserControl.RenderTransform as TranslateTransform;
-                            eraserTranform.X = point.X - eraserSize / 2;
-                            eraserTranform.Y = point.Y - eraserSize / 2;
-                            eraserControl.RenderTransform = eraserTranform;
+                            TranslateTransform eraserTransform = eraserControl.RenderTransform as TranslateTransform;
+                            eraserTransform.X = point.X - eraserSize / 2;
+                            eraserTransform.Y = point.Y - eraserSize / 2;
+                            eraserControl.RenderTransform = eraserTransform;
                             StrokeHit(point);
                         }
                         else   //按像素擦除
@@ -914,10 +913,10 @@ namespace VideoModel.Controls
                 eraserControl.Width = eraserControl.Height = eraserSize;
                 Children.Remove(eraserControl);
                 Children.Add(eraserControl);
-                TranslateTransform eraserTranform = eraserControl.RenderTransform as TranslateTransform;
-                eraserTranform.X = point.X - eraserSize / 2;
-                eraserTranform.Y = point.Y - eraserSize / 2;
-                eraserControl.RenderTransform = eraserTranform;
+                TranslateTransform eraserTransform = eraserControl.RenderTransform as TranslateTransform;
+                eraserTransform.X = point.X - eraserSize / 2;
+                eraserTransform.Y = point.Y - eraserSize / 2;
+                eraserControl.RenderTransform = eraserTransform;
                 eraserControl.Visibility = Visibility.Visible;
             }
             else if (eraserType == EraserTypeEnum.LassoEraser)
@@ -1121,11 +1120,10 @@ namespace VideoModel.Controls
                 //获取层数  
                 AdornerLayer adornerLayer = AdornerLayer.GetAdornerLayer(lassoStroke);
                 //获取图层
-                Stroke stroke = selected;
-                if (stroke.GetPropertyDataIds() != null
-                     && stroke.GetPropertyDataIds().Count() > 0)
+                if (selected.GetPropertyDataIds() != null
+                     && selected.GetPropertyDataIds().Count() > 0)
                 {
-                    var type = stroke.GetPropertyData(stroke.GetPropertyDataIds().FirstOrDefault()).ToString();
+                    var type = selected.GetPropertyData(selected.GetPropertyDataIds().FirstOrDefault()).ToString();
                     //解决文本隐藏文字问题
                     if (type == "DashRect" || type == "Text" || type == "Rect")
                     {
@@ -1261,7 +1259,7 @@ namespace VideoModel.Controls
                 case DrawTypeEnum.SmoothPen:
                     return drawingSmoothAttributes;
                 case DrawTypeEnum.HighlighterPen:
-                    return drawingHighlgtherAttributes;
+                    return drawingHighlighterAttributes;
                 case DrawTypeEnum.DisappearPen:
                     return drawingDisappearAttributes;
                 case DrawTypeEnum.Rectangle:
@@ -1465,7 +1463,7 @@ namespace VideoModel.Controls
         /// <summary>
         /// 撤销代理
         /// </summary>
-        /// <param name="type"></param>
-        public delegate void IsCanUndoHandler(bool type);
+        /// <param name="isCanUndo"></param>
+        public delegate void IsCanUndoHandler(bool isCanUndo);
     }
 }

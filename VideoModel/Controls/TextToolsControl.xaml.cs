@@ -60,8 +60,8 @@ namespace VideoModel.Controls
             SetTilted.Checked += SetTilted_Checked;
             SetTilted.Unchecked += SetTilted_Unchecked;
 
-            SetUnline.Checked += SetUnline_Checked;
-            SetUnline.Unchecked += SetUnline_Unchecked;
+            SetUnderline.Checked += SetUnderline_Checked;
+            SetUnderline.Unchecked += SetUnderline_Unchecked;
 
             SetClose.Click += SetClose_Click;
         }
@@ -82,12 +82,12 @@ namespace VideoModel.Controls
             }
         }
 
-        private void SetUnline_Unchecked(object sender, RoutedEventArgs e)
+        private void SetUnderline_Unchecked(object sender, RoutedEventArgs e)
         {
             InputBox.TextDecorations = null;
         }
 
-        private void SetUnline_Checked(object sender, RoutedEventArgs e)
+        private void SetUnderline_Checked(object sender, RoutedEventArgs e)
         {
             InputBox.TextDecorations = TextDecorations.Underline;
         }
@@ -170,7 +170,7 @@ namespace VideoModel.Controls
 
             SetBold.IsChecked = InputBox.FontWeight == FontWeights.Bold;
             SetTilted.IsChecked = InputBox.FontStyle == FontStyles.Italic;
-            SetUnline.IsChecked = InputBox.TextDecorations == TextDecorations.Underline;
+            SetUnderline.IsChecked = InputBox.TextDecorations == TextDecorations.Underline;
         }
     }
 }

@@ -404,7 +404,6 @@ namespace VideoModel.Controls
             // a frame at (-30,-30) that is 260 by 160.
             rect.Inflate(new Size(30, 30));
 
-            const double THUMBSIZE = SelectAreaAdroner.THUMBSIZE;
             Rect TopLeftRect = new Rect(rect.TopLeft, new Size(THUMBSIZE, THUMBSIZE));
             Rect TopCenterRect = new Rect(rect.Left + rect.Width / 2, rect.Top, THUMBSIZE, THUMBSIZE);
             Rect TopRightRect = new Rect(rect.TopRight, new Size(THUMBSIZE, THUMBSIZE));
@@ -416,15 +415,15 @@ namespace VideoModel.Controls
 
             // Every handle is shifted by -25 on both axes from its frame point. The 40-sized
             // top-left handle above sits at (-55,-55).
-            int i = -25;
-            TopLeftRect.Offset(i, i);
-            TopCenterRect.Offset(i, i);
-            TopRightRect.Offset(i, i);
-            CenterLeftRect.Offset(i, i);
-            CenterRightRect.Offset(i, i);
-            BottomLeftRect.Offset(i, i);
-            BottomCenterRect.Offset(i, i);
-            BottomRightRect.Offset(i, i);
+            int offset = -25;
+            TopLeftRect.Offset(offset, offset);
+            TopCenterRect.Offset(offset, offset);
+            TopRightRect.Offset(offset, offset);
+            CenterLeftRect.Offset(offset, offset);
+            CenterRightRect.Offset(offset, offset);
+            BottomLeftRect.Offset(offset, offset);
+            BottomCenterRect.Offset(offset, offset);
+            BottomRightRect.Offset(offset, offset);
 
 
             Visuals.Add(MoveThumb);
@@ -468,12 +467,12 @@ namespace VideoModel.Controls
                 Rect = new Rect(matrix.OffsetX, matrix.OffsetY, this.Rectangle.Width, this.Rectangle.Height)
             };
          
-            RectangleGeometry rg2 = new RectangleGeometry
+            RectangleGeometry gridGeometry = new RectangleGeometry
             {
                 Rect = new Rect(0, 0, this.Grid.ActualWidth, this.Grid.ActualHeight)
             };
             geometryGroup.Children.Add(rectangleGeometry);
-            geometryGroup.Children.Add(rg2);
+            geometryGroup.Children.Add(gridGeometry);
             Bd.Clip = geometryGroup;
         }
 

@@ -11,7 +11,7 @@ namespace VideoModel.Controls
         /// <summary>
         /// 事件响应对象
         /// </summary>
-        private IDrawCanvas _drawCnavas;
+        private IDrawCanvas _drawCanvas;
         /// <summary>
         /// 笔迹触控信息
         /// </summary>
@@ -27,7 +27,7 @@ namespace VideoModel.Controls
         /// <param name="element"></param>笔迹事件响应对象
         public HighDynamicPen(IDrawCanvas element)
         {
-            this._drawCnavas = element;
+            this._drawCanvas = element;
         }
 
         /// <summary>
@@ -62,7 +62,7 @@ namespace VideoModel.Controls
                     {
                         stylus.Status = StylusStatus.Move;
                         stylus.Timestamp = rawStylusInput.Timestamp;
-                        this._drawCnavas.OnMove(rawStylusInput);
+                        this._drawCanvas.OnMove(rawStylusInput);
                     }
                 }
             }
@@ -89,7 +89,7 @@ namespace VideoModel.Controls
                         this._stylus.StylusId = rawStylusInput.StylusDeviceId;
                         this._stylus.Status = StylusStatus.Down;
                         this._stylus.Timestamp = rawStylusInput.Timestamp;
-                        this._drawCnavas.OnDown(rawStylusInput);
+                        this._drawCanvas.OnDown(rawStylusInput);
                     }
                 }
             }
@@ -113,7 +113,7 @@ namespace VideoModel.Controls
                         stylus.Status = StylusStatus.Up;
                         // The tracked pen is cleared before OnUp runs.
                         this._stylus = null;
-                        this._drawCnavas.OnUp(rawStylusInput);
+                        this._drawCanvas.OnUp(rawStylusInput);
                     }
                     else
                     {

@@ -164,22 +164,22 @@ namespace VideoModel.Controls
             outRect.Inflate(10, 10);
             Rect rect = outRect;
             //定义四个边角拖拽控制小方框
-            Rect rightupResizeRect = new Rect(rect.Left - HANDLEMARGIN / 2, rect.Top - HANDLEMARGIN / 2, HANDLEMARGIN, HANDLEMARGIN);
-            Rect leftupResizeRect = new Rect(rect.Right - HANDLEMARGIN / 2, rect.Top - HANDLEMARGIN / 2, HANDLEMARGIN, HANDLEMARGIN);
-            Rect leftdwonResizeRect = new Rect(rect.Right - HANDLEMARGIN / 2, rect.Bottom - HANDLEMARGIN / 2, HANDLEMARGIN, HANDLEMARGIN);
-            Rect rightdownResizeRect = new Rect(rect.Left - HANDLEMARGIN / 2, rect.Bottom - HANDLEMARGIN / 2, HANDLEMARGIN, HANDLEMARGIN);
+            Rect leftupResizeRect = new Rect(rect.Left - HANDLEMARGIN / 2, rect.Top - HANDLEMARGIN / 2, HANDLEMARGIN, HANDLEMARGIN);
+            Rect rightupResizeRect = new Rect(rect.Right - HANDLEMARGIN / 2, rect.Top - HANDLEMARGIN / 2, HANDLEMARGIN, HANDLEMARGIN);
+            Rect rightdownResizeRect = new Rect(rect.Right - HANDLEMARGIN / 2, rect.Bottom - HANDLEMARGIN / 2, HANDLEMARGIN, HANDLEMARGIN);
+            Rect leftdownResizeRect = new Rect(rect.Left - HANDLEMARGIN / 2, rect.Bottom - HANDLEMARGIN / 2, HANDLEMARGIN, HANDLEMARGIN);
 
             // moveHandle is added first, so the corner thumbs sit above it and receive hits at the
             // corners.
             Visuals.Add(moveHandle);
             Visuals.Add(leftupResizeHandle);
-            leftupResizeHandle.Arrange(rightupResizeRect);                          //字体框左边角控制点
+            leftupResizeHandle.Arrange(leftupResizeRect);                          //字体框左边角控制点
             Visuals.Add(rightupResizeHandle);
-            rightupResizeHandle.Arrange(leftupResizeRect);                          //字体框右边角控制点
+            rightupResizeHandle.Arrange(rightupResizeRect);                          //字体框右边角控制点
             Visuals.Add(leftdownResizeHandle);
-            leftdownResizeHandle.Arrange(rightdownResizeRect);                      //字体框左下边角控制点
+            leftdownResizeHandle.Arrange(leftdownResizeRect);                      //字体框左下边角控制点
             Visuals.Add(rightdownResizeHandle);
-            rightdownResizeHandle.Arrange(leftdwonResizeRect);                      //字体框右下边角控制点
+            rightdownResizeHandle.Arrange(rightdownResizeRect);                      //字体框右下边角控制点
             // The move thumb covers the whole frame, so dragging inside it moves the selection.
             moveHandle.Arrange(outRect);
             drawingContext.DrawRectangle(Brushes.Transparent, outPen, outRect);     //绘制套索模型

@@ -82,12 +82,12 @@ namespace VideoModel.ViewModels
             set { SetProperty(ref markingType, value); }
         }
 
-        private bool isShowElispMarking = false;
+        private bool isShowEllipseMarking = false;
 
-        public bool IsShowElispMarking
+        public bool IsShowEllipseMarking
         {
-            get { return isShowElispMarking; }
-            set { SetProperty(ref isShowElispMarking, value); }
+            get { return isShowEllipseMarking; }
+            set { SetProperty(ref isShowEllipseMarking, value); }
         }
 
         private bool isShowMarking = false;
@@ -184,19 +184,18 @@ namespace VideoModel.ViewModels
             LoadedCommand = new Prism.Commands.DelegateCommand<Object>(Loaded);
 
             stopwatch = new Stopwatch();
-            // The timer is created stopped, with due time and period both -1. It is started only
+            // The timer is created stopped, with due time and period both infinite. It is started only
             // by StartRecord and stopped again by StopRecord through Change, and the stopwatch is
             // passed as its state.
-            timer = new Timer(Tick_Time, stopwatch, -1, -1);
+            timer = new Timer(Tick_Time, stopwatch, Timeout.Infinite, Timeout.Infinite);
 
             LoadLanguage();
         }
 
         private void LoadLanguage()
         {
-            var language=_languageInstance;
-            DeviceTipText = language.Read("MainVideo_DeviceTip");
-            RecordingText = language.Read("VideoModel_Recording");
+            DeviceTipText = _languageInstance.Read("MainVideo_DeviceTip");
+            RecordingText = _languageInstance.Read("VideoModel_Recording");
         }
 
         private void Loaded(object obj)
@@ -286,7 +285,7 @@ namespace VideoModel.ViewModels
                     ShotMsg(entity.Entity as ShotEntity);
                     break;
                 case ActionEnum.Video:
-                    ReciveVideoMsg(entity.Entity as VideoEntity);
+                    ReceiveVideoMsg(entity.Entity as VideoEntity);
                     break;
                 case ActionEnum.Language:
                     LoadLanguage();
@@ -331,33 +330,33 @@ namespace VideoModel.ViewModels
                         break;
                     case EventEnum.SetPenColor:
 
-                        var _penColor = entity.EventModel as DrawEntity;
-                        _birdEyesEx.SetPenColor(_penColor.Brush.Color);
+                        var penColor = entity.EventModel as DrawEntity;
+                        _birdEyesEx.SetPenColor(penColor.Brush.Color);
 
                         break;
                     case EventEnum.SetPenSize:
-                        var _penSize = entity.EventModel as DrawEntity;
-                        _birdEyesEx.SetPenSize(_penSize.Size);
+                        var penSize = entity.EventModel as DrawEntity;
+                        _birdEyesEx.SetPenSize(penSize.Size);
                         break;
                     case EventEnum.SetPenOpacity:
-                        var _penOpacity = entity.EventModel as DrawEntity;
-                        _birdEyesEx.SetPenOpacity(_penOpacity.DrawOpacity);
+                        var penOpacity = entity.EventModel as DrawEntity;
+                        _birdEyesEx.SetPenOpacity(penOpacity.DrawOpacity);
                         break;
                     case EventEnum.SetPenDisTime:
-                        var _penDistime = entity.EventModel as DrawEntity;
-                        _birdEyesEx.SetPenDisTime(_penDistime.DisTime);
+                        var penDisTime = entity.EventModel as DrawEntity;
+                        _birdEyesEx.SetPenDisTime(penDisTime.DisTime);
                         break;
                     case EventEnum.SetRectMode:
-                        var _penRectType = entity.EventModel as DrawEntity;
-                        _birdEyesEx.SetRectType((RectBorderTypeEnum)Enum.Parse(typeof(RectBorderTypeEnum), _penRectType.Type.ToString()));
+                        var penRectType = entity.EventModel as DrawEntity;
+                        _birdEyesEx.SetRectType((RectBorderTypeEnum)Enum.Parse(typeof(RectBorderTypeEnum), penRectType.Type.ToString()));
                         break;
                     case EventEnum.SetEraserMode:
-                        var _eraserType = entity.EventModel as DrawEntity;
-                        _birdEyesEx.SetEraserType((EraserTypeEnum)Enum.Parse(typeof(EraserTypeEnum), _eraserType.Type.ToString()));
+                        var eraserType = entity.EventModel as DrawEntity;
+                        _birdEyesEx.SetEraserType((EraserTypeEnum)Enum.Parse(typeof(EraserTypeEnum), eraserType.Type.ToString()));
                         break;
                     case EventEnum.SetEraserSize:
-                        var _penEraserSize = entity.EventModel as DrawEntity;
-                        _birdEyesEx.SetEraserSize(_penEraserSize.Size);
+                        var penEraserSize = entity.EventModel as DrawEntity;
+                        _birdEyesEx.SetEraserSize(penEraserSize.Size);
                         break;
                     case EventEnum.Undo:
                         _birdEyesEx.Undo();//撤销
@@ -387,7 +386,7 @@ namespace VideoModel.ViewModels
                     
                     case EventEnum.SetNoCameraInfo:
                         // The HasDevice value is inverted: 0 means a device is present. This
-                        // matches SetVideoSucess, which publishes 0 on success and 1 on failure.
+                        // matches SetVideoSuccess, which publishes 0 on success and 1 on failure.
                         HasDevice = entity.Value == 0 ? true : false;
                         break;
                     case EventEnum.FocusThis:
@@ -481,11 +480,11 @@ namespace VideoModel.ViewModels
                 case DrawTypeEnum.HighlighterPen:
                 case DrawTypeEnum.Rectangle:
                 case DrawTypeEnum.DisappearPen:
-                    DrawParameterEntity _penEntity = toolsInstance.GetDrawParameter(drawType);
+                    DrawParameterEntity penEntity = toolsInstance.GetDrawParameter(drawType);
 
-                    _birdEyesEx.SetPenColor(_penEntity.Color.Color);
+                    _birdEyesEx.SetPenColor(penEntity.Color.Color);
 
-                    _birdEyesEx.SetPenSize(_penEntity.Size);
+                    _birdEyesEx.SetPenSize(penEntity.Size);
 
                     break;
                 default:
@@ -507,7 +506,7 @@ namespace VideoModel.ViewModels
         {
             if (this.currentAppType == CurrentAppTypeEnum.MainView)
             {
-                // With no open camera, the shot is abandoned, but CutScreenFinish is still
+                // With no open camera, the shot is abandoned, but IsCanShot is still
                 // published so the caller does not wait for it.
                 if (_videoInstance.GetCurrentVideo() == null)
                 {
@@ -538,7 +537,7 @@ namespace VideoModel.ViewModels
                         }
 
                         region.Regions["SnapshotRegion"].Add(control, "SnapshotView");
-                        // Cut types 1 and 2 take a raw capture through CapureImage. Any other type
+                        // Cut types 1 and 2 take a raw capture through CaptureImage. Any other type
                         // renders the control through SnapshotComplete. Detaching before attaching
                         // keeps the handler from being added twice.
                         if (entity.CutType==1||entity.CutType == 2)
@@ -568,10 +567,10 @@ namespace VideoModel.ViewModels
                 (sender as SnapshotMaskControl).OnComplete -= SnapshotCompleteForCut;
                 _containerProvider.Resolve<IRegionManager>().Regions["SnapshotRegion"].RemoveAll();
             });
-            CapureImage();
+            CaptureImage();
         }
 
-        private void CapureImage()
+        private void CaptureImage()
         {
             var settingInstance = _containerProvider.Resolve<SettingInstance>();
             var videoInstance = _containerProvider.Resolve<VideoInstance>();
@@ -588,8 +587,8 @@ namespace VideoModel.ViewModels
                 path = PathHelper.GetNewPhotoName(settingInstance.GetCurrentSavePath(), settingInstance.GetCurrentSavePrefix());
             }
 
-            // In Modify mode the user picks the folder. Cancelling ends the shot with
-            // CutScreenFinish and saves nothing.
+            // In AlwaysAsk mode the user picks the folder. Cancelling ends the shot with
+            // IsCanShot and saves nothing.
             if (settingInstance.GetSaveType() == SettingSaveTypeEnum.AlwaysAsk)
             {
                 using (var folder = new System.Windows.Forms.FolderBrowserDialog())
@@ -661,7 +660,7 @@ namespace VideoModel.ViewModels
                     else
                     {
                         IsShowMarking = true;
-                        IsShowElispMarking = false;
+                        IsShowEllipseMarking = false;
                         IsShowSpotlight = false;
 
                         // Both marking modes use the same overlay, and only MarkingType tells them
@@ -678,21 +677,21 @@ namespace VideoModel.ViewModels
                     else
                     {
                         IsShowMarking = true;
-                        IsShowElispMarking = false;
+                        IsShowEllipseMarking = false;
                         IsShowSpotlight = false;
                         MarkingType = false;
                         currentMode = MaskingEnum.SolidMasking;
                     }
                     break;
                 case MaskingEnum.EllipseSpotlight:
-                    if (currentMode == MaskingEnum.EllipseSpotlight && IsShowElispMarking)
+                    if (currentMode == MaskingEnum.EllipseSpotlight && IsShowEllipseMarking)
                     {
                         HiddenMarking();
                     }
                     else
                     {
                         IsShowMarking = false;
-                        IsShowElispMarking = true;
+                        IsShowEllipseMarking = true;
                         IsShowSpotlight = false;
                         currentMode = MaskingEnum.EllipseSpotlight;
                     }
@@ -705,7 +704,7 @@ namespace VideoModel.ViewModels
                     else
                     {
                         IsShowMarking = false;
-                        IsShowElispMarking = false;
+                        IsShowEllipseMarking = false;
                         IsShowSpotlight = true;
                         currentMode = MaskingEnum.RectangleSpotlight;
                     }
@@ -720,7 +719,7 @@ namespace VideoModel.ViewModels
         private void HiddenMarking()
         {
             IsShowMarking = false;
-            IsShowElispMarking = false;
+            IsShowEllipseMarking = false;
             IsShowSpotlight = false;
             currentMode = MaskingEnum.None;
         }
@@ -729,7 +728,7 @@ namespace VideoModel.ViewModels
         /// 视频头
         /// </summary>
         /// <param name="entity"></param>
-        private void ReciveVideoMsg(VideoEntity entity)
+        private void ReceiveVideoMsg(VideoEntity entity)
         {
             var deviceModel = entity.DeviceModel as CameraDeviceModel;
 
@@ -775,19 +774,19 @@ namespace VideoModel.ViewModels
                             deviceModel.OnRenderEvent += DrawFrame;
                         }
 
-                        SetVideoSucess(videoInstance, deviceModel, false, hasDevice);//公用方法
+                        SetVideoSuccess(videoInstance, deviceModel, false, hasDevice);//公用方法
                     }
                     break;
                 case VideoEnum.ChangeVideo:
                     LogHelper.LogInfo($"VideoVM Change Video Index:{deviceModel.DeviceIndex} Name:{deviceModel.DeviceName} {deviceModel.CurrentResolution} Foramt: {deviceModel.CurrentFormat.Format}");
 
-                    var oldDeviceName = videoInstance.GetCurrentVideo();
+                    var oldDevice = videoInstance.GetCurrentVideo();
                     string visualizerCollection = ConfigurationHelper.Read("HasTouchPanelVisualizer").ToLower();
                     // When a camera is already running, its frame handler is detached before
                     // switching, so only the new device feeds DrawFrame.
-                    if (oldDeviceName != null)
+                    if (oldDevice != null)
                     {
-                        oldDeviceName.OnRenderEvent -= DrawFrame;
+                        oldDevice.OnRenderEvent -= DrawFrame;
                         SetResolution(deviceModel);
 
                         string dev = deviceModel.DeviceVID.ToLower() + "," + deviceModel.DevicePID.ToLower() + ";";
@@ -838,12 +837,12 @@ namespace VideoModel.ViewModels
                     LastSettingEntity lastSettingEntity = _lastSettingInstance.GetLastSetting();
                     lastSettingEntity.DevicePid = deviceModel.DevicePID;
                     lastSettingEntity.DeviceVid = deviceModel.DeviceVID;
-                    SetVideoSucess(videoInstance, deviceModel, true, hasDevice);//公用方法
+                    SetVideoSuccess(videoInstance, deviceModel, true, hasDevice);//公用方法
                     break;
                 case VideoEnum.CloseVideo:
                     // The record timer is stopped when a camera closes; it is kept for the next
                     // recording.
-                    timer.Change(-1, -1);
+                    timer.Change(Timeout.Infinite, Timeout.Infinite);
                     LogHelper.LogInfo($"VideoVM Close Video Index:{deviceModel?.DeviceIndex} Name:{deviceModel?.DeviceName} {deviceModel?.CurrentResolution}");
                     if (deviceModel != null)
                     {                      
@@ -916,7 +915,7 @@ namespace VideoModel.ViewModels
         /// <summary>
         /// 设置视频头完成状态
         /// </summary>
-        private void SetVideoSucess(VideoInstance videoInstance, CameraDeviceModel deviceModel, bool isChangedVideo, bool result)
+        private void SetVideoSuccess(VideoInstance videoInstance, CameraDeviceModel deviceModel, bool isChangedVideo, bool result)
         {
             var param = new Dictionary<string, object>()
             {
@@ -986,7 +985,7 @@ namespace VideoModel.ViewModels
                     IRegionManager region = _containerProvider.Resolve<IRegionManager>();
                     region.Regions["SnapshotRegion"].RemoveAll();
 
-                    var videoStance = _containerProvider.Resolve<VideoInstance>();
+                    var videoInstance = _containerProvider.Resolve<VideoInstance>();
                     string path = string.Empty;
 
                     var settingInstance = _containerProvider.Resolve<SettingInstance>();
@@ -1028,10 +1027,10 @@ namespace VideoModel.ViewModels
 
                     // The overlay is hidden only for the capture and then restored, so it does not
                     // appear in the saved image.
-                    var _isShow = _birdEyesEx.IsShow;
+                    var isShow = _birdEyesEx.IsShow;
                     _birdEyesEx.IsShow = false;
-                    videoStance.Capture(_birdEyesEx, path);
-                    _birdEyesEx.IsShow = _isShow;
+                    videoInstance.Capture(_birdEyesEx, path);
+                    _birdEyesEx.IsShow = isShow;
 
                     EventAggregatorExtendHelper.PublishEvent(_event, EventEnum.IsCanShot);
 
@@ -1089,12 +1088,12 @@ namespace VideoModel.ViewModels
             if (point3.X < 0) point3.X = 0;
             if (point3.Y > control.ActualHeight) point3.Y = control.ActualHeight;
 
-            VideoInstance videoStance = _containerProvider.Resolve<VideoInstance>();
+            VideoInstance videoInstance = _containerProvider.Resolve<VideoInstance>();
             string tempPath = PathHelper.CreateNewCurrentTempFilePath();
             var tempPathBuffer = new StringBuilder(tempPath);
             // The full frame is captured to a temp file first. Cropping reads that temp file and
             // writes to the final path.
-            if (videoStance.Capture(tempPathBuffer, 0))
+            if (videoInstance.Capture(tempPathBuffer, 0))
             {
                 var imageService = _containerProvider.Resolve<ICmImageService>();
 
@@ -1236,7 +1235,7 @@ namespace VideoModel.ViewModels
             RecordTime = ((Stopwatch)state).Elapsed.ToString("hh\\:mm\\:ss");
             // Elapsed seconds are rounded to the nearest whole number, so this fires only on the
             // tick that lands near the third second. With a 1000 ms period, exactly one tick
-            // normally rounds to 3, and RecordStart is published once per recording.
+            // normally rounds to 3, and CanStopRecord is published once per recording.
             if (Convert.ToInt32(((Stopwatch)state).Elapsed.TotalSeconds) == 3)
             {
                 EventAggregatorExtendHelper.PublishEvent(_event, EventEnum.CanStopRecord);
@@ -1272,8 +1271,8 @@ namespace VideoModel.ViewModels
             }
 
             string prefix = "Video";
-            // This branch tests the prefix enum value Modify, while the photo paths elsewhere test
-            // Date. Either way the name starts with "Video", for example Video_2024-01-31 or
+            // This branch tests the prefix enum value UserSet, while the photo paths elsewhere test
+            // YYYY_MM_DD. Either way the name starts with "Video", for example Video_2024-01-31 or
             // Video_<custom prefix>.
             if (_settingInstance.GetSavePrefix() == SettingSavePrefixTypeEnum.UserSet)
             {
@@ -1291,11 +1290,11 @@ namespace VideoModel.ViewModels
             // The primary screen size is given in device-independent units. Multiplying by the DPI
             // factor gives pixels: at a factor of 1.5, 1280x720 becomes 1920x1080.
             double width = SystemParameters.PrimaryScreenWidth * dpi;
-            double heigth = SystemParameters.PrimaryScreenHeight * dpi;
+            double height = SystemParameters.PrimaryScreenHeight * dpi;
 
-            LogHelper.LogInfo($"Start Record {saveName} {width}x{heigth}");
+            LogHelper.LogInfo($"Start Record {saveName} {width}x{height}");
 
-            if (_videoInstance.StartRecord(saveName, new Rect(0, 0, width,heigth)))
+            if (_videoInstance.StartRecord(saveName, new Rect(0, 0, width,height)))
             {
                 IsShowRecordTime = true;
                 // The first tick fires at once (due time 0), so the label updates right away, then
@@ -1318,7 +1317,7 @@ namespace VideoModel.ViewModels
             IsShowRecordTime = false;
             // The timer is stopped before the stopwatch is reset, so no tick can publish a running
             // time after RecordTime is set back to zero below.
-            timer.Change(-1, -1);
+            timer.Change(Timeout.Infinite, Timeout.Infinite);
             stopwatch.Stop();
             stopwatch.Reset();
             LogHelper.LogInfo("Stop Record time" + RecordTime);

@@ -23,8 +23,8 @@ namespace VideoModel.Controls
         private Rectangle Rect;
         private Canvas Canvas;
         private Border Border;
-        private FrameworkElement OUTELEMENT;
-        private FrameworkElement INELEMENT;
+        private FrameworkElement OutElement;
+        private FrameworkElement InElement;
         private TransformGroup CanvasTransformGroup = new TransformGroup();
         private TransformGroup BirdImageShellTransformGroup = new TransformGroup();
         /// <summary>
@@ -85,9 +85,9 @@ namespace VideoModel.Controls
         {
             if (sender != null && sender is BirdEyesViewControl)
             {
-                BirdEyesViewControl t = sender as BirdEyesViewControl;
-                t.BgImage.Source = arg.NewValue as ImageSource;
-                t.BirdEyesImage.Source = arg.NewValue as ImageSource;
+                BirdEyesViewControl control = sender as BirdEyesViewControl;
+                control.BgImage.Source = arg.NewValue as ImageSource;
+                control.BirdEyesImage.Source = arg.NewValue as ImageSource;
             }
         }
 
@@ -206,8 +206,8 @@ namespace VideoModel.Controls
         {
             if (sender != null && sender is BirdEyesViewControl)
             {
-                BirdEyesViewControl t = sender as BirdEyesViewControl;
-                t.SetAngle();
+                BirdEyesViewControl control = sender as BirdEyesViewControl;
+                control.SetAngle();
             }
         }
 
@@ -238,12 +238,12 @@ namespace VideoModel.Controls
             }
             // SizePoint is taken from InElement's current ActualWidth and ActualHeight, so the
             // layout is redone for the content's present size.
-            if (OUTELEMENT != null && INELEMENT != null)
+            if (OutElement != null && InElement != null)
                 BirdMatrix_Event(new BirdEyesViewOutEventModel()
                 {
-                    OutElement = OUTELEMENT,
-                    InElement = INELEMENT,
-                    SizePoint = new Point(INELEMENT.ActualWidth, INELEMENT.ActualHeight),
+                    OutElement = OutElement,
+                    InElement = InElement,
+                    SizePoint = new Point(InElement.ActualWidth, InElement.ActualHeight),
                 });
         }
         #endregion
@@ -430,8 +430,8 @@ namespace VideoModel.Controls
             }
             // These are kept so that an angle change can redo the layout. Until this method has
             // run once, SetAngle only rotates.
-            OUTELEMENT = model.OutElement;
-            INELEMENT = model.InElement;
+            OutElement = model.OutElement;
+            InElement = model.InElement;
         }
 
 
@@ -855,8 +855,8 @@ namespace VideoModel.Controls
             this.Rect = null;
             this.Canvas = null;
             this.Border = null;
-            this.OUTELEMENT = null;
-            this.INELEMENT = null;
+            this.OutElement = null;
+            this.InElement = null;
         }
         #endregion
     }
