@@ -63,7 +63,7 @@ namespace Shell.ViewModels
       this._event = @event;
       this._containerProvider = containerProvider;
       this._languageInstance = _containerProvider.Resolve<LanguageInstance>();
-      this.OKCommand = new DelegateCommand(OkMethd);
+      this.OKCommand = new DelegateCommand(OkMethod);
       // Lets LoadLanguage re-read every text when the language changes.
       _event.GetEvent<BaseEvent<BaseEntity>>().Subscribe(ReceiveMsg);
       LoadLanguage();
@@ -72,16 +72,15 @@ namespace Shell.ViewModels
     #region 本地方法
     private void LoadLanguage()
     {
-      var languageInstance = _languageInstance;
-      Title = languageInstance.Read("Gesture_Title");
-      DoubleFingerScale = languageInstance.Read("Gesture_DoubleFingerScale");
-      DoubleFingerScaleTip = languageInstance.Read("Gesture_DoubleFingerScaleTip");
-      SingleFingerScale = languageInstance.Read("Gesture_SingleFingerScale");
-      SingleFingerScaleTip = languageInstance.Read("Gesture_SingleFingerScaleTip");
-      MultiFingerTranslate = languageInstance.Read("Gesture_MultiFingerTranslate");
-      MultiFingerTranslateTip = languageInstance.Read("Gesture_MultiFingerTranslateTip");
-      OK = languageInstance.Read("Common_Ok");
-      Tip = languageInstance.Read("Gesture_Tip");
+      Title = _languageInstance.Read("Gesture_Title");
+      DoubleFingerScale = _languageInstance.Read("Gesture_DoubleFingerScale");
+      DoubleFingerScaleTip = _languageInstance.Read("Gesture_DoubleFingerScaleTip");
+      SingleFingerScale = _languageInstance.Read("Gesture_SingleFingerScale");
+      SingleFingerScaleTip = _languageInstance.Read("Gesture_SingleFingerScaleTip");
+      MultiFingerTranslate = _languageInstance.Read("Gesture_MultiFingerTranslate");
+      MultiFingerTranslateTip = _languageInstance.Read("Gesture_MultiFingerTranslateTip");
+      OK = _languageInstance.Read("Common_Ok");
+      Tip = _languageInstance.Read("Gesture_Tip");
     }
     private void ReceiveMsg(BaseEntity entity)
     {
@@ -96,14 +95,14 @@ namespace Shell.ViewModels
     }
     #endregion
     #region ICommand
-    public void OkMethd()
+    public void OkMethod()
     {
       // The stored flag is the inverse of IsEnable: ticking the box (true) writes "False" to
       // IsEnableGestrueReference, and leaving it unticked writes "True".
       ConfigurationHelper.Write("IsEnableGestrueReference", (!IsEnable).ToString());
       // Saves the flag so it is kept after the page closes.
       ConfigurationHelper.Save();
-      // The page does not close itself. It publishes ClosePage under PaintAction for its host to
+      // The page does not close itself. It publishes DisableGestrueReferencePage for its host to
       // handle.
       _event.GetEvent<BaseEvent<BaseEntity>>().Publish(new BaseEntity
       {

@@ -125,12 +125,11 @@ namespace Shell.ViewModels
     }
     private void LoadLanguage()
     {
-      var languageInstance = this._languageInstance;
-      this.Title = languageInstance.Read("NetworkDevice_Title");
-      this.DeviceName = languageInstance.Read("NetworkDevice_Name");
-      this.DeviceIP = languageInstance.Read("NetworkDevice_IP");
-      this.CancelText = languageInstance.Read("Common_Cancel");
-      this.ConnectText = languageInstance.Read("NetworkDevice_Connect");
+      this.Title = this._languageInstance.Read("NetworkDevice_Title");
+      this.DeviceName = this._languageInstance.Read("NetworkDevice_Name");
+      this.DeviceIP = this._languageInstance.Read("NetworkDevice_IP");
+      this.CancelText = this._languageInstance.Read("Common_Cancel");
+      this.ConnectText = this._languageInstance.Read("NetworkDevice_Connect");
     }
     /// <summary>
     /// 装载
@@ -147,7 +146,7 @@ namespace Shell.ViewModels
       var cameraModels = _videoInstance.GetVideoCollection();
       cameraModels.ForEach(item =>
       {
-        // Normal and TH cameras are left out; every other camera type is listed.
+        // USB and unknown cameras are left out; every other camera type is listed.
         if (item.CameraType != CameraTypeEnum.USB && item.CameraType != CameraTypeEnum.Unknown)
         {
           Devices.Add(new DeviceEntity { Id = item.Id, PID = item.DevicePID, VID = item.DeviceVID, Index = item.DeviceIndex, Name = item.DeviceName, IP = item.IP });
@@ -236,7 +235,7 @@ namespace Shell.ViewModels
       GetDeviceList();
     }
     #endregion
-    #region Recive Event
+    #region Receive Event
     private void ReceiveMsg(BaseEntity obj)
     {
       switch (obj.Action)
@@ -254,7 +253,7 @@ namespace Shell.ViewModels
       switch (videoEntity.VideoAction)
       {
         case VideoEnum.HotDeviceChange:
-          // RefreshVideo rebuilds the whole list from the video collection.
+          // GetDeviceList rebuilds the whole list from the video collection.
           LogHelper.LogInfo("DevicelistView Get Devices list");
           this.GetDeviceList();
           break;
