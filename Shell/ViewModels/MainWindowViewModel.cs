@@ -61,7 +61,7 @@ namespace Shell.ViewModels
         private DeviceList deviceList = null;
 
         private IHidService _hidService;
-        private EUService _eusService;
+        private EUService _euService;
         private Action<string, byte[]> _receiveHidData;
 
         private int bottomControlHeight;
@@ -77,7 +77,7 @@ namespace Shell.ViewModels
             set { SetProperty(ref title, value); }
         }
 
-        private CurrentAppTypeEnum currentType = 0;
+        private CurrentAppTypeEnum currentType = CurrentAppTypeEnum.MainView;
 
         public bool IsToolbarVisible
         {
@@ -146,22 +146,22 @@ namespace Shell.ViewModels
 
             SetMenuDropAlignment();
 
-            var appInstance = containerProvider.Resolve<LastSettingInstance>();
+            var lastSettingInstance = containerProvider.Resolve<LastSettingInstance>();
             var languageInstance = _containerProvider.Resolve<LanguageInstance>();
-            languageInstance.ChangeCurrentLanguage(appInstance.GetLastSetting().Language);
+            languageInstance.ChangeCurrentLanguage(lastSettingInstance.GetLastSetting().Language);
 
             _hidService = containerProvider.Resolve<IHidService>();
             _hidService.InitHidDevices();
             _receiveHidData = ReceiveHidData;
 
-            this._eusService = new EUService();
-            this._eusService.OnKeyEvent += new EUService.EuKeyEvent(ReceiveEUData);
-            this._eusService.RegisterEvent();
+            this._euService = new EUService();
+            this._euService.OnKeyEvent += new EUService.EuKeyEvent(ReceiveEUData);
+            this._euService.RegisterEvent();
 
             SetBottomControlHeight();
 
             _timer = new DispatcherTimer { Interval = TimeSpan.FromSeconds(10) };
-            if (appInstance.GetLastSetting().AutoHideBar)
+            if (lastSettingInstance.GetLastSetting().AutoHideBar)
             {
                 _timer.Tick += OnTimerTick;
             }
@@ -220,7 +220,7 @@ namespace Shell.ViewModels
         /// </summary>
         private void SetBottomControlHeight()
         {
-            System.Int32 value = (int)SystemParameters.PrimaryScreenHeight;
+            int value = (int)SystemParameters.PrimaryScreenHeight;
             BottomControlHeight = value / 2;
         }
 
@@ -378,8 +378,8 @@ namespace Shell.ViewModels
         private void Close()
         {
             CloseTouchPanel();
-            _eusService.OnKeyEvent -= new EUService.EuKeyEvent(ReceiveEUData);
-            _eusService.FreeRegisterEvent();
+            _euService.OnKeyEvent -= new EUService.EuKeyEvent(ReceiveEUData);
+            _euService.FreeRegisterEvent();
             Application.Current.Shutdown();
         }
 
@@ -532,10 +532,10 @@ namespace Shell.ViewModels
                     LogHelper.LogInfo("检测更新错误: " + uptUrl);
                     return;
                 }
-                Version version1 = new Version(Regex.Match(uptUrl.ToUpper(), @"V([1-9][0-9]{0,1}).(\d{1,2}).(\d{1,3})").Value.ToLower().Replace("v", ""));
-                Version version2 = new Version(ConfigurationHelper.Read("SoftWareVersion").ToLower().Replace("v", ""));
+                Version latestVersion = new Version(Regex.Match(uptUrl.ToUpper(), @"V([1-9][0-9]{0,1}).(\d{1,2}).(\d{1,3})").Value.ToLower().Replace("v", ""));
+                Version currentVersion = new Version(ConfigurationHelper.Read("SoftWareVersion").ToLower().Replace("v", ""));
 
-                if (version2 >= version1)
+                if (currentVersion >= latestVersion)
                 {
                     return;
                 }
@@ -563,19 +563,19 @@ namespace Shell.ViewModels
                     {
                         try
                         {
-                            var IsMaximized = Application.Current.Dispatcher.Invoke(() =>
+                            var isMaximized = Application.Current.Dispatcher.Invoke(() =>
                             {
                                 return Application.Current.MainWindow.WindowState == WindowState.Maximized;
                             });
 
-                            if (IsMaximized)
+                            if (isMaximized)
                             {
-                                User32Helper.SetWindowPos(process.MainWindowHandle, new IntPtr((int)(-1)), 0, 0, 0, 0, 67);
+                                User32Helper.SetWindowPos(process.MainWindowHandle, new IntPtr(-1), 0, 0, 0, 0, 67);
                                 Thread.Sleep(1000);
                             }
                             else
                             {
-                                User32Helper.SetWindowPos(process.MainWindowHandle, new IntPtr((int)(-2)), 0, 0, 0, 0, 67);
+                                User32Helper.SetWindowPos(process.MainWindowHandle, new IntPtr(-2), 0, 0, 0, 0, 67);
                             }
                         }
                         catch
@@ -645,22 +645,22 @@ namespace Shell.ViewModels
                 var settingInstance = _containerProvider.Resolve<SettingInstance>();
                 if (!string.IsNullOrWhiteSpace(settingInstance.GetLicencesCode()))
                 {
-                    var camearColl = _videoInstance.GetVideoCollection();
+                    var cameraCollection = _videoInstance.GetVideoCollection();
                     CameraDeviceModel model = null;
 
-                    if (camearColl.Count > 0 && camearColl.Any(x => x.CameraType == CameraTypeEnum.USB))//如果存在摄像头
+                    if (cameraCollection.Count > 0 && cameraCollection.Any(x => x.CameraType == CameraTypeEnum.USB))//如果存在摄像头
                     {
                         var lastInstance = _containerProvider.Resolve<LastSettingInstance>();
                         var lastModel = lastInstance.GetLastSetting();
 
                         //设定上一次摄像头
-                        if (camearColl.Any(x => x.DeviceVID == lastModel.DeviceVid && x.DevicePID == lastModel.DevicePid))
+                        if (cameraCollection.Any(x => x.DeviceVID == lastModel.DeviceVid && x.DevicePID == lastModel.DevicePid))
                         {
-                            model = camearColl.Where(x => x.DeviceVID.ToUpper() == lastModel.DeviceVid.ToUpper() && x.DevicePID.ToUpper() == lastModel.DevicePid.ToUpper()).First();
+                            model = cameraCollection.Where(x => x.DeviceVID.ToUpper() == lastModel.DeviceVid.ToUpper() && x.DevicePID.ToUpper() == lastModel.DevicePid.ToUpper()).First();
                         }
                         else
                         {
-                            model = _videoInstance.GetOrderList(camearColl).First();
+                            model = _videoInstance.GetOrderList(cameraCollection).First();
                         }
 
                         var active = _videoInstance.GetCurrentVideo();
@@ -703,7 +703,7 @@ namespace Shell.ViewModels
                     else
                     {
                         var value = 1;
-                        if (camearColl.Count > 0)
+                        if (cameraCollection.Count > 0)
                         {
                             deviceList = new DeviceList();
                             deviceList.Owner = Application.Current.MainWindow;
